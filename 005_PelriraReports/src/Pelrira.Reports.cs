@@ -5,7 +5,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using System.Management;
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	/// <summary>
 	/// The text is chosen once, when the exception is created: PelriraC.Lang equal to 0 gives
@@ -33,7 +33,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	/// <summary>
 	/// Same message pattern as errCode39BadChar, with the NW7 character list.
@@ -55,7 +55,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	/// <summary>
 	/// Carries no offending character, unlike the Code39 and NW7 messages, so the text only states
@@ -74,7 +74,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	internal class errMatrix2of5BadChar	:	System.ApplicationException {
 		private const string msgJp	=	"Pelrira.Reports.Matrix2of5 :\n" +
@@ -90,7 +90,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	/// <summary>
 	/// ITF encodes digits in interleaved pairs, so the message asks for an even digit count.
@@ -110,7 +110,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	internal class errJAN13BadChar	:	System.ApplicationException {
 		private const string msgJp		=	"Pelrira.Reports.JAN13 :\n" +
@@ -125,7 +125,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {                                                                                                                                                                                                  
 	/// <summary>
 	/// The message tells the user that 12 or 13 digits are accepted and that 12 digits get a check
@@ -146,7 +146,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {                                                                                                                                                                                                  
 	/// <summary>
 	/// The message reports a wrong final check digit and does not include the expected value.
@@ -161,7 +161,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	internal class errJAN8BadChar	:	System.ApplicationException {
 		private const string msgJp		=	"Pelrira.Reports.JAN8 :" + 
@@ -177,7 +177,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	/// <summary>
 	/// The message tells the user that 7 or 8 digits are accepted and that 7 digits get a check
@@ -196,7 +196,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	internal class errJAN8CheckDigit	:	System.ApplicationException {
 		private const string msgJp		=	"Pelrira.Reports.JAN8 :\nコード末尾のチェックデジットが誤っています。";
@@ -208,7 +208,7 @@ namespace Pelrira.Reports
 	}
 }
 
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	/// <summary>
 	/// The English message names the symbology "ZIP", while the Japanese one uses the Japanese
@@ -230,7 +230,7 @@ namespace Pelrira.Reports
 			base(PelriraC.Lang==0 ? msgJp1 + s + msgJp2 : msgEn1 + s + msgEn2, innerException) {}
 	}
 }
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	internal class errCheckDigitBadChar	:	System.ApplicationException {
 		private const string msgJp		=	"Pelrira.Reports.JAN8 :\n" +
@@ -244,7 +244,7 @@ namespace Pelrira.Reports
 				base(PelriraC.Lang==0 ? msgJp : msgEn ) {}
 	}
 }
-namespace Pelrira.Reports{
+namespace Pelrira.BarCode{
 	/// <summary>
 	/// The message gives no lengths, so the caller has to report the limit for the chosen version
 	/// if it is needed.
@@ -260,7 +260,7 @@ namespace Pelrira.Reports{
 				base(PelriraC.Lang==0 ? msgJp : msgEn ) {}
 	}
 }
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	/// <summary>
 	/// A closed set of attribute names read from saved layouts. The private constructor means the
@@ -417,10 +417,156 @@ namespace Pelrira.Reports
 
     }
 }
-namespace Pelrira.Reports
+namespace Pelrira.BarCode
 {
 	internal class Common {
 		internal bool Seihin = true;     // Pelrira.Reports.dllの正規出力ならばtrue
+
+		/// <summary>
+		/// Licence state read by every encoder before it draws: an expired trial or a stopped
+		/// licence makes the encoder throw.
+		/// </summary>
+		internal bool flgDateOut;
+		internal bool flgStopLicense;
+
+		/// <summary>
+		/// Resolution of image-file output in dots per inch; 0 until set (the encoders then take
+		/// 600 for a file).
+		/// </summary>
+		internal float dpi;
+
+		/// <summary>
+		/// Room left right of the symbol on an image canvas, in the unit of the canvas request
+		/// (the encoders set it for a check digit printed outside the bars).
+		/// </summary>
+		internal float RightMargin;
+
+		/// <summary>
+		/// A copy of these settings, so that an encoder can change dpi for one file and put the
+		/// old settings back afterwards.
+		/// </summary>
+		internal Common Clone(){
+			return (Common)MemberwiseClone();
+		}
+
+		/// <summary>
+		/// True when s is not empty and holds only the digits 0-9.
+		/// </summary>
+		internal bool IsNumeric(string s){
+			if (string.IsNullOrEmpty(s)) return false;
+			foreach (char c in s){
+				if (c < '0' || c > '9') return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Turns a row of modules ("1" dark, "0" light) into the widths of its runs, one digit
+		/// each, starting with a dark run: "1110010" gives "3211". A row that starts light begins
+		/// with "0".
+		/// </summary>
+		internal string bin2pat(string binary){
+			System.Text.StringBuilder pattern = new System.Text.StringBuilder();
+			char latch = '1';
+			int run = 0;
+			foreach (char c in binary){
+				if (c == latch){
+					run++;
+				}else{
+					pattern.Append(run);
+					latch = latch == '1' ? '0' : '1';
+					run = 1;
+				}
+			}
+			pattern.Append(run);
+			return pattern.ToString();
+		}
+
+		/// <summary>
+		/// The code an encoder draws, with its readable-text font and its height. Codes carry no
+		/// parameters of their own here, so the code is given back as it is (null as ""); a
+		/// missing font becomes the encoders' default Arial 9.
+		/// </summary>
+		internal string GetParaBarcodeOffice(string code, ref Font font, ref float height){
+			if (font == null) font = new Font("Arial", 9);
+			return code ?? "";
+		}
+
+		/// <summary>
+		/// Converts centimetres into unit, at dpi for pixels (96 while dpi is 0).
+		/// </summary>
+		internal float CmTo(GraphicsUnit unit, float cm){
+			return cm / 2.54f * UnitsPerInch(unit, Dpi);
+		}
+
+		/// <summary>
+		/// Converts a length in unit into pixels at dpi (96 while dpi is 0).
+		/// </summary>
+		internal float ToPixel(GraphicsUnit unit, float value){
+			return ToPixel(unit, value, Dpi);
+		}
+
+		/// <summary>
+		/// Canvas of image-file output: a white bitmap at the given dpi, holding the symbol box
+		/// (width x height, with x and RightMargin of room left and right of it) and, when the
+		/// text is written, one line of the font below it. The lengths are given in unit and come
+		/// back in pixels, the unit the returned Graphics draws in.
+		/// </summary>
+		internal Graphics GetCanvasAndGraphics(ref float x, ref float width, ref float height, GraphicsUnit unit, float dpi,
+			bool textWrite, Font font, ImageFormat format, ref Bitmap bmp){
+			float d = dpi > 0 ? dpi : 96f;
+			x = ToPixel(unit, x, d);
+			width = ToPixel(unit, width, d);
+			height = ToPixel(unit, height, d);
+			float right = ToPixel(unit, RightMargin, d);
+			float text = (textWrite && font != null) ? font.GetHeight(d) * 1.2f : 0;
+			bmp = new Bitmap(Math.Max(1, (int)Math.Ceiling(x + width + right)), Math.Max(1, (int)Math.Ceiling(height + text)),
+				PixelFormat.Format24bppRgb);
+			bmp.SetResolution(d, d);
+			Graphics g = Graphics.FromImage(bmp);
+			g.Clear(Color.White);
+			g.PageUnit = GraphicsUnit.Pixel;
+			return g;
+		}
+
+		internal Graphics GetCanvasAndGraphics(ref float width, ref float height, GraphicsUnit unit, float dpi,
+			bool textWrite, Font font, ImageFormat format, ref Bitmap bmp){
+			float x = 0;
+			return GetCanvasAndGraphics(ref x, ref width, ref height, unit, dpi, textWrite, font, format, ref bmp);
+		}
+
+		/// <summary>
+		/// As above for a canvas whose width is fixed by the caller (e.g. a wide one that is cut
+		/// to the drawn width before saving).
+		/// </summary>
+		internal Graphics GetCanvasAndGraphics(float width, ref float height, GraphicsUnit unit, float dpi,
+			bool textWrite, Font font, ImageFormat format, ref Bitmap bmp){
+			return GetCanvasAndGraphics(ref width, ref height, unit, dpi, textWrite, font, format, ref bmp);
+		}
+
+		internal Graphics GetCanvasAndGraphics(float width, float height, GraphicsUnit unit, float dpi,
+			bool textWrite, Font font, ImageFormat format, ref Bitmap bmp){
+			return GetCanvasAndGraphics(ref width, ref height, unit, dpi, textWrite, font, format, ref bmp);
+		}
+
+		private float Dpi {
+			get { return dpi > 0 ? dpi : 96f; }
+		}
+
+		private static float UnitsPerInch(GraphicsUnit unit, float dpi){
+			switch (unit){
+				case GraphicsUnit.Display: return 100f;
+				case GraphicsUnit.Document: return 300f;
+				case GraphicsUnit.Inch: return 1f;
+				case GraphicsUnit.Millimeter: return 25.4f;
+				case GraphicsUnit.Point: return 72f;
+				default: return dpi;	// Pixel, World
+			}
+		}
+
+		private static float ToPixel(GraphicsUnit unit, float value, float dpi){
+			return value / UnitsPerInch(unit, dpi) * dpi;
+		}
 
 		/// <summary>
 		/// Builds a rotation about the point (x, y + pHeight), which is pHeight further down the

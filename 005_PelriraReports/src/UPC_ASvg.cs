@@ -152,13 +152,13 @@ namespace Pelrira.Reports
 
 
         //黒Bar調整値
-        private int pKuroBarChousei;
+        private float pKuroBarChousei;
 
         /// <summary>
         /// 黒バーの補正値を取得/設定します。
         /// 初期値は0です。
         /// </summary>
-        public int KuroBarChousei
+        public float KuroBarChousei
         {
             get
             {
@@ -174,13 +174,13 @@ namespace Pelrira.Reports
 
 
         //白Bar調整値
-        private int pShiroBarChousei;
+        private float pShiroBarChousei;
 
         /// <summary>
         /// 白バーの補正値を取得/設定します。
         /// 初期値は0です。
         /// </summary>
-        public int ShiroBarChousei
+        public float ShiroBarChousei
         {
             get
             {

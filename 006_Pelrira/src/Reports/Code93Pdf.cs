@@ -329,7 +329,7 @@ namespace Pelrira.Reports
 					}
 				}
 			}
-			float tmpScale = cm.Seihin;
+			var se = cm.Seihin;
 			g.Dispose();
 			g_img.Dispose();
 		}
