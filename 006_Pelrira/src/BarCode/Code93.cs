@@ -388,10 +388,10 @@ namespace Pelrira.BarCode
 
             //チェックデジット
             CheckDigit cd = new CheckDigit();
-            // The first check character uses weights cycling up to 15 over the data. Its value is
+            // The first check character uses weights cycling up to 20 over the data. Its value is
             // turned into text and looked up in asc, so GetModulus47 must return something whose
             // string form is found there, otherwise errCode93BadChar is thrown.
-            string strCD = cd.GetModulus47(code, 15).ToString();
+            string strCD = cd.GetModulus47(code, 20).ToString();
 
             iAscIndex = asc.IndexOf(strCD);
             if (iAscIndex == -1)
@@ -413,8 +413,8 @@ namespace Pelrira.BarCode
             //チェックデジット２
             CheckDigit cd2 = new CheckDigit();
             // The second check character is computed over the data plus the first check character
-            // with weights cycling up to 20. For that reason it must come after strCD.
-            string strCD2 = cd2.GetModulus47(code + strCD, 20).ToString();
+            // with weights cycling up to 15. For that reason it must come after strCD.
+            string strCD2 = cd2.GetModulus47(code + strCD, 15).ToString();
 
             iAscIndex = asc.IndexOf(strCD2);
             if (iAscIndex == -1)
@@ -662,7 +662,7 @@ namespace Pelrira.BarCode
 
             //チェックデジット
             CheckDigit cd = new CheckDigit();
-            string strCD = cd.GetModulus47(code, 15).ToString();
+            string strCD = cd.GetModulus47(code, 20).ToString();
 
             pos = asc.IndexOf(strCD);
 
@@ -687,7 +687,7 @@ namespace Pelrira.BarCode
 
 			//チェックデジット２
 			CheckDigit cd2 = new CheckDigit();
-			string strCD2 = cd2.GetModulus47(code + strCD, 20).ToString();
+			string strCD2 = cd2.GetModulus47(code + strCD, 15).ToString();
 
 			pos = asc.IndexOf(strCD2);
             if (pos == -1)
@@ -983,7 +983,7 @@ namespace Pelrira.BarCode
 
                 //チェックデジット
                 CheckDigit cd = new CheckDigit();
-                string strCD = cd.GetModulus47(code, 15).ToString();
+                string strCD = cd.GetModulus47(code, 20).ToString();
 
                 pos = asc.IndexOf(strCD);
 				if (pos == -1)
@@ -1012,7 +1012,7 @@ namespace Pelrira.BarCode
 
                 //チェックデジット２
                 CheckDigit cd2 = new CheckDigit();
-                string strCD2 = cd2.GetModulus47(code + strCD, 20).ToString();
+                string strCD2 = cd2.GetModulus47(code + strCD, 15).ToString();
 
                 pos = asc.IndexOf(strCD2);
 				if (pos == -1)

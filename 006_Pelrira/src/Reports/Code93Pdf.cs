@@ -251,9 +251,9 @@ namespace Pelrira.Reports
 			// チェックデジット１印字	
 			CheckDigit ck = new CheckDigit();
 
-			// The first check character uses weight limit 15 over the data; its result must be a
+			// The first check character uses weight limit 20 over the data; its result must be a
 			// character in asc or it is rejected like bad input.
-			String tmpChar1 = ck.GetModulus47(aCode,15).ToString();	// チェックデジットはString型で得る
+			String tmpChar1 = ck.GetModulus47(aCode, 20).ToString();	// チェックデジットはString型で得る
 			int aPtn1 = asc.IndexOf(tmpChar1);	// バーコード文字の配列中の位置
 			if (aPtn1 == -1)
 			{
@@ -274,8 +274,8 @@ namespace Pelrira.Reports
 			// チェックデジット２印字	
 			CheckDigit ck2 = new CheckDigit();
 			// The second check character covers the data plus the first check character with
-			// weight limit 20, so it depends on tmpChar1 and must come after it.
-			String tmpChar2 = ck2.GetModulus47(aCode+tmpChar1,20).ToString();	// チェックデジットはString型で得る
+			// weight limit 15, so it depends on tmpChar1 and must come after it.
+			String tmpChar2 = ck2.GetModulus47(aCode+tmpChar1, 15).ToString();	// チェックデジットはString型で得る
 			int aPtn2 = asc.IndexOf(tmpChar2);	// バーコード文字の配列中の位置
 			if (aPtn2 == -1)
 			{

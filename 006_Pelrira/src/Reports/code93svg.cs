@@ -455,7 +455,7 @@ namespace Pelrira.Reports
                 // Computed in both passes because the check characters take width that pass 0 must
                 // count. The value is matched by its string form against asc. If it is not found,
                 // errCode93BadChar is thrown during pass 0, before any element is written.
-                String wCd1 = wCd.GetModulus47(wcode, 15).ToString();
+                String wCd1 = wCd.GetModulus47(wcode, 20).ToString();
                 int pos = asc.IndexOf(wCd1);
                 if (pos == -1)
                 {
@@ -493,7 +493,7 @@ namespace Pelrira.Reports
                 CheckDigit wCd2 = new CheckDigit();
                 // The second check character covers the data plus the first check character, so it
                 // has to be computed after wCd1.
-                String wCd3= (wCd2.GetModulus47(wcode + wCd1, 20).ToString());
+                String wCd3= (wCd2.GetModulus47(wcode + wCd1, 15).ToString());
                 pos = asc.IndexOf(wCd3);
 
                 if (pos == -1)
