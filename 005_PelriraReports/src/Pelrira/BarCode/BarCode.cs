@@ -29,7 +29,14 @@ namespace Pelrira.BarCode {
 		/// </summary>
 		/// <param name="s">プリントパラメータ</param>
 		internal errCode128BadChar(Exception innerException, string s) : base(
-			((int)Pelrira.PelriraC.Lang == 0) ? msgJp1 + s + msgJp2 : msgEn1 + s + msgEn2, innerException) {
+			((int)Pelrira.PelriraC.Lang == 0) ? msgJp1 + s + msgJp2 + Hex(s) + msgJp3 : msgEn1 + s + msgEn2 + Hex(s) + msgEn3, innerException) {
+		}
+
+		/// <summary>The character codes of s in hexadecimal, e.g. "7F".</summary>
+		internal static string Hex(string s) {
+			string h = "";
+			foreach (char c in s) { h += ((int)c).ToString("X2"); }
+			return h;
 		}
 	}
 
@@ -54,7 +61,7 @@ namespace Pelrira.BarCode {
 		/// </summary>
 		/// <param name="s">プリントパラメータ</param>
 		internal errGS1_128BadChar(Exception innerException, string s) : base(
-			((int)Pelrira.PelriraC.Lang == 0) ? msgJp1 + s + msgJp2 : msgEn1 + s + msgEn2, innerException) {
+			((int)Pelrira.PelriraC.Lang == 0) ? msgJp1 + s + msgJp2 + errCode128BadChar.Hex(s) + msgJp3 : msgEn1 + s + msgEn2 + errCode128BadChar.Hex(s) + msgEn3, innerException) {
 		}
 	}
 #endregion
