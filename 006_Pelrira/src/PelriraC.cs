@@ -3,9 +3,9 @@ namespace Pelrira
     /// <summary>
     /// Settings shared by the whole suite. Lang picks the language of every message the runtime
     /// builds (the err* exceptions): Ja (0) gives Japanese, any other value English.
-    /// The designer adds its own members to this class in PelriraC.Designer.cs.
+    /// The designer's Pelrira.Text.PelriraC derives from it and adds the designer's own members.
     /// </summary>
-    public static partial class PelriraC
+    public partial class PelriraC
     {
         /// <summary>Languages of the messages.</summary>
         public enum enmLang
