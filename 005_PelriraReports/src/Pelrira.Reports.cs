@@ -520,8 +520,10 @@ namespace Pelrira.BarCode
 			height = ToPixel(unit, height, d);
 			float right = ToPixel(unit, RightMargin, d);
 			float text = (textWrite && font != null) ? font.GetHeight(d) * 1.2f : 0;
-			bmp = new Bitmap(Math.Max(1, (int)Math.Ceiling(x + width + right)), Math.Max(1, (int)Math.Ceiling(height + text)),
-				PixelFormat.Format24bppRgb);
+			// A canvas asked for wider than any symbol (to be cut to the drawn width) is held to
+			// 32767 pixels, the widest bitmap libgdiplus draws on.
+			int w = (int)Math.Min(32767, Math.Max(1, Math.Ceiling(x + width + right)));
+			bmp = new Bitmap(w, Math.Max(1, (int)Math.Ceiling(height + text)), PixelFormat.Format24bppRgb);
 			bmp.SetResolution(d, d);
 			Graphics g = Graphics.FromImage(bmp);
 			g.Clear(Color.White);
