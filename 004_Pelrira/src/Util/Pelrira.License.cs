@@ -298,6 +298,10 @@ namespace Pelrira.Util
                     {
                         Path = Path.Substring(8);
                     }
+                    else
+                    {
+                        Path = new Uri(Path).LocalPath;
+                    }
                     Path = System.IO.Path.GetDirectoryName(Path);
 
                     myFileName_ = FileFormat.Replace("%%%%%%%%%%", myLicenseID_);

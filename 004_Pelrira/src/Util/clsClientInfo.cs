@@ -431,6 +431,10 @@ namespace Pelrira.Util
                 {
                     actualPath = actualPath.Substring(8);
                 }
+                else
+                {
+                    actualPath = new Uri(actualPath).LocalPath;
+                }
 
                 actualPath = System.IO.Path.GetDirectoryName(actualPath);
             }

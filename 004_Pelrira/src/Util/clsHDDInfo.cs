@@ -30,13 +30,17 @@ namespace Pelrira.Util
         internal string xGetHDDSerialNumber()
         {
             string myReturnValue = "";
-            //Collection Class
-            ManagementObjectSearcher os_searcher = new ManagementObjectSearcher("Select * from Win32_OperatingSystem");
-
             // ProductName Like "Harddisk0" の場合 Harddisk0 よりシリアルナンバー取得
             string ProductName = "";
             string HDDModel = "";
             string HDDSerialNo = "";
+
+            // Without WMI (e.g. under Mono) the query throws; model and serial stay empty and the
+            // fallback below runs.
+            try
+            {
+            //Collection Class
+            ManagementObjectSearcher os_searcher = new ManagementObjectSearcher("Select * from Win32_OperatingSystem");
 
             // The operating system's Name contains the boot device, for example
             // ...|\Device\Harddisk0\Partition1. The single character after "Harddisk" picks the
@@ -64,6 +68,12 @@ namespace Pelrira.Util
                     HDDModel = mo["Model"].ToString().Trim();
                     HDDSerialNo = pm["SerialNumber"].ToString().Trim();
                 }
+            }
+            }
+            catch
+            {
+                HDDModel = "";
+                HDDSerialNo = "";
             }
 
             myReturnValue = HDDModel;
@@ -99,6 +109,9 @@ namespace Pelrira.Util
         private void _Initialize()
         {
             myHDDCollection_ = new ArrayList();
+            // Without WMI (e.g. under Mono) the queries throw and the list stays empty.
+            try
+            {
             //Start the Finding process, find the HDD model name and host bus type
             ManagementObjectSearcher searcher =
                 new ManagementObjectSearcher("SELECT * FROM Win32_DiskDrive");
@@ -159,6 +172,10 @@ namespace Pelrira.Util
                 {
                     objHard.xHDDSerialNo = License.GetVDiskID();
                 }
+            }
+            }
+            catch
+            {
             }
         }
     }

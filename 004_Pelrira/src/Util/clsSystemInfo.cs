@@ -169,6 +169,10 @@ namespace Pelrira.Util
                 {
                     myProgramDir_ = System.IO.Path.GetDirectoryName(Path.Substring(8));
                 }
+                else
+                {
+                    myProgramDir_ = System.IO.Path.GetDirectoryName(new Uri(Path).LocalPath);
+                }
 
                 // GetFullPath resolves "../", so for a program in C:\App\Bin the base becomes
                 // C:\App\.

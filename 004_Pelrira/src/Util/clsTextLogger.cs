@@ -67,6 +67,8 @@ namespace Pelrira.Util {
 						データフォルダ = System.Reflection.Assembly.GetAssembly(typeof(clsTextLogger)).CodeBase;
 						if (Environment.OSVersion.Platform.ToString().ToLower().StartsWith("win")) {
 							データフォルダ = Path.GetDirectoryName(データフォルダ.Substring(8));
+						} else {
+							データフォルダ = Path.GetDirectoryName(new Uri(データフォルダ).LocalPath);
 						}
 					}
 

@@ -473,11 +473,11 @@ namespace Pelrira.Util
 						regkeyLM.SetValue("Remote", remote);
 						if(myIntVer_ >= 8)
 						{
-							regkey.SetValue("Remote2", remote2);
+							regkeyLM.SetValue("Remote2", remote2);
 						}
 						else
 						{
-							regkey.SetValue("Remote2", "");
+							regkeyLM.SetValue("Remote2", "");
 						}
 
 						// 終了処理
@@ -491,11 +491,11 @@ namespace Pelrira.Util
 							regkeyLM.SetValue("Remote", remote);
 							if(myIntVer_ >= 8)
 							{
-								regkey.SetValue("Remote2", remote2);
+								regkeyLM.SetValue("Remote2", remote2);
 							}
 							else
 							{
-								regkey.SetValue("Remote2", "");
+								regkeyLM.SetValue("Remote2", "");
 							}
 
 							// 終了処理
@@ -732,11 +732,11 @@ namespace Pelrira.Util
 					regkeyLM.SetValue("Remote", remote);
 					if(myIntVer_ >= 8)
 					{
-						regkey.SetValue("Remote2", remote2);
+						regkeyLM.SetValue("Remote2", remote2);
 					}
 					else
 					{
-						regkey.SetValue("Remote2", "");
+						regkeyLM.SetValue("Remote2", "");
 					}
 
 					// 終了処理
@@ -750,11 +750,11 @@ namespace Pelrira.Util
 						regkeyLM.SetValue("Remote", remote);
 						if(myIntVer_ >= 8)
 						{
-							regkey.SetValue("Remote2", remote2);
+							regkeyLM.SetValue("Remote2", remote2);
 						}
 						else
 						{
-							regkey.SetValue("Remote2", "");
+							regkeyLM.SetValue("Remote2", "");
 						}
 						
 						// 終了処理
@@ -793,11 +793,11 @@ namespace Pelrira.Util
 
 					if(myIntVer_ >= 8)
 					{
-						regkey.SetValue("Remote2", remote2);
+						regkeyLM.SetValue("Remote2", remote2);
 					}
 					else
 					{
-						regkey.SetValue("Remote2", "");
+						regkeyLM.SetValue("Remote2", "");
 					}
 					// 終了処理
 					regkeyLM.Close();
@@ -811,11 +811,11 @@ namespace Pelrira.Util
 
 						if(myIntVer_ >= 8)
 						{
-							regkey.SetValue("Remote2", remote2);
+							regkeyLM.SetValue("Remote2", remote2);
 						}
 						else
 						{
-							regkey.SetValue("Remote2", "");
+							regkeyLM.SetValue("Remote2", "");
 						}
 
 						// 終了処理
@@ -838,6 +838,9 @@ namespace Pelrira.Util
 		{
 			string stResult = "";
 
+			//　WMIが無い環境(Mono等)では例外となるため、モデル・シリアル無しとして下の代替IDへ進む
+			try
+			{
 			ManagementObjectSearcher os = new ManagementObjectSearcher("Select * from Win32_OperatingSystem");
 
 			string OSName     = "";
@@ -869,6 +872,12 @@ namespace Pelrira.Util
 					Model        = mo["Model"].ToString().Trim();
 					SerialNumber = WmiHDD["SerialNumber"].ToString().Trim();
 				}
+			}
+			}
+			catch
+			{
+				Model = "";
+				SerialNumber = "";
 			}
 
 			stResult  = Model;
@@ -998,11 +1007,11 @@ namespace Pelrira.Util
 
 						if(myIntVer_ >= 8)
 						{
-							regkey.SetValue("Remote2", remote2);
+							regkeyLM.SetValue("Remote2", remote2);
 						}
 						else
 						{
-							regkey.SetValue("Remote2", "");
+							regkeyLM.SetValue("Remote2", "");
 						}
 
 						// 終了処理
@@ -1017,11 +1026,11 @@ namespace Pelrira.Util
 
 							if(myIntVer_ >= 8)
 							{
-								regkey.SetValue("Remote2", remote2);
+								regkeyLM.SetValue("Remote2", remote2);
 							}
 							else
 							{
-								regkey.SetValue("Remote2", "");
+								regkeyLM.SetValue("Remote2", "");
 							}
 
 							// 終了処理
