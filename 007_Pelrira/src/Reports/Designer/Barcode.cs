@@ -64,8 +64,7 @@ namespace Pelrira.Reports.Designer
             newObj.ShiroBarChousei = System.Convert.ToInt16(reader.GetAttribute(PmXmlAttr.ShiroBarChousei.Name));
 
             // An unknown or missing Kind string leaves the constructor default, Code128. "ZIP" is
-            // an accepted alias for 郵便カスタマバーコード. UPC_A and UPC_E have no case here, so after a
-            // save and reload they come back as Code128.
+            // an accepted alias for 郵便カスタマバーコード.
             switch (reader.GetAttribute(PmXmlAttr.Kind.Name) ?? "")
             {
                 case "Code128":
@@ -85,6 +84,12 @@ namespace Pelrira.Reports.Designer
                     break;
                 case "JAN8":
                     newObj.Kind = PelriraBarKind.JAN8;
+                    break;
+                case "UPC_A":
+                    newObj.Kind = PelriraBarKind.UPC_A;
+                    break;
+                case "UPC_E":
+                    newObj.Kind = PelriraBarKind.UPC_E;
                     break;
                 case "Matrix2of5":
                     newObj.Kind = PelriraBarKind.Matrix2of5;

@@ -163,6 +163,11 @@ namespace Pelrira.Reports.Designer
         縦書き
     }
 
+    public delegate void VoidEventHandler();
+}
+
+namespace Pelrira.Text
+{
     /// <summary>
     /// Text encodings that can be selected. Values follow declaration order.
     /// </summary>
@@ -175,6 +180,4 @@ namespace Pelrira.Reports.Designer
         UTF16,
         US_ASCII
     }
-
-    public delegate void VoidEventHandler();
 }
