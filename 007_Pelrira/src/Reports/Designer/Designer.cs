@@ -28,21 +28,6 @@ namespace Pelrira.Reports.Designer
             Writer.Write(" " + attr.Name + "=\"" + value + "\"");
         }
 
-        internal new void WriteAttribute(PmXmlAttr attr, float value)
-        {
-            base.WriteAttribute(attr, value);
-        }
-
-        internal new void WriteAttribute(PmXmlAttr attr, int value)
-        {
-            base.WriteAttribute(attr, value);
-        }
-
-        internal new void WriteAttribute(PmXmlAttr attr, bool value)
-        {
-            base.WriteAttribute(attr, value);
-        }
-
         /// <summary>
         /// Text as it is, e.g. "&gt;" to close a start tag before content.
         /// </summary>

@@ -25,7 +25,6 @@ namespace Pelrira.Text
         /// </summary>
         public static class Language
         {
-            public const enmLang Japanese = enmLang.Ja;
             public const enmLang English = enmLang.En;
         }
 
