@@ -66,7 +66,10 @@ namespace Pelrira.Tests
                 Assert.Equal(-1, form.LicenseStatus());
                 Assert.False(form.HasLicense);
                 Assert.False(File.Exists(lf.FileName));
-                Assert.False(File.Exists(Path.Combine(Path.GetDirectoryName(typeof(frmLicense_en).Assembly.Location), "Pelrira." + lf.Id + ".dll")));
+                string bin = Path.GetDirectoryName(typeof(frmLicense_en).Assembly.Location);
+                Assert.False(File.Exists(Path.Combine(bin, "Pelrira." + lf.Id + ".dll")));
+                Assert.Contains("ライセンスファイルが存在しません！(" + lf.FileName + ")",
+                    File.ReadAllText(Path.Combine(bin, "Lambda.log"), System.Text.Encoding.Unicode));
             }
         }
 
