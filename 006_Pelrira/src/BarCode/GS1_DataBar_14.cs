@@ -1095,12 +1095,12 @@ namespace Pelrira.BarCode
             {
                 if (i == 0 || i == 2)
                 {
-                    getWidths(vOdd[i], modules_odd[dataGroup[i]], 4, widest_odd[dataGroup[i]], 1);
+                    getWidths(vOdd[i], modules_odd[dataGroup[i]], 4, widest_odd[dataGroup[i]], 1, widths);
                     dataWidths[0, i] = widths[0];
                     dataWidths[2, i] = widths[1];
                     dataWidths[4, i] = widths[2];
                     dataWidths[6, i] = widths[3];
-                    getWidths(vEven[i], modules_even[dataGroup[i]], 4, widest_even[dataGroup[i]], 0);
+                    getWidths(vEven[i], modules_even[dataGroup[i]], 4, widest_even[dataGroup[i]], 0, widths);
                     dataWidths[1, i] = widths[0];
                     dataWidths[3, i] = widths[1];
                     dataWidths[5, i] = widths[2];
@@ -1108,12 +1108,12 @@ namespace Pelrira.BarCode
                 }
                 else
                 {
-                    getWidths(vOdd[i], modules_odd[dataGroup[i]], 4, widest_odd[dataGroup[i]], 0);
+                    getWidths(vOdd[i], modules_odd[dataGroup[i]], 4, widest_odd[dataGroup[i]], 0, widths);
                     dataWidths[0, i] = widths[0];
                     dataWidths[2, i] = widths[1];
                     dataWidths[4, i] = widths[2];
                     dataWidths[6, i] = widths[3];
-                    getWidths(vEven[i], modules_even[dataGroup[i]], 4, widest_even[dataGroup[i]], 1);
+                    getWidths(vEven[i], modules_even[dataGroup[i]], 4, widest_even[dataGroup[i]], 1, widths);
                     dataWidths[1, i] = widths[0];
                     dataWidths[3, i] = widths[1];
                     dataWidths[5, i] = widths[2];
@@ -1619,7 +1619,7 @@ namespace Pelrira.BarCode
         /// intermediate value small. After k factors have been multiplied, the running value is
         /// always divisible by k. For example, 5 choose 2 runs 5/1 = 5, then 20/2 = 10.
         /// </summary>
-        private int getCombinations(int n, int r)
+        internal static int getCombinations(int n, int r)
         {
             int i, j, maxDenom, minDenom;
             if (n - r > r)
@@ -1656,7 +1656,7 @@ namespace Pelrira.BarCode
         /// are not counted. Results go into the shared widths array, and the last element takes
         /// whatever modules remain.
         /// </summary>
-        private void getWidths(int val, int n, int elements, int maxWidth, int noNarrow)
+        internal static void getWidths(int val, int n, int elements, int maxWidth, int noNarrow, int[] widths)
         {
             int bar, elmWidth, mxwElement, subVal, lessVal;
             int narrowMask = 0;

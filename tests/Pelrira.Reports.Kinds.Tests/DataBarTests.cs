@@ -1,0 +1,120 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using Pelrira.BarCode;
+using Pelrira.Reports;
+using Xunit;
+using ZXing;
+
+namespace Pelrira.Reports.Kinds.Tests
+{
+    /// <summary>GS1 DataBar Limited and Expanded (+ Stacked) on screen and into PDF.</summary>
+    public class DataBarTests
+    {
+        private const string Expanded = "(01)98898765432106(3202)012345(15)991231";
+
+        private static string Read(Bitmap bmp)
+        {
+            var reader = new BarcodeReader();
+            reader.Options.TryHarder = true;
+            reader.Options.PossibleFormats = new[] { BarcodeFormat.RSS_EXPANDED };
+            Result r = reader.Decode(bmp);
+            return r == null ? null : r.Text;
+        }
+
+        private static Bitmap Canvas(int width, int height, out Graphics g)
+        {
+            var bmp = new Bitmap(width, height);
+            g = Graphics.FromImage(bmp);
+            g.Clear(Color.White);
+            g.PageUnit = GraphicsUnit.Pixel;
+            return bmp;
+        }
+
+        /// <summary>Modules of one pixel row: "1" where the pixel is dark.</summary>
+        private static string Modules(Bitmap bmp, int x, int y, int module, int count)
+        {
+            return new string(Enumerable.Range(0, count).Select(i => bmp.GetPixel(x + i * module, y).R < 128 ? '1' : '0').ToArray());
+        }
+
+        [Fact]
+        public void Limited_DrawsTheSpecificationExample()
+        {
+            // ISO/IEC 24724:2011 Figure 7, (01)15012345678907, and its five light modules at the end.
+            const string figure7 = "0100011001100011011010100111010010101101001101001001011000110111001100110100000";
+            DataBarSymbol s = GS1_DataBar_Limited.EncodeLimited("1501234567890");
+            Assert.Equal("(01)15012345678907", s.Text);
+            Assert.Equal(79, s.Modules);
+            Bitmap bmp = Canvas(300, 80, out Graphics g);
+            new GS1_DataBar_Limited(g).DrawDelicate("1501234567890", 10, 10, 3, 40);
+            Assert.Equal(figure7, Modules(bmp, 11, 20, 3, 79));
+        }
+
+        [Theory]
+        [InlineData("12345678901234")]   // 14 digits: the check digit is worked out, not given
+        [InlineData("12345A")]
+        [InlineData("2000000000000")]    // Limited holds GTINs that start with 0 or 1
+        public void Limited_RejectsBadCodes(string code)
+        {
+            Bitmap bmp = Canvas(300, 80, out Graphics g);
+            Assert.Throws<Exception>(() => new GS1_DataBar_Limited(g).Draw(code, 10, 10, 237, 40));
+        }
+
+        [Theory]
+        [InlineData(Expanded, Expanded)]                                           // method 1, numeric
+        [InlineData("{FNC1}0114938365260100{AI}17120930{FNC1}102D", "(01)14938365260100(17)120930(10)2D")]
+        [InlineData("(10)AB-12/x.y(21)1234567(240)Kg 5%", "(10)AB-12/x.y(21)1234567(240)Kg 5%")]   // method 00, FNC1s, all three modes
+        public void Expanded_DrawsReadableSymbol(string code, string read)
+        {
+            DataBarSymbol s = GS1_DataBar_Expanded.EncodeExpanded(code, false);
+            Bitmap bmp = Canvas(s.Modules * 2 + 40, 90, out Graphics g);
+            new GS1_DataBar_Expanded(g).Draw(code, 20, 10, s.Modules * 2, 50);
+            Assert.Equal(read, Read(bmp));
+        }
+
+        [Theory]
+        [InlineData(Expanded, 3)]              // 10 data characters + check: 6 pairs, the middle row right to left
+        [InlineData("(01)98898765432106", 2)]  // 3 pairs: the short last row stays left to right, one module in
+        public void ExpandedStacked_RowsOfFourSegments_AreReadBack(string code, int rows)
+        {
+            DataBarSymbol s = GS1_DataBar_Expanded.EncodeExpanded(code, true);
+            Assert.Equal(rows * 4 - 3, s.Heights.Count);
+            Assert.Equal(rows, s.Heights.Count(h => h < 0));
+            Assert.Equal(4 + 49 * 2, s.Modules);
+            Bitmap bmp = Canvas(300, 60 * rows + 40, out Graphics g);
+            var bc = new GS1_DataBar_Expanded(g) { SymbolType = GS1_DataBar_Expanded.DatabarType.STACKED };
+            bc.DrawDirect(code, 20, 10, s.Modules * 2, 60 * rows);
+            Assert.Equal(code, Read(bmp));
+        }
+
+        [Theory]
+        [InlineData("(01)98898765432107")]          // wrong GTIN check digit
+        [InlineData("(01)9889876543210")]           // 13 digits
+        [InlineData("(10)AB#C")]                     // not in the GS1 character set
+        [InlineData("98898765432106")]               // no application identifier
+        [InlineData("(10)123456789012345678901234567890123456789012345678901234567890123456789012345678")]   // over 21 characters
+        public void Expanded_RejectsBadCodes(string code)
+        {
+            Assert.Throws<Exception>(() => GS1_DataBar_Expanded.EncodeExpanded(code, false));
+        }
+
+        [Fact]
+        public void Pdf_PlacesTheSymbolPicture()
+        {
+            var c = new Pelrira.Reports.Pdf.Contents(595, 842);
+            var pdf = new GS1_DataBar_Expanded_Pdf(c) { SymbolType = GS1_DataBar_Expanded.DatabarType.STACKED };
+            pdf.Draw(Expanded, 50, 50, 200, 60);
+            new GS1_DataBar_Limited_Pdf(c).Draw("1501234567890", 50, 200, 158, 20);
+            Assert.Equal(2, c.Images.Count);
+            Bitmap stacked = new Bitmap(c.Images[0].Width + 40, c.Images[0].Height + 40);
+            using (Graphics g = Graphics.FromImage(stacked))
+            {
+                g.Clear(Color.White);
+                g.DrawImageUnscaled(c.Images[0], 20, 20);
+            }
+            Assert.Equal(Expanded, Read(stacked));
+            Assert.Equal(158, c.Images[1].Width);
+            Assert.Equal(GS1_DataBar_Limited.EncodeLimited("1501234567890").Rows[0], Modules(c.Images[1], 0, 5, 2, 74));
+        }
+    }
+}
