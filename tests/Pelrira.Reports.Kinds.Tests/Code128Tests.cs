@@ -50,7 +50,7 @@ namespace Pelrira.Reports.Kinds.Tests
             if (check >= 0) Assert.Equal(check, enc.CheckValue);
             Assert.Equal(code, enc.Text);
             Bitmap bmp = Canvas(700, 140, out Graphics g);
-            var bc = new Code128(g);
+            IBarCode bc = PmDefBarcodeCreator.CreateBarcode(PmBarcodeType.Code128, g);
             bc.Draw(code, 40, 10, 600, 80);
             Assert.Equal(code, Read(bmp));
         }
@@ -108,9 +108,12 @@ namespace Pelrira.Reports.Kinds.Tests
             // Without a leading {FNC1} the symbol still begins with one.
             Assert.Equal(new[] { 105, 102, 10, 20 }, Code128Encoder.Encode("1020", true).Values.Take(4));
 
-            Bitmap bmp = Canvas(800, 140, out Graphics g);
-            new EAN128(g).Draw(Gs1Code, 40, 10, 700, 80);
-            Assert.Equal(Gs1Read, Read(bmp));
+            foreach (PmBarcodeType kind in new[] { PmBarcodeType.UCCEAN128, PmBarcodeType.GS1_128 })
+            {
+                Bitmap bmp = Canvas(800, 140, out Graphics g);
+                PmDefBarcodeCreator.CreateBarcode(kind, g).Draw(Gs1Code, 40, 10, 700, 80);
+                Assert.Equal(Gs1Read, Read(bmp));
+            }
         }
 
         [Fact]
@@ -134,14 +137,19 @@ namespace Pelrira.Reports.Kinds.Tests
         {
             var doc = new Pdf.Document();
             Pdf.Contents c = doc.AddPage(Pdf.Document.A4Width, Pdf.Document.A4Height);
-            new GS1_128(c).Draw(Gs1Code, 50, 50, 300, 40);
-            new Code128Pdf(c) { TextKintou = true }.DrawDelicate("AB123456cd", 50, 150, 1, 40);
-            Assert.Equal(2, c.Images.Count);
+            PmDefBarcodeCreator.CreateBarcodePdf(PmBarcodeType.GS1_128, c).Draw(Gs1Code, 50, 50, 300, 40);
+            IBarCode code128 = PmDefBarcodeCreator.CreateBarcodePdf(PmBarcodeType.Code128, c);
+            code128.TextKintou = true;
+            code128.DrawDelicate("AB123456cd", 50, 150, 1, 40);
+            ((EAN128Pdf)PmDefBarcodeCreator.CreateBarcodePdf(PmBarcodeType.Convi, c)).DrawConvenience(ConviCode, 50, 250, 40);
+            Assert.Equal(3, c.Images.Count);
             Assert.Equal(Gs1Read, Read(Padded(c.Images[0])));
             Assert.Equal("AB123456cd", Read(Padded(c.Images[1])));
             string ops = Encoding.ASCII.GetString(c.ToBytes());
             Assert.Contains("((01)) Tj", ops.Replace("\\(", "(").Replace("\\)", ")"));
             Assert.Contains("(c) Tj", ops);
+            Assert.Contains("(040131-0-029500-6) Tj", ops);
+            Assert.Equal("]C1" + ConviCode.Substring(6), Read(Padded(c.Images[2])));
         }
 
         /// <summary>The PDF picture (2 px a module, 2 px high) on a taller white canvas with quiet zones.</summary>
@@ -158,7 +166,7 @@ namespace Pelrira.Reports.Kinds.Tests
         public void Svg_WritesOneLinePerBar()
         {
             var sw = new StringWriter();
-            new EAN128Svg(new PmSvgOutput(sw)) { TextKintou = false }.Draw(Gs1Code, 10, 5, 120, 15);
+            PmDefBarcodeCreator.CreateBarcodeSvg(PmBarcodeType.UCCEAN128, new PmSvgOutput(sw)).Draw(Gs1Code, 10, 5, 120, 15);
             XElement svg = XElement.Parse("<svg>" + sw + "</svg>");
             Assert.Contains(svg.Elements("text"), t => t.Value == "(17)");
             // Paint the lines (x in px, stroke-width in px) and read them back.
