@@ -8,10 +8,10 @@ using ZXing;
 
 namespace Pelrira.Reports.Kinds.Tests
 {
-    /// <summary>GS1 DataBar Limited and Expanded (+ Stacked) on screen and into PDF.</summary>
+    /// <summary>GS1 DataBar Limited and Expanded (+ Stacked) on screen and into PDF, as PmDefBarcodeCreator builds them.</summary>
     public class DataBarTests
     {
-        private const string Expanded = "(01)98898765432106(3202)012345(15)991231";
+        private const string Expanded = "(01)18898765432100(3202)012345(15)991231";
 
         private static string Read(Bitmap bmp)
         {
@@ -46,7 +46,7 @@ namespace Pelrira.Reports.Kinds.Tests
             Assert.Equal("(01)15012345678907", s.Text);
             Assert.Equal(79, s.Modules);
             Bitmap bmp = Canvas(300, 80, out Graphics g);
-            new GS1_DataBar_Limited(g).DrawDelicate("1501234567890", 10, 10, 3, 40);
+            PmDefBarcodeCreator.CreateBarcode(PmBarcodeType.DatabarLimited, g).DrawDelicate("1501234567890", 10, 10, 3, 40);
             Assert.Equal(figure7, Modules(bmp, 11, 20, 3, 79));
         }
 
@@ -61,15 +61,30 @@ namespace Pelrira.Reports.Kinds.Tests
         }
 
         [Theory]
-        [InlineData(Expanded, Expanded)]                                           // method 1, numeric
+        [InlineData(Expanded, Expanded)]                                           // method 1, numeric field
         [InlineData("{FNC1}0114938365260100{AI}17120930{FNC1}102D", "(01)14938365260100(17)120930(10)2D")]
         [InlineData("(10)AB-12/x.y(21)1234567(240)Kg 5%", "(10)AB-12/x.y(21)1234567(240)Kg 5%")]   // method 00, FNC1s, all three modes
         public void Expanded_DrawsReadableSymbol(string code, string read)
         {
             DataBarSymbol s = GS1_DataBar_Expanded.EncodeExpanded(code, false);
             Bitmap bmp = Canvas(s.Modules * 2 + 40, 90, out Graphics g);
-            new GS1_DataBar_Expanded(g).Draw(code, 20, 10, s.Modules * 2, 50);
+            PmDefBarcodeCreator.CreateBarcode(PmBarcodeType.DatabarExpanded, g).Draw(code, 20, 10, s.Modules * 2, 50);
             Assert.Equal(read, Read(bmp));
+        }
+
+        [Theory]
+        [InlineData("(01)90012345678908(3103)032767", 5)]              // 0100: weight in 15 bits
+        [InlineData("(01)90012345678908(3203)022767", 5)]              // 0101
+        [InlineData("(01)90012345678908(3209)099999(17)251231", 7)]    // 0111 + date in 16 bits
+        [InlineData("(01)90012345678908(3933)97812", 6)]               // 01101: currency in 10 bits
+        [InlineData("(01)10012345678902(3103)032767", 7)]              // indicator 1: method 1
+        public void Expanded_VariableMeasure_TakesTheShortMethods(string code, int dataCharacters)
+        {
+            DataBarSymbol s = GS1_DataBar_Expanded.EncodeExpanded(code, false);
+            Assert.Equal(211 * (dataCharacters + 1 - 4), s.Check - s.Check % 211);
+            Bitmap bmp = Canvas(s.Modules * 2 + 40, 90, out Graphics g);
+            new GS1_DataBar_Expanded(g).DrawDirect(code, 20, 10, s.Modules * 2, 50);
+            Assert.Equal(code, Read(bmp));
         }
 
         [Theory]
@@ -82,13 +97,13 @@ namespace Pelrira.Reports.Kinds.Tests
             Assert.Equal(rows, s.Heights.Count(h => h < 0));
             Assert.Equal(4 + 49 * 2, s.Modules);
             Bitmap bmp = Canvas(300, 60 * rows + 40, out Graphics g);
-            var bc = new GS1_DataBar_Expanded(g) { SymbolType = GS1_DataBar_Expanded.DatabarType.STACKED };
-            bc.DrawDirect(code, 20, 10, s.Modules * 2, 60 * rows);
+            PmDefBarcodeCreator.CreateBarcode(PmBarcodeType.DatabarExpandedStacked, g).DrawDirect(code, 20, 10, s.Modules * 2, 60 * rows);
             Assert.Equal(code, Read(bmp));
+            Assert.DoesNotContain('1', Modules(bmp, 20 + s.Modules * 2, 30, 1, 60));   // rows of 102 modules
         }
 
         [Theory]
-        [InlineData("(01)98898765432107")]          // wrong GTIN check digit
+        [InlineData("(01)18898765432101")]          // wrong GTIN check digit
         [InlineData("(01)9889876543210")]           // 13 digits
         [InlineData("(10)AB#C")]                     // not in the GS1 character set
         [InlineData("98898765432106")]               // no application identifier
@@ -102,10 +117,10 @@ namespace Pelrira.Reports.Kinds.Tests
         public void Pdf_PlacesTheSymbolPicture()
         {
             var c = new Pelrira.Reports.Pdf.Contents(595, 842);
-            var pdf = new GS1_DataBar_Expanded_Pdf(c) { SymbolType = GS1_DataBar_Expanded.DatabarType.STACKED };
-            pdf.Draw(Expanded, 50, 50, 200, 60);
-            new GS1_DataBar_Limited_Pdf(c).Draw("1501234567890", 50, 200, 158, 20);
+            PmDefBarcodeCreator.CreateBarcodePdf(PmBarcodeType.DatabarExpandedStacked, c).Draw(Expanded, 50, 50, 200, 60);
+            PmDefBarcodeCreator.CreateBarcodePdf(PmBarcodeType.DatabarLimited, c).Draw("1501234567890", 50, 200, 158, 20);
             Assert.Equal(2, c.Images.Count);
+            Assert.Equal((4 + 49 * 2) * 2, c.Images[0].Width);
             Bitmap stacked = new Bitmap(c.Images[0].Width + 40, c.Images[0].Height + 40);
             using (Graphics g = Graphics.FromImage(stacked))
             {

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.Text;
+using System.Text.RegularExpressions;
 
 namespace Pelrira.BarCode
 {
@@ -72,10 +73,10 @@ namespace Pelrira.BarCode
             List<string[]> elements = ParseElements(code);
             StringBuilder text = new StringBuilder();
             StringBuilder bits = new StringBuilder("0");
+            List<int> data = new List<int>();
             int first = 0;
             if (elements[0][0] == "01")
             {
-                // Method "1": the GTIN goes in 4 + 4 × 10 bits and its check digit is left out.
                 string gtin = elements[0][1];
                 if (gtin.Length != 14 || !new Common().IsNumeric(gtin))
                 {
@@ -85,20 +86,13 @@ namespace Pelrira.BarCode
                 {
                     throw new Exception("Invalid check digit in (01)");
                 }
-                bits.Append("1XX");
-                AppendBits(bits, gtin[0] - '0', 4);
-                for (int i = 1; i < 13; i += 3)
-                {
-                    AppendBits(bits, int.Parse(gtin.Substring(i, 3)), 10);
-                }
-                first = 1;
+                first = EncodeGtinMethod(elements, bits, data);
             }
             else
             {
                 // Method "00": every element goes into the general-purpose field.
                 bits.Append("00XX");
             }
-            List<int> data = new List<int>();
             for (int e = 0; e < elements.Count; e++)
             {
                 text.Append("(" + elements[e][0] + ")" + elements[e][1]);
@@ -124,8 +118,11 @@ namespace Pelrira.BarCode
             }
             // Variable-length field: odd count of symbol characters, more than 14 of them.
             int vls = bits.ToString().IndexOf('X');
-            bits[vls] = (dataChars + 1) % 2 == 1 ? '1' : '0';
-            bits[vls + 1] = dataChars + 1 > 14 ? '1' : '0';
+            if (vls > 0)
+            {
+                bits[vls] = (dataChars + 1) % 2 == 1 ? '1' : '0';
+                bits[vls + 1] = dataChars + 1 > 14 ? '1' : '0';
+            }
             // Padding: a latch out of numeric mode, then 00100 over and over.
             StringBuilder pad = new StringBuilder(numeric ? "0000" : "");
             while (pad.Length < dataChars * 12 - bits.Length)
@@ -165,7 +162,7 @@ namespace Pelrira.BarCode
 
             // Each pair as modules: left character, finder, right character mirrored. The
             // colours alternate from a light first element of pair 0; each pair has an odd
-            // number of elements, so the odd pairs start dark. fmask marks the 13 finder modules
+            // number of elements, so the odd pairs start dark. The mask marks the 13 finder modules
             // that the separator rows of the stacked form treat apart.
             string[] blocks = new string[pairs];
             string[] masks = new string[pairs];
@@ -229,6 +226,92 @@ namespace Pelrira.BarCode
                 previousReversed = reversed;
             }
             return symbol;
+        }
+
+        /// <summary>
+        /// Encodation of an element string that starts with (01) and a valid GTIN. With the
+        /// indicator digit 9 (variable measure) and only the elements below, the shorter methods
+        /// carry the GTIN in 40 bits (the 9 and the check digit left out): "0100" (3103) weight
+        /// up to 32767 in 15 bits; "0101" (3202) up to 9999 or (3203) up to 22767, + 10000, in 15
+        /// bits; "0111" + 3 bits (310x/320x) weight up to 99999, x × 100000 + weight in 20 bits,
+        /// and a date (11), (13), (15) or (17) as YY × 384 + (MM − 1) × 32 + DD in 16 bits (38400
+        /// without one); "01100" (392x) and "01101" (393x, with the ISO 4217 currency in 10 bits)
+        /// x in 2 bits, the price in the general-purpose field. Otherwise method "1": the first
+        /// digit in 4 bits, the next 12 in 40. Gives how many elements went in here; data gets
+        /// the general-purpose characters that follow from them.
+        /// </summary>
+        private static int EncodeGtinMethod(List<string[]> elements, StringBuilder bits, List<int> data)
+        {
+            string gtin = elements[0][1];
+            string ai = elements.Count > 1 ? elements[1][0] : "";
+            string value = elements.Count > 1 ? elements[1][1] : "";
+            int weight = value.Length == 6 && new Common().IsNumeric(value) ? int.Parse(value) : -1;
+            int date = -1;
+            int dateIndex = elements.Count == 3 ? Array.IndexOf(new string[] { "11", "13", "15", "17" }, elements[2][0]) : -1;
+            if (dateIndex >= 0 && elements[2][1].Length == 6 && new Common().IsNumeric(elements[2][1]))
+            {
+                int month = int.Parse(elements[2][1].Substring(2, 2));
+                int day = int.Parse(elements[2][1].Substring(4, 2));
+                if (month >= 1 && month <= 12 && day <= 31)
+                {
+                    date = int.Parse(elements[2][1].Substring(0, 2)) * 384 + (month - 1) * 32 + day;
+                }
+            }
+            string method = "1XX";
+            if (gtin[0] == '9' && elements.Count == 2 && ai == "3103" && weight >= 0 && weight <= 32767)
+            {
+                method = "0100";
+            }
+            else if (gtin[0] == '9' && elements.Count == 2 && weight >= 0 && ((ai == "3202" && weight <= 9999) || (ai == "3203" && weight <= 22767)))
+            {
+                method = "0101";
+            }
+            else if (gtin[0] == '9' && (elements.Count == 2 || date >= 0) && Regex.IsMatch(ai, "^3[12]0[0-9]$") && weight >= 0 && weight <= 99999)
+            {
+                method = "0111";
+            }
+            else if (gtin[0] == '9' && elements.Count == 2 && Regex.IsMatch(ai, "^39[23][0-3]$") && new Common().IsNumeric(value) && value.Length >= (ai[2] == '3' ? 4 : 1))
+            {
+                method = ai[2] == '2' ? "01100XX" : "01101XX";
+            }
+            bits.Append(method);
+            if (method == "1XX")
+            {
+                AppendBits(bits, gtin[0] - '0', 4);
+            }
+            else if (method == "0111")
+            {
+                AppendBits(bits, Math.Max(0, dateIndex) * 2 + (ai[1] == '2' ? 1 : 0), 3);
+            }
+            for (int i = 1; i < 13; i += 3)
+            {
+                AppendBits(bits, int.Parse(gtin.Substring(i, 3)), 10);
+            }
+            switch (method)
+            {
+                case "1XX":
+                    return 1;
+                case "0100":
+                case "0101":
+                    AppendBits(bits, weight + (ai == "3203" ? 10000 : 0), 15);
+                    return 2;
+                case "0111":
+                    AppendBits(bits, (ai[3] - '0') * 100000 + weight, 20);
+                    AppendBits(bits, date >= 0 ? date : 38400, 16);
+                    return elements.Count;
+                default:
+                    AppendBits(bits, ai[3] - '0', 2);
+                    if (ai[2] == '3')
+                    {
+                        AppendBits(bits, int.Parse(value.Substring(0, 3)), 10);
+                        value = value.Substring(3);
+                    }
+                    foreach (char c in value)
+                    {
+                        data.Add(c);
+                    }
+                    return 2;
+            }
         }
 
         /// <summary>
