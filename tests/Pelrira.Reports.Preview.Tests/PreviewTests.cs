@@ -1,0 +1,140 @@
+using System;
+using System.Diagnostics;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using System.Xml;
+using Pelrira.Reports.Preview;
+using Xunit;
+using ZXing;
+
+namespace Pelrira.Reports.Preview.Tests
+{
+    public class PreviewTests
+    {
+        static string Sample => Path.Combine(Path.GetDirectoryName(typeof(PreviewTests).Assembly.Location), "sample.prepe");
+
+        readonly string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "pelrira-preview-" + Guid.NewGuid())).FullName;
+
+        string Temp(string name) => Path.Combine(dir, name);
+
+        static string Run(string file, string args)
+        {
+            var psi = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true };
+            using (Process p = Process.Start(psi))
+            {
+                string output = p.StandardOutput.ReadToEnd();
+                p.WaitForExit();
+                Assert.Equal(0, p.ExitCode);
+                return output;
+            }
+        }
+
+        static string Read(Bitmap bmp, BarcodeFormat format)
+        {
+            var reader = new BarcodeReader();
+            reader.Options.TryHarder = true;
+            reader.Options.PossibleFormats = new[] { format };
+            return reader.Decode(bmp)?.Text;
+        }
+
+        /// <summary>The page of a print file at dpi, white, drawn as the window draws it.</summary>
+        static Bitmap Page(PrintFile file, float dpi)
+        {
+            var bmp = new Bitmap((int)(PrintFile.PageWidth / 25.4f * dpi), (int)(PrintFile.PageHeight / 25.4f * dpi));
+            bmp.SetResolution(dpi, dpi);
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                g.Clear(Color.White);
+                g.PageUnit = GraphicsUnit.Millimeter;
+                file.Draw(g);
+            }
+            return bmp;
+        }
+
+        /// <summary>Pixels of the colour in the box (mm) of a page drawn at dpi.</summary>
+        static int Count(Bitmap bmp, RectangleF mm, Func<Color, bool> match)
+        {
+            float k = bmp.HorizontalResolution / 25.4f;
+            int n = 0;
+            for (int y = (int)(mm.Top * k); y < (int)(mm.Bottom * k); y++)
+                for (int x = (int)(mm.Left * k); x < (int)(mm.Right * k); x++)
+                    if (match(bmp.GetPixel(x, y))) n++;
+            return n;
+        }
+
+        static bool Blue(Color c) => c.B > 150 && c.R < 100 && c.G < 100;
+
+        [Fact]
+        public void StartOpensThePrintFileInThePreviewWindow()
+        {
+            PreviewWindow shown = null;
+            int objects = -1;
+            var timer = new Timer { Interval = 200 };
+            timer.Tick += (s, e) =>
+            {
+                shown = Application.OpenForms.OfType<PreviewWindow>().FirstOrDefault();
+                if (shown == null) return;
+                timer.Stop();
+                objects = shown.Document.Objects.Count;
+                shown.Close();
+            };
+            timer.Start();
+            new ReportStartImpl().Run(new[] { Sample });
+            timer.Dispose();
+            // Two ArtText and two barcodes; the QR code and the line have no runtime class.
+            Assert.Equal(4, objects);
+            Assert.Equal("Pelrira.Reports.Preview - sample.prepe", shown.Text);
+        }
+
+        [Fact]
+        public void ScreenDrawsTheArtTextAndTheBarcodesInTheirBoxes()
+        {
+            PrintFile file = PrintFile.Load(Sample);
+            using (Bitmap page = Page(file, 200))
+            {
+                // The blue title fills its box (20, 20, 170 x 30) and stays out of the rest of the page.
+                Assert.True(Count(page, new RectangleF(20, 20, 170, 30), Blue) > 20000);
+                Assert.Equal(0, Count(page, new RectangleF(0, 55, 210, 242), Blue));
+                // The vertical text on its back colour, dark red.
+                Assert.True(Count(page, new RectangleF(20, 70, 20, 80), c => c.R > 100 && c.G < 30) > 5000);
+                Assert.Equal("Pelrira-128", Read(page.Clone(new Rectangle(400, 840, 960, 240), page.PixelFormat), BarcodeFormat.CODE_128));
+                Assert.Equal("4901234567894", Read(page.Clone(new Rectangle(400, 500, 600, 300), page.PixelFormat), BarcodeFormat.EAN_13));
+            }
+        }
+
+        [Fact]
+        public void SavesPdfXmlAndSvgThatReadBack()
+        {
+            PrintFile file = PrintFile.Load(Sample);
+            string pdf = Temp("out.pdf"), xml = Temp("out.xml"), svg = Temp("out.svg");
+            file.Save(pdf);
+            file.Save(xml);
+            file.Save(svg);
+
+            Assert.Contains("4901234567894", Run("pdftotext", "\"" + pdf + "\" -").Replace(" ", ""));
+            string png = Path.ChangeExtension(pdf, null);
+            Run("pdftoppm", "-r 200 -singlefile -png \"" + pdf + "\" \"" + png + "\"");
+            using (var page = new Bitmap(png + ".png"))
+            {
+                page.SetResolution(200, 200);
+                Assert.True(Count(page, new RectangleF(20, 20, 170, 30), Blue) > 20000);
+                Assert.Equal("Pelrira-128", Read(page.Clone(new Rectangle(400, 840, 960, 240), page.PixelFormat), BarcodeFormat.CODE_128));
+            }
+
+            PrintFile again = PrintFile.Load(xml);
+            Assert.Equal(file.Objects.Select(o => o.GetType()), again.Objects.Select(o => o.GetType()));
+            Assert.Equal("装飾文字", ((PmDefArtText)again.Objects[1]).Text);
+            Assert.Equal("Pelrira-128", ((PrintBarcode)again.Objects[3]).Code);
+            using (Bitmap a = Page(file, 50), b = Page(again, 50))
+                Assert.True(Enumerable.Range(0, a.Width * a.Height).All(i => a.GetPixel(i % a.Width, i / a.Width) == b.GetPixel(i % a.Width, i / a.Width)));
+
+            var doc = new XmlDocument();
+            doc.Load(svg);
+            Assert.Equal("svg", doc.DocumentElement.Name);
+            Assert.True(doc.GetElementsByTagName("line").Count > 40);
+            Assert.Contains("4901234567894", doc.DocumentElement.InnerText.Replace(" ", ""));
+        }
+    }
+}
