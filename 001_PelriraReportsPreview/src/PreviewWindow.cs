@@ -201,14 +201,8 @@ namespace Pelrira.Reports.Preview
             g.PageUnit = GraphicsUnit.Millimeter;
             g.ScaleTransform((float)zoom_, (float)zoom_);
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            try
-            {
-                Document.Draw(g);
-            }
-            catch (Exception ex)
-            {
-                message_.Text = ex.Message;
-            }
+            message_.Text = "";
+            Document.Draw(g, ex => message_.Text = ex.Message);
         }
 
         private void OpenDialog()

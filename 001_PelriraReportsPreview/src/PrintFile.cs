@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Text;
@@ -81,14 +82,30 @@ namespace Pelrira.Reports.Preview
             return new Font(r.GetAttribute(PmXmlAttr.FontName.Name) ?? FontFamily.GenericSansSerif.Name, size > 0 ? size : 9f, st);
         }
 
-        /// <summary>Draws the page on a Graphics whose page unit is the millimetre.</summary>
-        internal void Draw(Graphics g)
+        /// <summary>
+        /// Draws the page on a Graphics whose page unit is the millimetre. Given error, an object
+        /// that fails (e.g. a barcode whose code its kind refuses) is reported to it and the others
+        /// are still drawn; without it the failure is thrown.
+        /// </summary>
+        internal void Draw(Graphics g, Action<Exception> error = null)
         {
             ScreenDraw draw = new ScreenDraw(g);
             foreach (object o in Objects)
             {
-                if (o is IDrawObject) ((IDrawObject)o).DrawInstance(draw);
-                else ((PrintBarcode)o).Draw(g);
+                GraphicsState state = g.Save();
+                try
+                {
+                    if (o is IDrawObject) ((IDrawObject)o).DrawInstance(draw);
+                    else ((PrintBarcode)o).Draw(g);
+                }
+                catch (Exception ex) when (error != null)
+                {
+                    error(ex);
+                }
+                finally
+                {
+                    g.Restore(state);
+                }
             }
         }
 
@@ -131,7 +148,7 @@ namespace Pelrira.Reports.Preview
                         using (Graphics g = Graphics.FromImage(bmp))
                         {
                             g.PageUnit = GraphicsUnit.Millimeter;
-                            g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
+                            g.SmoothingMode = SmoothingMode.AntiAlias;
                             g.TranslateTransform(-r.X, -r.Y);
                             art.DrawInstance(new ScreenDraw(g));
                         }

@@ -105,6 +105,27 @@ namespace Pelrira.Reports.Preview.Tests
         }
 
         [Fact]
+        public void ABarcodeItsKindRefusesIsReportedAndTheRestStillDrawn()
+        {
+            string path = Temp("bad.prepe");
+            File.WriteAllText(path, "<PelriraReports><Barcode X=\"10\" Y=\"10\" Width=\"40\" Height=\"15\" Kind=\"JAN13\" Code=\"49ABC\" WriteDirect=\"True\" />"
+                + "<ArtText X=\"10\" Y=\"40\" Width=\"50\" Height=\"20\" FontName=\"IPAGothic\" Color=\"Blue\" Text=\"OK\" /></PelriraReports>");
+            PrintFile file = PrintFile.Load(path);
+            var errors = new System.Collections.Generic.List<Exception>();
+            using (var bmp = new Bitmap(400, 600))
+            using (Graphics g = Graphics.FromImage(bmp))
+            {
+                bmp.SetResolution(96, 96);
+                g.PageUnit = GraphicsUnit.Millimeter;
+                file.Draw(g, errors.Add);
+                Assert.Equal(GraphicsUnit.Millimeter, g.PageUnit);
+                Assert.IsType<Pelrira.BarCode.errJAN13BadChar>(Assert.Single(errors));
+                Assert.True(Count(bmp, new RectangleF(10, 40, 50, 20), Blue) > 1000);
+                Assert.Throws<Pelrira.BarCode.errJAN13BadChar>(() => file.Draw(g));
+            }
+        }
+
+        [Fact]
         public void SavesPdfXmlAndSvgThatReadBack()
         {
             PrintFile file = PrintFile.Load(Sample);
