@@ -87,6 +87,23 @@ namespace Pelrira.Reports.Kinds.Tests
             Assert.Equal(code, Read(bmp));
         }
 
+        [Fact]
+        public void Expanded_MatchesPublishedModulePatterns()
+        {
+            // The GS1 example (01)98898765432106(3202)012345(15)991231, method 0111 with a date.
+            Assert.Equal("01001000011000110110111111110000101110000110010100011010000001100010101111110000111010011100000010010100111110111001100011111100001011101100000100100100011110010110001011111111001110001101111010000101",
+                GS1_DataBar_Expanded.EncodeExpanded("(01)98898765432106(3202)012345(15)991231", false).Rows[0]);
+            // Stacked: 7 symbol characters, a full row of two pairs, then a short last row kept left
+            // to right one module in; the separator rows between them.
+            string[] rows = {
+                "010010100001111000101111111100001010000010001110110100111110001011101011111100001110001111010011000101",
+                "000001011110000111010000000010100101111101110001001011000001110100010100000010100001110000101100110000",
+                "000001010101010101010101010101010101010101010101010101010101010101010101010101010101010101010101010000",
+                "000000100000000101111110110001101011110001110011010100101000000101000010010111000000000000000000000000",
+                "101110011111111010000001001110010100001110001100101010000111111000111101101000111101000000000000000000" };
+            Assert.Equal(rows, GS1_DataBar_Expanded.EncodeExpanded("(90)12345678901234567", true).Rows.Select(r => r.PadRight(102, '0')).ToArray());
+        }
+
         [Theory]
         [InlineData(Expanded, 3)]              // 10 data characters + check: 6 pairs, the middle row right to left
         [InlineData("(01)98898765432106", 2)]  // 3 pairs: the short last row stays left to right, one module in

@@ -236,7 +236,8 @@ namespace Pelrira.BarCode
         /// bits; "0111" + 3 bits (310x/320x) weight up to 99999, x × 100000 + weight in 20 bits,
         /// and a date (11), (13), (15) or (17) as YY × 384 + (MM − 1) × 32 + DD in 16 bits (38400
         /// without one); "01100" (392x) and "01101" (393x, with the ISO 4217 currency in 10 bits)
-        /// x in 2 bits, the price in the general-purpose field. Otherwise method "1": the first
+        /// x in 2 bits, the price (and any further elements) in the general-purpose field.
+        /// Otherwise method "1": the first
         /// digit in 4 bits, the next 12 in 40. Gives how many elements went in here; data gets
         /// the general-purpose characters that follow from them.
         /// </summary>
@@ -270,7 +271,7 @@ namespace Pelrira.BarCode
             {
                 method = "0111";
             }
-            else if (gtin[0] == '9' && elements.Count == 2 && Regex.IsMatch(ai, "^39[23][0-3]$") && new Common().IsNumeric(value) && value.Length >= (ai[2] == '3' ? 4 : 1))
+            else if (gtin[0] == '9' && Regex.IsMatch(ai, "^39[23][0-3]$") && new Common().IsNumeric(value) && value.Length >= (ai[2] == '3' ? 4 : 1))
             {
                 method = ai[2] == '2' ? "01100XX" : "01101XX";
             }
@@ -309,6 +310,10 @@ namespace Pelrira.BarCode
                     foreach (char c in value)
                     {
                         data.Add(c);
+                    }
+                    if (elements.Count > 2)
+                    {
+                        data.Add(FNC1);
                     }
                     return 2;
             }
@@ -429,8 +434,9 @@ namespace Pelrira.BarCode
         /// General-purpose field: numeric mode (two digits or FNC1 in 7 bits, 11 × a + b + 8),
         /// alphanumeric (digits 5 bits, A-Z and * , - . / 6 bits) and ISO/IEC 646 (digits 5, letters
         /// 7, punctuation 8 bits). Latches: numeric to alphanumeric 0000, alphanumeric/646 to
-        /// numeric 000, alphanumeric to 646 and back 00100. FNC1 is written in numeric mode only.
-        /// Gives whether it ends in numeric mode.
+        /// numeric 000, alphanumeric to 646 and back 00100; back to numeric for 6 numeric
+        /// characters, or 4 that end the data. FNC1 is written in numeric mode only. Gives
+        /// whether it ends in numeric mode.
         /// </summary>
         private static bool EncodeGeneralPurpose(List<int> data, StringBuilder bits)
         {
@@ -452,6 +458,21 @@ namespace Pelrira.BarCode
                         i += 2;
                         continue;
                     }
+                    // A last single digit goes in 4 bits (digit + 1) when the symbol then ends
+                    // within 4 to 6 bits, where a reader takes it so; else it pairs with FNC1.
+                    int left = Math.Max(36, (bits.Length + 4 + 11) / 12 * 12) - bits.Length;
+                    if (i + 1 == data.Count && c >= '0' && c <= '9')
+                    {
+                        if (left >= 4 && left <= 6)
+                        {
+                            AppendBits(bits, c - '0' + 1, 4);
+                        }
+                        else
+                        {
+                            AppendBits(bits, 11 * (c - '0') + 10 + 8, 7);
+                        }
+                        break;
+                    }
                     bits.Append("0000");
                     mode = ALPHA;
                 }
@@ -460,7 +481,7 @@ namespace Pelrira.BarCode
                 {
                     run++;
                 }
-                if (c == FNC1 || run >= 4 || (run >= 2 && i + run == data.Count))
+                if (c == FNC1 || run >= 6 || (run >= 4 && i + run == data.Count))
                 {
                     bits.Append("000");
                     mode = NUMERIC;
