@@ -435,7 +435,8 @@ namespace Pelrira.BarCode
         /// alphanumeric (digits 5 bits, A-Z and * , - . / 6 bits) and ISO/IEC 646 (digits 5, letters
         /// 7, punctuation 8 bits). Latches: numeric to alphanumeric 0000, alphanumeric/646 to
         /// numeric 000, alphanumeric to 646 and back 00100; back to numeric for 6 numeric
-        /// characters, or 4 that end the data. FNC1 is written in numeric mode only. Gives
+        /// characters, or 4 that end the data. FNC1 is written in numeric mode only (a latch to
+        /// numeric first), so that readers that keep the mode after an FNC1 read it too. Gives
         /// whether it ends in numeric mode.
         /// </summary>
         private static bool EncodeGeneralPurpose(List<int> data, StringBuilder bits)
