@@ -111,7 +111,10 @@ namespace Pelrira.Reports.Preview
                 // NW7 / Code39 and their PDF and SVG writers show the start and stop characters on request.
                 r.GetType().GetProperty("DispStartStopCode")?.SetValue(r, StartStop);
             }
-            if (direct) r.DrawDirect(Code, x, y, width, height);
+            // The convenience-store code has its own fixed-module, two-line layout.
+            if (Kind == PmBarcodeType.Convi && r is EAN128Pdf convPdf) convPdf.DrawConvenience(Code, x, y, height);
+            else if (Kind == PmBarcodeType.Convi && r is EAN128Svg convSvg) convSvg.DrawConvenience(Code, x, y, height);
+            else if (direct) r.DrawDirect(Code, x, y, width, height);
             else r.Draw(Code, x, y, width, height);
         }
 
