@@ -64,6 +64,8 @@ namespace Pelrira.Reports.Kinds.Tests
         [InlineData(Expanded, Expanded)]                                           // method 1, numeric field
         [InlineData("{FNC1}0114938365260100{AI}17120930{FNC1}102D", "(01)14938365260100(17)120930(10)2D")]
         [InlineData("(10)AB-12/x.y(21)1234567(240)Kg 5%", "(10)AB-12/x.y(21)1234567(240)Kg 5%")]   // method 00, FNC1s, all three modes
+        [InlineData("0190012345678908310301223311991231", "(01)90012345678908(3103)012233(11)991231")]   // plain, as the designer writes it
+        [InlineData("0100012345678905{AI}10ABC123\u001d2112", "(01)00012345678905(10)ABC123(21)12")]
         public void Expanded_DrawsReadableSymbol(string code, string read)
         {
             DataBarSymbol s = GS1_DataBar_Expanded.EncodeExpanded(code, false);
@@ -123,7 +125,7 @@ namespace Pelrira.Reports.Kinds.Tests
         [InlineData("(01)18898765432101")]          // wrong GTIN check digit
         [InlineData("(01)9889876543210")]           // 13 digits
         [InlineData("(10)AB#C")]                     // not in the GS1 character set
-        [InlineData("98898765432106")]               // no application identifier
+        [InlineData("A98898765432106")]              // no application identifier
         [InlineData("(10)123456789012345678901234567890123456789012345678901234567890123456789012345678")]   // over 21 characters
         public void Expanded_RejectsBadCodes(string code)
         {

@@ -11,7 +11,8 @@ namespace Pelrira.BarCode
     /// GS1 DataBar Expanded and Expanded Stacked (ISO/IEC 24724) on a Graphics or into an image
     /// file; it draws as GS1_DataBar_Limited does. The code is a GS1 element string, each
     /// application identifier in brackets, "(01)98898765432106(3202)012345(15)991231", or marked
-    /// as in EAN128, "{FNC1}0198898765432106{AI}3202012345{AI}15991231". SymbolType picks one row
+    /// as in EAN128, "{FNC1}0198898765432106{AI}3202012345{AI}15991231", or plain as the designer
+    /// writes it, "0198898765432106320201234515991231". SymbolType picks one row
     /// or rows of four segments.
     /// </summary>
     internal class GS1_DataBar_Expanded : GS1_DataBar_Limited
@@ -41,6 +42,8 @@ namespace Pelrira.BarCode
         private static readonly string[] predefinedLength = {
             "00", "01", "02", "03", "04", "11", "12", "13", "14", "15", "16", "17", "18", "19", "20",
             "31", "32", "33", "34", "35", "36", "41" };
+        /// <summary>GS1's predefined element length (AI and data) of each of predefinedLength.</summary>
+        private static readonly int[] predefinedTotal = { 20, 16, 16, 16, 18, 8, 8, 8, 8, 8, 8, 8, 8, 8, 4, 10, 10, 10, 10, 10, 10, 16 };
 
         private const string isoPunctuation = "!\"%&'()*+,-./:;<=>?_ ";
 
@@ -375,8 +378,9 @@ namespace Pelrira.BarCode
         }
 
         /// <summary>
-        /// Splits the code into (AI, data) pairs: "(AI)data..." or EAN128's "{FNC1}"/"{AI}" marks
-        /// before each AI (whose length then follows its first digits, as in EAN128).
+        /// Splits the code into (AI, data) pairs: "(AI)data..." or AIs whose length follows their
+        /// first digits (as in EAN128), the data of one in predefinedLength of its set length and of
+        /// any other up to EAN128's "{FNC1}"/"{AI}" mark, the FNC1 character (GS) or the end.
         /// </summary>
         private static List<string[]> ParseElements(string code)
         {
@@ -402,18 +406,20 @@ namespace Pelrira.BarCode
             }
             else
             {
-                string[] parts = code.Replace("{FNC1}", "{AI}").Split(new string[] { "{AI}" }, StringSplitOptions.RemoveEmptyEntries);
-                if (!code.StartsWith("{"))
+                string[] parts = code.Replace("{FNC1}", "{AI}").Replace("\u001d", "{AI}").Split(new string[] { "{AI}" }, StringSplitOptions.RemoveEmptyEntries);
+                foreach (string whole in parts)
                 {
-                    throw new Exception("Invalid data: an application identifier in brackets is expected");
-                }
-                foreach (string part in parts)
-                {
-                    int len = 2;
-                    int two = part.Length >= 2 && new Common().IsNumeric(part.Substring(0, 2)) ? int.Parse(part.Substring(0, 2)) : -1;
-                    if ((two >= 23 && two <= 25) || (two >= 40 && two <= 42) || two == 71) len = 3;
-                    else if ((two >= 31 && two <= 36) || two == 39 || two == 43 || two == 70 || (two >= 72 && two <= 89)) len = 4;
-                    elements.Add(new string[] { part.Substring(0, Math.Min(len, part.Length)), part.Substring(Math.Min(len, part.Length)) });
+                    for (string part = whole; part.Length > 0; )
+                    {
+                        int len = 2;
+                        int two = part.Length >= 2 && new Common().IsNumeric(part.Substring(0, 2)) ? int.Parse(part.Substring(0, 2)) : -1;
+                        if ((two >= 23 && two <= 25) || (two >= 40 && two <= 42) || two == 71) len = 3;
+                        else if ((two >= 31 && two <= 36) || two == 39 || two == 43 || two == 70 || (two >= 72 && two <= 89)) len = 4;
+                        int set = two < 0 ? -1 : Array.IndexOf(predefinedLength, part.Substring(0, 2));
+                        int total = set < 0 ? part.Length : Math.Min(predefinedTotal[set], part.Length);
+                        elements.Add(new string[] { part.Substring(0, Math.Min(len, total)), part.Substring(Math.Min(len, total), total - Math.Min(len, total)) });
+                        part = part.Substring(total);
+                    }
                 }
             }
             foreach (string[] e in elements)

@@ -800,8 +800,8 @@ namespace Pelrira.Reports.Designer
 
         /// <summary>
         /// A Barcode shape by kind and 描画方法: the designer's drawers, the runtime's classes for
-        /// UPC-A, UPC-E, Code93, the customer code, DataBar-14 and DataMatrix, and a labelled frame
-        /// for the kinds neither holds.
+        /// UPC-A, UPC-E, Code93, the customer code, DataBar-14, Limited, Expanded (Stacked) and
+        /// DataMatrix, and a labelled frame for the kinds neither holds.
         /// </summary>
         internal static void DrawBarcode(Graphics g, Barcode bc)
         {
@@ -837,6 +837,12 @@ namespace Pelrira.Reports.Designer
                         : Pelrira.BarCode.GS1_DataBar_14.DatabarType.STACKED_OMNIDIRECTIONAL;
                     r = db;
                     break;
+                case PelriraBarKind.DATABAR_限定型: r = new Pelrira.BarCode.GS1_DataBar_Limited(g); break;
+                case PelriraBarKind.DATABAR_拡張型:
+                case PelriraBarKind.DATABAR_拡張多層型:
+                    r = new Pelrira.BarCode.GS1_DataBar_Expanded(g) { SymbolType = bc.Kind == PelriraBarKind.DATABAR_拡張型
+                        ? Pelrira.BarCode.GS1_DataBar_Expanded.DatabarType.UNSTACKED : Pelrira.BarCode.GS1_DataBar_Expanded.DatabarType.STACKED };
+                    break;
                 case PelriraBarKind.郵便カスタマバーコード:
                     new Pelrira.BarCode.YubinCustomer(g).Draw(bc.Code, bc.X, bc.Y, bc.Point);
                     return;
@@ -859,7 +865,7 @@ namespace Pelrira.Reports.Designer
                 else r.Draw(bc.Code, bc.X, bc.Y, bc.Width, bc.Height);
                 return;
             }
-            // QR code, PDF417 and the DataBar Limited / Expanded kinds: no drawer in the designer or the runtime.
+            // QR code and PDF417: no drawer in the designer or the runtime.
             g.DrawRectangle(Pens.Gray, bc.X, bc.Y, bc.Width, bc.Height);
             g.DrawString(bc.Kind + "\n" + bc.Code, font, Brushes.Gray, new RectangleF(bc.X, bc.Y, bc.Width, bc.Height));
         }
