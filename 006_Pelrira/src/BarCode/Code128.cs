@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Text;
 
@@ -228,80 +227,17 @@ namespace Pelrira.BarCode
     /// Draws Code 128 on a Graphics (or into an image file): Draw fits the symbol into the box,
     /// DrawDelicate takes the module width, DrawDirect uses whole device pixels per module.
     /// </summary>
-    internal class Code128 : IBarCode
+    internal class Code128 : ModuleBarcodeBase<Code128Encoder>
     {
-        private const int FIT = 0, DELICATE = 1, DIRECT = 2, CONVENIENCE = 3;
-        private Graphics pG;
-        private float pX;
-        private float pY;
-        private float pWidth;
-        private float pHeight;
-        private float pAngle;
-        private Common cm;
-        private float pKuroBarChousei;
-        private float pShiroBarChousei;
-        private string _imgFilePath;
-        private GraphicsUnit _unit;
-        private string pImgFilePath;
-        private Font pFont = new Font("Arial", 9f);
-        private float pMinLineWidth = 2f;
-        private string pCode = "";
-        private bool pTw = true;
-        private bool pKintou;
-        private float _scale = 1f;
-        private ImageFormat _imgFormat = ImageFormat.Png;
+        private const int CONVENIENCE = 3;
+        private string[] conviText;
 
-        public Code128(Graphics g)
+        public Code128(Graphics g) : base(g)
         {
-            pG = g;
-            cm = new Common();
-            _imgFilePath = null;
-            _unit = GraphicsUnit.Pixel;
         }
 
-        public Code128(string imgFilePath, ImageFormat imgFormat)
+        public Code128(string imgFilePath, ImageFormat imgFormat) : base(imgFilePath, imgFormat)
         {
-            cm = new Common();
-            cm.dpi = 600f;
-            _imgFilePath = imgFilePath;
-            _imgFormat = imgFormat;
-            _unit = GraphicsUnit.Pixel;
-        }
-
-        public bool TextWrite
-        {
-            get { return pTw; }
-            set { pTw = value; }
-        }
-
-        public bool TextKintou
-        {
-            get { return pKintou; }
-            set { pKintou = value; }
-        }
-
-        public Font TextFont
-        {
-            get { return pFont; }
-            set { pFont = value; }
-        }
-
-        public float RotateAngle
-        {
-            get { return pAngle; }
-            set { pAngle = value; }
-        }
-
-        internal float DrawScale
-        {
-            get { return _scale; }
-            set { _scale = value; }
-        }
-
-        public float KuroBarChousei
-        {
-            get { return pKuroBarChousei; }
-            set { pKuroBarChousei = value; }
         }
 
         public float BlackBarAdjusterByDot
@@ -310,80 +246,16 @@ namespace Pelrira.BarCode
             set { pKuroBarChousei = value; }
         }
 
-        public float ShiroBarChousei
-        {
-            get { return pShiroBarChousei; }
-            set { pShiroBarChousei = value; }
-        }
-
         public float WhiteBarAdjusterByDot
         {
             get { return pShiroBarChousei; }
             set { pShiroBarChousei = value; }
         }
 
-        public GraphicsUnit ImgDrawUnit
-        {
-            get { return _unit; }
-            set { _unit = value; }
-        }
-
-        public float ImgDpi
-        {
-            get { return cm.dpi; }
-            set { cm.dpi = value; }
-        }
-
         /// <summary>The symbol sequence of a code; EAN128 encodes GS1-128 instead.</summary>
         internal virtual Code128Encoder Encode(string code)
         {
             return Code128Encoder.Encode(code, false);
-        }
-
-        public void Draw(string code, float x, float y, float width, float height)
-        {
-            Draw(code, x, y, width, height, null);
-        }
-
-        public void Draw(string code, float x, float y, float width, float height, string imgFilePath)
-        {
-            pX = x;
-            pY = y;
-            pWidth = width;
-            pHeight = height;
-            Run(code, FIT, imgFilePath);
-        }
-
-        public void DrawDelicate(string code, float x, float y, float minLineWidth, float height)
-        {
-            DrawDelicate(code, x, y, minLineWidth, height, null);
-        }
-
-        public void DrawDelicate(string code, float x, float y, float minLineWidth, float height, string imgFilePath)
-        {
-            pX = x;
-            pY = y;
-            pMinLineWidth = minLineWidth;
-            pHeight = height;
-            Run(code, DELICATE, imgFilePath);
-        }
-
-        public void DrawDirect(string code, float x, float y, float width, float height)
-        {
-            DrawDirect(code, x, y, width, height, null);
-        }
-
-        /// <summary>
-        /// Positions and sizes are converted to pixels and the page unit is Pixel while drawing;
-        /// the caller's unit is restored. An empty code draws nothing.
-        /// </summary>
-        public void DrawDirect(string code, float x, float y, float width, float height, string imgFilePath)
-        {
-            pX = x;
-            pY = y;
-            pWidth = width;
-            pHeight = height;
-            Run(code, DIRECT, imgFilePath);
         }
 
         /// <summary>
@@ -398,96 +270,21 @@ namespace Pelrira.BarCode
             Run(code, CONVENIENCE, null);
         }
 
-        private void Run(string code, int mode, string imgFilePath)
+        /// <summary>The convenience text is cut out here, so a short code fails before any canvas is made.</summary>
+        protected override Code128Encoder Prepare(string st, int mode)
         {
-            pCode = code;
-            if (string.IsNullOrEmpty(pCode))
-            {
-                return;
-            }
-            pImgFilePath = imgFilePath ?? _imgFilePath;
-            Common savedCommon = null;
-            GraphicsUnit savedUnit = GraphicsUnit.Pixel;
-            if (pImgFilePath != null)
-            {
-                // Image output works on a clone of cm, so the 600 dpi default lasts only for this
-                // call; the canvas holds only the barcode, so the origin is 0,0.
-                savedCommon = cm.Clone();
-                if (cm.dpi == 0f)
-                {
-                    cm.dpi = 600f;
-                }
-                pX = 0f;
-                pY = 0f;
-            }
-            else if (mode == DIRECT || mode == CONVENIENCE)
-            {
-                savedUnit = pG.PageUnit;
-                pX = cm.ToPixel(pG, pX);
-                pY = cm.ToPixel(pG, pY);
-                pHeight = cm.ToPixel(pG, pHeight);
-                pWidth = cm.ToPixel(pG, pWidth);
-                pG.PageUnit = GraphicsUnit.Pixel;
-            }
-            try
-            {
-                pDraw(mode);
-            }
-            finally
-            {
-                if (pImgFilePath != null)
-                {
-                    cm = savedCommon;
-                }
-                else if (mode == DIRECT || mode == CONVENIENCE)
-                {
-                    pG.PageUnit = savedUnit;
-                }
-            }
+            Code128Encoder enc = Encode(st);
+            conviText = mode == CONVENIENCE && pTw ? Code128Encoder.ConvenienceText(st) : null;
+            return enc;
         }
 
-        private void pDraw(int mode)
+        protected override float DelicateWidth(Code128Encoder enc)
         {
-            if (cm.flgDateOut)
-            {
-                throw new Exception("試用期間が終了しています。");
-            }
-            if (cm.flgStopLicense)
-            {
-                throw new Exception("ライセンス違反：停止されたライセンスを使用しないでください。");
-            }
-            string st = cm.GetParaBarcodeOffice(pCode, ref pFont, ref pHeight);
-            Code128Encoder enc = Encode(st);
-            string[] conviText = mode == CONVENIENCE && pTw ? Code128Encoder.ConvenienceText(st) : null;
+            return enc.Layout(0f, pMinLineWidth + pKuroBarChousei, pMinLineWidth + pShiroBarChousei, null)[enc.Values.Count];
+        }
 
-            Bitmap bitmap = null;
-            Graphics savedGraphics = null;
-            if (pImgFilePath != null)
-            {
-                savedGraphics = pG;
-                if (mode == DELICATE)
-                {
-                    // The width follows from the module width, so the canvas is made to fit it.
-                    pHeight = cm.ToPixel(_unit, pHeight);
-                    float w = enc.Layout(0f, pMinLineWidth + pKuroBarChousei, pMinLineWidth + pShiroBarChousei, null)[enc.Values.Count];
-                    pG = cm.GetCanvasAndGraphics(w, ref pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
-                }
-                else
-                {
-                    pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
-                }
-            }
-            Matrix savedTransform = pG.Transform;
-            // Rotation is applied to the surface only when drawing directly; image output is
-            // rotated when it is saved.
-            if (pAngle != 0f && pImgFilePath == null)
-            {
-                Matrix rotation = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
-                pG.Transform = rotation;
-                rotation.Dispose();
-                pG.ScaleTransform(_scale, _scale);
-            }
-
+        protected override void DrawSymbol(Code128Encoder enc, int mode)
+        {
             float bar, space;
             if (mode == FIT)
             {
@@ -548,14 +345,6 @@ namespace Pelrira.BarCode
                 }
             }
             Util.DrawRedText(pG, pX, pY + pHeight - cm.PointTo(pG, 14));
-            pG.Transform = savedTransform;
-            if (pImgFilePath != null)
-            {
-                Util.SaveRotateImage(pAngle, bitmap, pImgFilePath, _imgFormat);
-                pG.Dispose();
-                bitmap.Dispose();
-                pG = savedGraphics;
-            }
         }
     }
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Text;
 using System.Text.RegularExpressions;
@@ -122,10 +121,8 @@ namespace Pelrira.BarCode
     /// the symbol into the box, DrawDelicate takes the module width, DrawDirect whole device pixels
     /// per module.
     /// </summary>
-    internal class GS1_DataBar_Limited : IBarCode
+    internal class GS1_DataBar_Limited : ModuleBarcodeBase<DataBarSymbol>
     {
-        private const int FIT = 0, DELICATE = 1, DIRECT = 2;
-
         // Character groups of ISO/IEC 24724 for DataBar Limited: first value, combinations of
         // the even elements, modules and widest element of the odd and of the even elements.
         private static readonly int[] groupStart = { 0, 183064, 820064, 1000776, 1491021, 1979845, 1996939 };
@@ -156,95 +153,15 @@ namespace Pelrira.BarCode
             "11211211122111", "11221111112211", "21111111122211", "21111111132111", "21111112112211", "21111112122111",
             "21111113112111", "21111211122111", "21111212112111", "21121111122111", "21111111221211" };
 
-        private Graphics pG;
-        private float pX;
-        private float pY;
-        private float pWidth;
-        private float pHeight;
-        private float pAngle;
-        private Common cm;
-        private float pKuroBarChousei;
-        private float pShiroBarChousei;
-        private string _imgFilePath;
-        private GraphicsUnit _unit;
-        private string pImgFilePath;
-        private Font pFont = new Font("Arial", 9f);
-        private float pMinLineWidth = 2f;
-        private string pCode = "";
-        private bool pTw = true;
-        private bool pKintou = true;
-        private float _scale = 1f;
-        private ImageFormat _imgFormat = ImageFormat.Png;
-
-        public GS1_DataBar_Limited(Graphics g)
+        /// <summary>The text is evenly spaced unless TextKintou is set false.</summary>
+        public GS1_DataBar_Limited(Graphics g) : base(g)
         {
-            pG = g;
-            cm = new Common();
-            _imgFilePath = null;
-            _unit = GraphicsUnit.Pixel;
+            pKintou = true;
         }
 
-        public GS1_DataBar_Limited(string imgFilePath, ImageFormat imgFormat)
+        public GS1_DataBar_Limited(string imgFilePath, ImageFormat imgFormat) : base(imgFilePath, imgFormat)
         {
-            cm = new Common();
-            cm.dpi = 600f;
-            _imgFilePath = imgFilePath;
-            _imgFormat = imgFormat;
-            _unit = GraphicsUnit.Pixel;
-        }
-
-        public bool TextWrite
-        {
-            get { return pTw; }
-            set { pTw = value; }
-        }
-
-        public bool TextKintou
-        {
-            get { return pKintou; }
-            set { pKintou = value; }
-        }
-
-        public Font TextFont
-        {
-            get { return pFont; }
-            set { pFont = value; }
-        }
-
-        public float RotateAngle
-        {
-            get { return pAngle; }
-            set { pAngle = value; }
-        }
-
-        internal float DrawScale
-        {
-            get { return _scale; }
-            set { _scale = value; }
-        }
-
-        public float KuroBarChousei
-        {
-            get { return pKuroBarChousei; }
-            set { pKuroBarChousei = value; }
-        }
-
-        public float ShiroBarChousei
-        {
-            get { return pShiroBarChousei; }
-            set { pShiroBarChousei = value; }
-        }
-
-        public GraphicsUnit ImgDrawUnit
-        {
-            get { return _unit; }
-            set { _unit = value; }
-        }
-
-        public float ImgDpi
-        {
-            get { return cm.dpi; }
-            set { cm.dpi = value; }
+            pKintou = true;
         }
 
         /// <summary>The modules of a code; GS1_DataBar_Expanded encodes its own kind.</summary>
@@ -311,140 +228,18 @@ namespace Pelrira.BarCode
             return DataBarSymbol.CharacterWidths(value, 14, groupStart, evenCount, oddModules, evenModules, oddWidest, evenWidest, 1);
         }
 
-        public void Draw(string code, float x, float y, float width, float height)
+        protected override DataBarSymbol Prepare(string st, int mode)
         {
-            Draw(code, x, y, width, height, null);
+            return Encode(st);
         }
 
-        public void Draw(string code, float x, float y, float width, float height, string imgFilePath)
+        protected override float DelicateWidth(DataBarSymbol symbol)
         {
-            pX = x;
-            pY = y;
-            pWidth = width;
-            pHeight = height;
-            Run(code, FIT, imgFilePath);
+            return symbol.Modules * pMinLineWidth;
         }
 
-        public void DrawDelicate(string code, float x, float y, float minLineWidth, float height)
+        protected override void DrawSymbol(DataBarSymbol symbol, int mode)
         {
-            DrawDelicate(code, x, y, minLineWidth, height, null);
-        }
-
-        public void DrawDelicate(string code, float x, float y, float minLineWidth, float height, string imgFilePath)
-        {
-            pX = x;
-            pY = y;
-            pMinLineWidth = minLineWidth;
-            pHeight = height;
-            Run(code, DELICATE, imgFilePath);
-        }
-
-        public void DrawDirect(string code, float x, float y, float width, float height)
-        {
-            DrawDirect(code, x, y, width, height, null);
-        }
-
-        /// <summary>
-        /// Positions and sizes are converted to pixels and the page unit is Pixel while drawing;
-        /// the caller's unit is restored. An empty code draws nothing.
-        /// </summary>
-        public void DrawDirect(string code, float x, float y, float width, float height, string imgFilePath)
-        {
-            pX = x;
-            pY = y;
-            pWidth = width;
-            pHeight = height;
-            Run(code, DIRECT, imgFilePath);
-        }
-
-        private void Run(string code, int mode, string imgFilePath)
-        {
-            pCode = code;
-            if (string.IsNullOrEmpty(pCode))
-            {
-                return;
-            }
-            pImgFilePath = imgFilePath ?? _imgFilePath;
-            Common savedCommon = null;
-            GraphicsUnit savedUnit = GraphicsUnit.Pixel;
-            if (pImgFilePath != null)
-            {
-                // Image output works on a clone of cm, so the 600 dpi default lasts only for this
-                // call; the canvas holds only the barcode, so the origin is 0,0.
-                savedCommon = cm.Clone();
-                if (cm.dpi == 0f)
-                {
-                    cm.dpi = 600f;
-                }
-                pX = 0f;
-                pY = 0f;
-            }
-            else if (mode == DIRECT)
-            {
-                savedUnit = pG.PageUnit;
-                pX = cm.ToPixel(pG, pX);
-                pY = cm.ToPixel(pG, pY);
-                pHeight = cm.ToPixel(pG, pHeight);
-                pWidth = cm.ToPixel(pG, pWidth);
-                pG.PageUnit = GraphicsUnit.Pixel;
-            }
-            try
-            {
-                pDraw(mode);
-            }
-            finally
-            {
-                if (pImgFilePath != null)
-                {
-                    cm = savedCommon;
-                }
-                else if (mode == DIRECT)
-                {
-                    pG.PageUnit = savedUnit;
-                }
-            }
-        }
-
-        private void pDraw(int mode)
-        {
-            if (cm.flgDateOut)
-            {
-                throw new Exception("試用期間が終了しています。");
-            }
-            if (cm.flgStopLicense)
-            {
-                throw new Exception("ライセンス違反：停止されたライセンスを使用しないでください。");
-            }
-            string st = cm.GetParaBarcodeOffice(pCode, ref pFont, ref pHeight);
-            DataBarSymbol symbol = Encode(st);
-
-            Bitmap bitmap = null;
-            Graphics savedGraphics = null;
-            if (pImgFilePath != null)
-            {
-                savedGraphics = pG;
-                if (mode == DELICATE)
-                {
-                    // The width follows from the module width, so the canvas is made to fit it.
-                    pHeight = cm.ToPixel(_unit, pHeight);
-                    pG = cm.GetCanvasAndGraphics(symbol.Modules * pMinLineWidth, ref pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
-                }
-                else
-                {
-                    pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
-                }
-            }
-            Matrix savedTransform = pG.Transform;
-            // Rotation is applied to the surface only when drawing directly; image output is
-            // rotated when it is saved.
-            if (pAngle != 0f && pImgFilePath == null)
-            {
-                Matrix rotation = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
-                pG.Transform = rotation;
-                rotation.Dispose();
-                pG.ScaleTransform(_scale, _scale);
-            }
-
             float module = pMinLineWidth;
             if (mode == FIT)
             {
@@ -475,14 +270,6 @@ namespace Pelrira.BarCode
                 }
             }
             Util.DrawRedText(pG, pX, pY + pHeight - cm.PointTo(pG, 6f));
-            pG.Transform = savedTransform;
-            if (pImgFilePath != null)
-            {
-                Util.SaveRotateImage(pAngle, bitmap, pImgFilePath, _imgFormat);
-                pG.Dispose();
-                bitmap.Dispose();
-                pG = savedGraphics;
-            }
         }
     }
 }
