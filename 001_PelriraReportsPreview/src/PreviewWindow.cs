@@ -26,7 +26,7 @@ namespace Pelrira.Reports.Preview
         private readonly ToolStripStatusLabel message_;
         private readonly Panel page_;
 
-        private string title_ = AppTitle;
+        private string title_ = AppTitle, drawError_;
         private double zoom_ = 1.0;
         private bool visibleMenu_ = true, smallIcon_ = true, toolbarText_ = true;
 
@@ -201,8 +201,10 @@ namespace Pelrira.Reports.Preview
             g.PageUnit = GraphicsUnit.Millimeter;
             g.ScaleTransform((float)zoom_, (float)zoom_);
             g.SmoothingMode = System.Drawing.Drawing2D.SmoothingMode.AntiAlias;
-            message_.Text = "";
-            Document.Draw(g, ex => message_.Text = ex.Message);
+            // The status text is set only when the message changes, since setting it paints the page again.
+            string error = null;
+            Document.Draw(g, ex => error = ex.Message);
+            if (error != drawError_) message_.Text = drawError_ = error;
         }
 
         private void OpenDialog()
@@ -260,14 +262,17 @@ namespace Pelrira.Reports.Preview
             }
         }
 
-        /// <summary>The page for System.Drawing.Printing, drawn as on the screen.</summary>
+        /// <summary>
+        /// The page for System.Drawing.Printing, drawn as on the screen: an object that fails to draw
+        /// is left out and its message shown in the status bar.
+        /// </summary>
         internal PrintDocument CreatePrintDocument()
         {
             PrintDocument pd = new PrintDocument { DocumentName = FileName == null ? AppTitle : Path.GetFileName(FileName) };
             pd.PrintPage += (s, e) =>
             {
                 e.Graphics.PageUnit = GraphicsUnit.Millimeter;
-                Document.Draw(e.Graphics);
+                Document.Draw(e.Graphics, ex => message_.Text = ex.Message);
                 e.HasMorePages = false;
             };
             return pd;

@@ -126,6 +126,37 @@ namespace Pelrira.Reports.Preview.Tests
         }
 
         [Fact]
+        public void WindowReportsAFailingObjectOnceAndPrintsTheRest()
+        {
+            string path = Temp("bad.prepe");
+            File.WriteAllText(path, "<PelriraReports><Barcode X=\"10\" Y=\"10\" Width=\"40\" Height=\"15\" Kind=\"JAN13\" Code=\"49ABC\" WriteDirect=\"True\" />"
+                + "<ArtText X=\"10\" Y=\"40\" Width=\"50\" Height=\"20\" FontName=\"IPAGothic\" Color=\"Blue\" Text=\"OK\" /></PelriraReports>");
+            using (var w = new PreviewWindow())
+            using (var bmp = new Bitmap(900, 900))
+            {
+                w.Open(path);
+                Control page = w.Controls.OfType<Panel>().Single().Controls[0];
+                ToolStripItem status = w.Controls.OfType<StatusStrip>().Single().Items[0];
+                page.DrawToBitmap(bmp, new Rectangle(0, 0, 900, 900));
+                Assert.Contains("JAN13", status.Text);
+                // A later paint leaves the status text alone while the message is the same (e.g. Save's path).
+                status.Text = "saved";
+                page.DrawToBitmap(bmp, new Rectangle(0, 0, 900, 900));
+                Assert.Equal("saved", status.Text);
+
+                using (var pd = w.CreatePrintDocument())
+                {
+                    pd.PrintController = new System.Drawing.Printing.PreviewPrintController();
+                    pd.Print();
+                    Assert.Contains("JAN13", status.Text);
+                    var printed = (Bitmap)((System.Drawing.Printing.PreviewPrintController)pd.PrintController).GetPreviewPageInfo()[0].Image;
+                    printed.SetResolution(100, 100); // the preview page is drawn at 100 dpi
+                    Assert.True(Count(printed, new RectangleF(10, 40, 50, 20), Blue) > 1000);
+                }
+            }
+        }
+
+        [Fact]
         public void SavesPdfXmlAndSvgThatReadBack()
         {
             PrintFile file = PrintFile.Load(Sample);
