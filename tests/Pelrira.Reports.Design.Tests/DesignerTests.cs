@@ -52,6 +52,56 @@ namespace Pelrira.Reports.Design.Tests
         }
 
         [Fact]
+        public void TypedTextCodesAndNamesWithMarkupCharactersReopenUnchanged()
+        {
+            const string typed = "R&D <Art> \"1\" 'x'";
+            using (DesignForm f = new DesignForm(new[] { Sample }))
+            {
+                Shape<Field>(f, "Title").Text = typed;
+                Shape<ArtText>(f, "Deco")._Text = typed;
+                Shape<ArtText>(f, "Deco").Name = typed;
+                Shape<Barcode>(f, "Code128").Code = "A&B<1>\"";
+                f.Save(Temp("m.prepd"));
+                using (DesignForm g = new DesignForm(null))
+                {
+                    g.Open(Temp("m.prepd"));
+                    Assert.Equal(typed, Shape<Field>(g, "Title").Text);
+                    Assert.Equal(typed, Shape<ArtText>(g, typed)._Text);
+                    Assert.Equal("A&B<1>\"", Shape<Barcode>(g, "Code128").Code);
+                }
+            }
+        }
+
+        [Fact]
+        public void FileOpenOfAFileThatIsNotALayoutShowsTheMessageAndKeepsTheLayout()
+        {
+            File.WriteAllText(Temp("bad.prepd"), "this is not a layout");
+            using (DesignForm f = new DesignForm(new[] { Sample }))
+            {
+                int n = f.ois.Count;
+                var shown = new List<string>();
+                var timer = new Timer { Interval = 100 };
+                timer.Tick += (s, e) =>
+                {
+                    foreach (Form dlg in Application.OpenForms.Cast<Form>().Where(o => o.Modal).ToList())
+                    {
+                        // The Open dialog gets the file name, the message box is read and closed.
+                        ComboBox name = dlg.Controls.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
+                        if (name != null) { name.Text = Temp("bad.prepd"); dlg.AcceptButton.PerformClick(); continue; }
+                        shown.Add(FormsHelper.TextOf(dlg));
+                        dlg.Close();
+                    }
+                };
+                timer.Start();
+                f.mnuOpen.PerformClick();
+                timer.Dispose();
+                Assert.Contains(shown, t => t.Contains("Data at the root level is invalid"));
+                Assert.Equal(n, f.ois.Count);
+                Assert.Equal("Pelrira", Shape<ArtText>(f, "Deco")._Text);
+            }
+        }
+
+        [Fact]
         public void AFontOrPenChangedInTheGridIsSavedUnderItsOwnDefinition()
         {
             using (DesignForm f = new DesignForm(new[] { Sample }))

@@ -248,7 +248,7 @@ namespace Pelrira.Reports.Designer {
 		/// </summary>
 		public string ConvertToXml(Designer output) {
 			output.WriteStartElement(PmXmlNode.ArtText);
-			output.WriteAttribute(PmXmlAttr.ObjectName, this.Name);
+			output.WriteTextAttribute(PmXmlAttr.ObjectName, this.Name);
 			output.WriteAttribute(PmXmlAttr.X, this.Ｘ);
 			output.WriteAttribute(PmXmlAttr.Y, this.Ｙ);
 			output.WriteAttribute(PmXmlAttr.Width, this.幅);
@@ -264,7 +264,7 @@ namespace Pelrira.Reports.Designer {
 			if (this._PileRate != 0) output.WriteAttribute(PmXmlAttr.PileRate, this._PileRate);
 			if (this._PileOrderLeftFront == true) output.WriteAttribute(PmXmlAttr.PileOrderLeftFront, this._PileOrderLeftFront);
 			if (this._DelimiterProcess == true) output.WriteAttribute(PmXmlAttr.DelimiterProcess, this._DelimiterProcess);
-			if (this._DelimiterString != "") output.WriteAttribute(PmXmlAttr.DelimiterString, this._DelimiterString);
+			if (this._DelimiterString != "") output.WriteTextAttribute(PmXmlAttr.DelimiterString, this._DelimiterString);
 			if (this._DelimiterPileRatef > 0) output.WriteAttribute(PmXmlAttr.DelimiterPileRatef, this._DelimiterPileRatef);
 			if (this._DelimiterPileRater > 0) output.WriteAttribute(PmXmlAttr.DelimiterPileRater, this._DelimiterPileRater);
 			if (this._ProjectionX == true) output.WriteAttribute(PmXmlAttr.ProjectionX, this._ProjectionX);
@@ -272,7 +272,7 @@ namespace Pelrira.Reports.Designer {
 			if (this._ShearX != 0) output.WriteAttribute(PmXmlAttr.ShearX, this._ShearX);
 			if (this._ShearY != 0) output.WriteAttribute(PmXmlAttr.ShearY, this._ShearY);
 			if (this._ShearStretch == true) output.WriteAttribute(PmXmlAttr.ShearStretch, this._ShearStretch);
-			output.WriteAttribute(PmXmlAttr.Text, this._Text);
+			output.WriteTextAttribute(PmXmlAttr.Text, this._Text);
 			// The outline colour is paired with the width. A zero width drops both attributes, and
 			// on load the width reads back as 0.
 			if (this._OutLineWidth > 0) {

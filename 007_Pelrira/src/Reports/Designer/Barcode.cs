@@ -375,7 +375,7 @@ namespace Pelrira.Reports.Designer
         public string ConvertToXml(Designer output)
         {
             output.WriteStartElement(PmXmlNode.Barcode);
-            output.WriteAttribute(PmXmlAttr.ObjectName, Name);
+            output.WriteTextAttribute(PmXmlAttr.ObjectName, Name);
             output.WriteAttribute(PmXmlAttr.X, Ｘ);
             output.WriteAttribute(PmXmlAttr.Y, Ｙ);
             output.WriteAttribute(PmXmlAttr.Width, 幅);
@@ -436,7 +436,7 @@ namespace Pelrira.Reports.Designer
             // that switch reloads as Code128.
             output.WriteAttribute(PmXmlAttr.Kind, Kind.ToString());
 
-            output.WriteAttribute(PmXmlAttr.Code, Code);
+            output.WriteTextAttribute(PmXmlAttr.Code, Code);
 
             if (WriteKind == WriteBarKind.全体幅に縮小描画)
             {

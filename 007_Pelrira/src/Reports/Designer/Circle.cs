@@ -113,7 +113,7 @@ namespace Pelrira.Reports.Designer
 			// Each attribute is written under the same condition FromXml uses to read it back, so
 			// defaults are left out and still restore to the same values.
 			output.WriteStartElement(PmXmlNode.Circle);
-			output.WriteAttribute(PmXmlAttr.ObjectName, this.Name);
+			output.WriteTextAttribute(PmXmlAttr.ObjectName, this.Name);
 			output.WriteAttribute(PmXmlAttr.X, this.Ｘ);
 			output.WriteAttribute(PmXmlAttr.Y, this.Ｙ);
 			output.WriteAttribute(PmXmlAttr.Width, this.幅);

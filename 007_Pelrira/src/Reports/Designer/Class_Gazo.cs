@@ -302,7 +302,7 @@ namespace Pelrira.Reports.Designer
 		public string ConvertToXml(Designer output)
 		{
 			output.WriteStartElement(PmXmlNode.Image);
-			output.WriteAttribute(PmXmlAttr.ObjectName, this.Name);
+			output.WriteTextAttribute(PmXmlAttr.ObjectName, this.Name);
 
 			output.WriteAttribute(PmXmlAttr.X, this.Ｘ);
 			output.WriteAttribute(PmXmlAttr.Y, this.Ｙ);

@@ -228,7 +228,7 @@ namespace Pelrira.Reports.Designer
 		public string ConvertToXml(Designer output)
 		{
 			output.WriteStartElement(PmXmlNode.Square);
-			output.WriteAttribute(PmXmlAttr.ObjectName, this.Name);
+			output.WriteTextAttribute(PmXmlAttr.ObjectName, this.Name);
 
 			output.WriteAttribute(PmXmlAttr.X, this.Ｘ);
 			output.WriteAttribute(PmXmlAttr.Y, this.Ｙ);

@@ -124,7 +124,18 @@ namespace Pelrira.Reports.Designer
         {
             using (OpenFileDialog dlg = new OpenFileDialog { Filter = "Pelrira layout (*.prepd)|*.prepd|*.*|*.*" })
             {
-                if (dlg.ShowDialog(this) == DialogResult.OK) Open(dlg.FileName);
+                if (dlg.ShowDialog(this) != DialogResult.OK) return;
+                try
+                {
+                    Open(dlg.FileName);
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, Text);
+                    // Open cleared the shapes before it failed: the layout as it was comes back.
+                    undoStack.Push(current);
+                    Undo();
+                }
             }
         }
 

@@ -20,12 +20,20 @@ namespace Pelrira.Reports.Designer
 
         /// <summary>
         /// Adds an attribute as given: the shapes write their values ready for the file (Field
-        /// escapes its text itself).
+        /// escapes its text itself; what the user types goes through WriteTextAttribute).
         /// </summary>
         internal new void WriteAttribute(PmXmlAttr attr, string value)
         {
             if (value == null) return;
             Writer.Write(" " + attr.Name + "=\"" + value + "\"");
+        }
+
+        /// <summary>
+        /// Adds an attribute the user types (object names, text, codes), escaped for the file.
+        /// </summary>
+        internal void WriteTextAttribute(PmXmlAttr attr, string value)
+        {
+            base.WriteAttribute(attr, value);
         }
 
         /// <summary>

@@ -722,7 +722,7 @@ namespace Pelrira.Reports.Designer
         public string ConvertToXml(Designer output)
         {
             output.WriteStartElement(PmXmlNode.Text);
-            output.WriteAttribute(PmXmlAttr.ObjectName, Name);
+            output.WriteTextAttribute(PmXmlAttr.ObjectName, Name);
             output.WriteAttribute(PmXmlAttr.X     , Ｘ);
             output.WriteAttribute(PmXmlAttr.Y     , Ｙ);
             output.WriteAttribute(PmXmlAttr.Width , 幅);
@@ -774,7 +774,7 @@ namespace Pelrira.Reports.Designer
                 output.WriteAttribute(PmXmlAttr.IsKintou_Hankaku_Kana, IsKintou_Hankaku_Kana);
                 if(Char_OutOfKintou != null && Char_OutOfKintou != "")
                 {
-                    output.WriteAttribute(PmXmlAttr.Char_OutOfKintou, Char_OutOfKintou);
+                    output.WriteTextAttribute(PmXmlAttr.Char_OutOfKintou, Char_OutOfKintou);
                 }
                 if(IsKintouFrontBack)
                 {

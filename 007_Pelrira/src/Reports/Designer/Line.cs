@@ -105,7 +105,7 @@ namespace Pelrira.Reports.Designer
 			// missing attribute back as zero or false, so the saved file stays short and still
 			// loads to the same values.
 			output.WriteStartElement(PmXmlNode.Line);
-			output.WriteAttribute(PmXmlAttr.ObjectName, this.Name);
+			output.WriteTextAttribute(PmXmlAttr.ObjectName, this.Name);
 
 			output.WriteAttribute(PmXmlAttr.StartX, this.Ｘ);
 			output.WriteAttribute(PmXmlAttr.StartY, this.Ｙ);
