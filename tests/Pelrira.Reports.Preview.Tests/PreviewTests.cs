@@ -66,6 +66,15 @@ namespace Pelrira.Reports.Preview.Tests
 
         static bool Blue(Color c) => c.B > 150 && c.R < 100 && c.G < 100;
 
+        /// <summary>A print file with a JAN13 whose code its kind refuses, then a blue art text.</summary>
+        string BadPrintFile()
+        {
+            string path = Temp("bad.prepe");
+            File.WriteAllText(path, "<PelriraReports><Barcode X=\"10\" Y=\"10\" Width=\"40\" Height=\"15\" Kind=\"JAN13\" Code=\"49ABC\" WriteDirect=\"True\" />"
+                + "<ArtText X=\"10\" Y=\"40\" Width=\"50\" Height=\"20\" FontName=\"IPAGothic\" Color=\"Blue\" Text=\"OK\" /></PelriraReports>");
+            return path;
+        }
+
         [Fact]
         public void StartOpensThePrintFileInThePreviewWindow()
         {
@@ -107,9 +116,7 @@ namespace Pelrira.Reports.Preview.Tests
         [Fact]
         public void ABarcodeItsKindRefusesIsReportedAndTheRestStillDrawn()
         {
-            string path = Temp("bad.prepe");
-            File.WriteAllText(path, "<PelriraReports><Barcode X=\"10\" Y=\"10\" Width=\"40\" Height=\"15\" Kind=\"JAN13\" Code=\"49ABC\" WriteDirect=\"True\" />"
-                + "<ArtText X=\"10\" Y=\"40\" Width=\"50\" Height=\"20\" FontName=\"IPAGothic\" Color=\"Blue\" Text=\"OK\" /></PelriraReports>");
+            string path = BadPrintFile();
             PrintFile file = PrintFile.Load(path);
             var errors = new System.Collections.Generic.List<Exception>();
             using (var bmp = new Bitmap(400, 600))
@@ -128,9 +135,7 @@ namespace Pelrira.Reports.Preview.Tests
         [Fact]
         public void WindowReportsAFailingObjectOnceAndPrintsTheRest()
         {
-            string path = Temp("bad.prepe");
-            File.WriteAllText(path, "<PelriraReports><Barcode X=\"10\" Y=\"10\" Width=\"40\" Height=\"15\" Kind=\"JAN13\" Code=\"49ABC\" WriteDirect=\"True\" />"
-                + "<ArtText X=\"10\" Y=\"40\" Width=\"50\" Height=\"20\" FontName=\"IPAGothic\" Color=\"Blue\" Text=\"OK\" /></PelriraReports>");
+            string path = BadPrintFile();
             using (var w = new PreviewWindow())
             using (var bmp = new Bitmap(900, 900))
             {
