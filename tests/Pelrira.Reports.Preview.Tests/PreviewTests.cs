@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using System.Xml;
 using Pelrira.Reports.Preview;
@@ -150,12 +152,15 @@ namespace Pelrira.Reports.Preview.Tests
                 Assert.Equal("saved", status.Text);
 
                 using (var pd = w.CreatePrintDocument())
+                using (var printed = new Bitmap(900, 1200))
                 {
-                    pd.PrintController = new System.Drawing.Printing.PreviewPrintController();
-                    pd.Print();
+                    printed.SetResolution(100, 100);
+                    Graphics g = Graphics.FromImage(printed);
+                    // The page as PrintDocument.Print hands it to the printer, drawn on a bitmap (no printer needed).
+                    typeof(PrintDocument).GetMethod("OnPrintPage", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .Invoke(pd, new object[] { new PrintPageEventArgs(g, Rectangle.Empty, Rectangle.Empty, null) });
+                    g.Dispose();
                     Assert.Contains("JAN13", status.Text);
-                    var printed = (Bitmap)((System.Drawing.Printing.PreviewPrintController)pd.PrintController).GetPreviewPageInfo()[0].Image;
-                    printed.SetResolution(100, 100); // the preview page is drawn at 100 dpi
                     Assert.True(Count(printed, new RectangleF(10, 40, 50, 20), Blue) > 1000);
                 }
             }
