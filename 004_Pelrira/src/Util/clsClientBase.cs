@@ -932,7 +932,7 @@ namespace Pelrira.Util
                 return Ret;
             }
 
-            clsArgs Arg = new clsArgs();
+            clsArgs Arg = Args;
             Arg.xJobID = myJobID__;
             Arg.xLoginUserID = clsCrypt.xEncrypt(clsClientSession.xLoginUserID, clsCrypt.xGetPublicKey()); // ＵｓｅｒＩＤを暗号化
             Arg.xSessionID = clsClientSession.xSessionID;
