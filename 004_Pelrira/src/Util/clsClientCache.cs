@@ -43,6 +43,7 @@ namespace Pelrira.Util
         {
             myIsLoaded_ = false;
 
+            myTBL法人名_ = null;
             myTBL事業名_ = null;
             myTBL部門名_ = null;
             myTBL担当者名_ = null;
