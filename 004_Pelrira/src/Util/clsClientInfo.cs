@@ -121,19 +121,19 @@ namespace Pelrira.Util
             if (myIsLoaded_ == false) { _Initialize(); }
             // mySettings_ is created only when the conf file exists. Without the file it stays
             // null.
-            return mySettings_.xGetItem(Item);
+            return mySettings_ == null ? "" : mySettings_.xGetItem(Item);
         }
 
         internal static bool xSetItem(string Item, string Value)
         {
             if (myIsLoaded_ == false) { _Initialize(); }
-            return mySettings_.xSetItem(Item, Value);
+            return mySettings_ == null ? false : mySettings_.xSetItem(Item, Value);
         }
 
         internal static bool xSave()
         {
             if (myIsLoaded_ == false) { _Initialize(); }
-            return mySettings_.xSave();
+            return mySettings_ == null ? false : mySettings_.xSave();
         }
 
         internal static string xConfDir
