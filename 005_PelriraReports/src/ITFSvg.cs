@@ -371,7 +371,7 @@ namespace Pelrira.Reports
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, (pX / 25.4 * 96 + centerX + l).ToString() + "px");
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, (pY + pHeight).ToString() + "mm");
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, (pMinLineWidth).ToString() + "px");
+							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
 							output.WriteEndElement(null);
 						}
 					}
@@ -532,7 +532,7 @@ namespace Pelrira.Reports
 								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, (pX / 25.4 * 96 + centerX + l).ToString() + "px");
 								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, (pY + pHeight).ToString() + "mm");
 								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, (pMinLineWidth).ToString() + "px");
+								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
 								output.WriteEndElement(null);
 							}
 						}
@@ -605,7 +605,7 @@ namespace Pelrira.Reports
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, (pX / 25.4 * 96 + centerX + l).ToString() + "px");
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, (pY + pHeight).ToString() + "mm");
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, (pMinLineWidth).ToString() + "px");
+							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
 							output.WriteEndElement(null);
 						}
 					}
