@@ -376,7 +376,7 @@ namespace Pelrira.Reports
                     if (j > 0 && n % 2 == 0)
                     {
                         // A bar is drawn as one line per px of its width, 1 px apart, each with
-                        // stroke pMinLineWidth, so the lines overlap.
+                        // stroke 1 px, so the lines tile the bar.
                         for (int w = 0; w < lines[hl]; w++)
                         {
                             output.WriteStartElement(PmSvgNode.Line);
@@ -386,7 +386,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + v) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
 
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -471,14 +471,13 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
 
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement();
                             }
                         }
-                        // Module positions 0, 2, 4 and 6 step by the black width and 1, 3 and 5 by
-                        // the white width, whatever their bit. The black and white corrections
-                        // therefore shift the later modules too.
-                        if (y % 2 == 0)
+                        // Each module steps by the black width when its bit is set and by the
+                        // white width when its bit is clear.
+                        if ((code1[ch, n] & (bit1 >> y)) != 0)
                         {
                             i += lines[0];
                         }
@@ -506,7 +505,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + v) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
 
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -578,11 +577,11 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
 
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement();
                             }
                         }
-                        if (y % 2 == 0)
+                        if ((code2[n] & (bit1 >> y)) != 0)
                         {
                             i += lines[0];
                         }
@@ -608,7 +607,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + i + w) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + v) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
