@@ -1,6 +1,7 @@
 using System;
 using System.Windows.Forms;
 using System.Drawing;
+using System.Globalization;
 
 using Pelrira.BarCode;
 
@@ -348,12 +349,12 @@ namespace Pelrira.Reports
                             // columns wide.
                             for (int k = 0; k < lSize[i]; k++) {
                                 output.WriteStartElement(PmSvgNode.Line);
-                                output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(pX / 25.4 * 96 + ox + k) + "px");
-                                output.WriteAttribute(PmSvgAttr.StartY, Convert.ToString(pY) + "mm");
-                                output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + ox + k) + "px");
-                                output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + whiteLineadj) + "mm");
+                                output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(pX / 25.4 * 96 + ox + k, CultureInfo.InvariantCulture) + "px");
+                                output.WriteAttribute(PmSvgAttr.StartY, Convert.ToString(pY, CultureInfo.InvariantCulture) + "mm");
+                                output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + ox + k, CultureInfo.InvariantCulture) + "px");
+                                output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + whiteLineadj, CultureInfo.InvariantCulture) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement();
                             }
                         }
@@ -430,13 +431,13 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + ox + l) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement();
                             }
                         }
                         //青線を書いていない時はOxが進まないので
                         //OxをSizeLine[0],[2]分増加させています。
-                        if ((i % 2) == 0) {
+                        if ((cLeft[tmp] & (j >> i)) != 0) {
                             ox += lSize[0];
                         } else {
                             ox += lSize[2];
@@ -461,7 +462,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + ox + k) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + whiteLineadj) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -525,13 +526,13 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + ox + l) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement();
                             }
                         }
                         //青線を書いていない時はOxが進まないので
                         //OxをSizeLine[0],[2]分増加させています。
-                        if ((i % 2) == 0) {
+                        if ((cRight[tmp] & (j >> i)) != 0) {
                             ox += lSize[0];
                         } else {
                             ox += lSize[2];
@@ -557,7 +558,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + ox + k) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + whiteLineadj) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
