@@ -217,7 +217,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + posX + j ) + "px");
                             output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                             output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-                            output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }
@@ -310,7 +310,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + posX + k) + "px");
                                 output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-                                output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
@@ -350,7 +350,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + posX + j) + "px");
                             output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                             output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-                            output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }
@@ -368,7 +368,7 @@ namespace Pelrira.Reports
                     float dist;
                     // Spread mode steps by the symbol width, less one em in px (12 px at 9 pt),
                     // less 3.78 px, divided by one fewer than the digit count.
-                    dist = (posX - (pFont.SizeInPoints / 72 * 96) - (7.56f * 0.5f)) / (s.Length - 1);
+                    dist = (posX - (pFont.SizeInPoints / 72 * 96) - (7.56f * 0.5f)) / Math.Max(s.Length - 1, 1);
                     for (int m = 0; m < s.Length; m++)
                     {
                         //テキスト開始
@@ -425,6 +425,7 @@ namespace Pelrira.Reports
                     {
                         pMinLineWidth = 1;
                     }
+                    if (output == null) { return; }
                 }
             }
         }
