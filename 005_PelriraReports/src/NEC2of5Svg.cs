@@ -369,7 +369,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute (PmSvgAttr.EndX , Convert.ToString(pX / 25.4 * 96 + li + i2)+ "px");
                                 output.WriteAttribute (PmSvgAttr.EndY , Convert.ToString(pY + pHeight)+ "mm");
                                 output.WriteAttribute (PmSvgAttr.Color , "black");
-                                output.WriteAttribute (PmSvgAttr.LineWidth , Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute (PmSvgAttr.LineWidth , "1px");
                                 output.WriteEndElement (null);
                             }
                           
@@ -477,7 +477,7 @@ namespace Pelrira.Reports
                                         output.WriteAttribute (PmSvgAttr.EndX , Convert.ToString(pX / 25.4 * 96 + li + i3)+ "px");
                                         output.WriteAttribute (PmSvgAttr.EndY , Convert.ToString(pY + pHeight)+ "mm");
                                         output.WriteAttribute (PmSvgAttr.Color , "black");
-                                        output.WriteAttribute (PmSvgAttr.LineWidth , Convert.ToString(pMinLineWidth) + "px");
+                                        output.WriteAttribute (PmSvgAttr.LineWidth , "1px");
                                         output.WriteEndElement (null);
                                     }
                                     
@@ -524,7 +524,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute (PmSvgAttr.EndX , Convert.ToString(pX / 25.4 * 96 + li + i2)+ "px");
                                 output.WriteAttribute (PmSvgAttr.EndY , Convert.ToString(pY + pHeight)+ "mm");
                                 output.WriteAttribute (PmSvgAttr.Color , "black");
-                                output.WriteAttribute (PmSvgAttr.LineWidth , Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute (PmSvgAttr.LineWidth , "1px");
                                 output.WriteEndElement (null);
                             }
                             
@@ -550,7 +550,7 @@ namespace Pelrira.Reports
                         // over Length - 1 gaps. The text starts 1.89 px (half a millimetre) in
                         // from pX. For li 200 px, a 9 pt font (12 px) and 5 digits: (200 - 12 -
                         // 3.78) / 4 = 46.05 px per digit.
-                        float mmWidth2 = Convert.ToSingle(((li - pFont.SizeInPoints / 72 * 96 - 3.78f) / (xCode.Length - 1)));
+                        float mmWidth2 = Convert.ToSingle(((li - pFont.SizeInPoints / 72 * 96 - 3.78f) / Math.Max(xCode.Length - 1, 1)));
                         for (int ip = 0; ip < xCode.Length; ip++)
                         {
                             output.WriteStartElement(PmSvgNode.Text);
