@@ -451,7 +451,7 @@ namespace Pelrira.Reports
                                         output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + li + i3) + "px");
                                         output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                         output.WriteAttribute(PmSvgAttr.Color, "black");
-                                        output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                        output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                         output.WriteEndElement(null);
                                     }
                                 }
@@ -487,7 +487,7 @@ namespace Pelrira.Reports
                         }
                         else
                         {
-                            mmStep = Convert.ToSingle(((li - pFont.SizeInPoints / 72 * 96 - 3.78f) / (xCode.Length - 2 - 1)));
+                            mmStep = Convert.ToSingle(((li - pFont.SizeInPoints / 72 * 96 - 3.78f) / Math.Max(xCode.Length - 2 - 1, 1)));
                         }
 
                         for (int f3 = sp; f3 < ep; f3++)
