@@ -12,7 +12,7 @@ namespace Pelrira.Reports
         /// <summary>
         /// Builds the screen renderer for a Graphics. The first twelve checks are separate ifs
         /// rather than an else-if chain, so every test runs, but the kinds are distinct and at most
-        /// one of them assigns. Any kind without a branch, Convi among them, returns null.
+        /// one of them assigns. Any kind without a branch returns null.
         /// </summary>
         internal static IBarCode CreateBarcode(PmBarcodeType kind, Graphics g)
         {
@@ -71,6 +71,10 @@ namespace Pelrira.Reports
             {
                 ret = new EAN128(g);
             }
+			else if (kind == PmBarcodeType.Convi)
+			{
+				ret = new EAN128(g);
+			}
 			else if (kind == PmBarcodeType.Databar14Omni
 				|| kind == PmBarcodeType.Databar14Stacked
 				|| kind == PmBarcodeType.Databar14StackedOmni)
