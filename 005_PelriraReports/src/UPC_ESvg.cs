@@ -198,7 +198,7 @@ namespace Pelrira.Reports
             //バー出力
             float posX = pX;
             int cd = int.Parse(cdigit);
-            int[] p0_parity = { 0, 11, 13, 14, 19, 25, 28, 21, 22, 26 };
+            int[] p0_parity = { 7, 11, 13, 14, 19, 25, 28, 21, 22, 26 };
             int[,] p1 = { { 39, 51, 27, 33, 29, 57, 5, 17, 9, 23 }, //奇数側
 				          { 13, 25, 19, 61, 35, 49, 47, 59, 55, 11 } }; //偶数側
 
@@ -291,7 +291,7 @@ namespace Pelrira.Reports
 							// digits are spread) so the printed digits sit between them.
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight + txtY) + "mm");
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
 							output.WriteEndElement(null);
 						}
 					}
@@ -361,14 +361,14 @@ namespace Pelrira.Reports
 								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + posX + l) + "px");
 								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
 								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+								output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
 								output.WriteEndElement(null);
 							}
 						}
 						// posX advances one module per k whether or not a bar was drawn, so every
 						// digit is seven modules wide. At width 1 the whole symbol is 3 + 6 * 7 +
 						// 6 = 51 px.
-						if (k % 2 == 0) {
+						if ((p1[j0, j] & (xor >> k)) != 0) {
 							posX += pw[0];
 						} else {
 							posX += pw[2];
@@ -389,7 +389,7 @@ namespace Pelrira.Reports
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + posX + j) + "px");
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight + txtY) + "mm");
 							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+							output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
 							output.WriteEndElement(null);
 						}
 					}
