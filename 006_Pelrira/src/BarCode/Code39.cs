@@ -646,12 +646,14 @@ namespace Pelrira.BarCode {
                 pY = 0;
             }
 
-            pDraw();
-
-            // The clone is restored only when one was taken. If pDraw throws, the restore is
-            // skipped and cm keeps any changes made during the draw.
-            if (pImgFilePath != null) {
-                cm = drawSave;
+            try {
+                pDraw();
+            } finally {
+                // The clone is restored only when one was taken. It is also restored when pDraw
+                // throws.
+                if (pImgFilePath != null) {
+                    cm = drawSave;
+                }
             }
         }
 
@@ -775,6 +777,11 @@ namespace Pelrira.BarCode {
                     if (pAngle != 0 && (pImgFilePath == null)) {
                         pG.Transform = orgMatrix;
                     }
+                    if (pImgFilePath != null) {
+                        pG.Dispose();
+                        bt.Dispose();
+                        pG = gStart;
+                    }
                     throw new errCode39BadChar(strPrintChar);
                 }
                 int reader = 0x100;
@@ -884,8 +891,8 @@ namespace Pelrira.BarCode {
                     // The width left after one character's worth of font size and a 0.1 cm margin
                     // is divided into gaps between the printed characters. For example, 7
                     // characters with the asterisks shown give 6 gaps. With only one printed
-                    // character the divisor is zero.
-                    float dSpaceChar = (pWidth - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (printCode.Length - diN - 1);
+                    // character one gap is taken.
+                    float dSpaceChar = (pWidth - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(printCode.Length - diN - 1, 1);
 
                     for (int i = idxStart; i < idxEnd; i++) {
                         // The first character starts 0.05 cm in from pX, which is half of the 0.1
@@ -1124,6 +1131,11 @@ namespace Pelrira.BarCode {
 
                 if (index == -1) {
                     pG.Transform = orgMatrix;
+                    if (pImgFilePath != null) {
+                        pG.Dispose();
+                        bt.Dispose();
+                        pG = gStart;
+                    }
                     throw new errCode39BadChar(strPrintChar);
                 }
                 int reader = 0x100;
@@ -1155,7 +1167,7 @@ namespace Pelrira.BarCode {
                 }
                 // Same spread as in pDraw, but the available width is measured from the bars
                 // actually drawn (xPosi - pX) instead of a requested width.
-                float dSpaceChar = (xPosi - pX - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (printCode.Length - diN - 1);
+                float dSpaceChar = (xPosi - pX - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(printCode.Length - diN - 1, 1);
                 for (int i = diN / 2; i < printCode.Length - diN / 2; i++) {
                     pG.DrawString(printCode.Substring(i, 1), pFont, Brushes.Black, (pX + (i - diN / 2) * dSpaceChar + cm.CmTo(pG, 0.05f)), (pY + pHeight + cm.CmTo(pG, 0.01f)));
                 }
@@ -1273,13 +1285,15 @@ namespace Pelrira.BarCode {
             pMinLineWidth = 1;
 
             // An empty code draws nothing, but the page unit or cm is still restored below.
-            if (pCode != "")
-                pDrawDirect();
-
-            if (pImgFilePath != null) {
-                cm = drawSave;
-            } else {
-                pG.PageUnit = _savePageUint;
+            try {
+                if (pCode != "")
+                    pDrawDirect();
+            } finally {
+                if (pImgFilePath != null) {
+                    cm = drawSave;
+                } else {
+                    pG.PageUnit = _savePageUint;
+                }
             }
         }
 
@@ -1426,6 +1440,11 @@ namespace Pelrira.BarCode {
                     int index = strChar.IndexOf(strPrintChar);
                     if (index == -1) {
                         pG.Transform = orgMatrix;
+                        if (pImgFilePath != null) {
+                            pG.Dispose();
+                            bt.Dispose();
+                            pG = gStart;
+                        }
                         throw new errCode39BadChar(strPrintChar);
                     }
                     int reader = 0x100;
@@ -1461,7 +1480,7 @@ namespace Pelrira.BarCode {
                     if (pDispStartStopCode == false) {
                         diN = 2;
                     }
-                    float dSpaceChar = (xPosi - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (printCode.Length - diN - 1);
+                    float dSpaceChar = (xPosi - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(printCode.Length - diN - 1, 1);
                     for (int i = diN / 2; i < printCode.Length - diN / 2; i++) {
                         pG.DrawString(printCode.Substring(i, 1), pFont, Brushes.Black, (pX + (i - diN / 2) * dSpaceChar + cm.CmTo(pG, 0.05f)), (pY + pHeight + cm.CmTo(pG, 0.01f)));
                     }
@@ -1713,7 +1732,7 @@ namespace Pelrira.BarCode {
                                 writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString((pY + pHeight)) + "mm");
 
                                 writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString((pMinLineWidth)) + "px");
+                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 
                                 writer.WriteEndElement();
                             }
@@ -1731,7 +1750,7 @@ namespace Pelrira.BarCode {
                         // font size in points is converted to px with / 72 * 96.
                         dSpaceChar = (float)((xPosi - fontSize / 72 * 96 - 3.78f) / (printCode.Length - 1));
                     } else {
-                        dSpaceChar = (float)((xPosi - fontSize / 72 * 96 - 3.78f) / (printCode.Length - 2 - 1));
+                        dSpaceChar = (float)((xPosi - fontSize / 72 * 96 - 3.78f) / Math.Max(printCode.Length - 2 - 1, 1));
                     }
                     for (int i = idxStart; i < idxEnd; i++) {
                         writer.WriteStartElement("text");
