@@ -323,6 +323,7 @@ namespace Pelrira.BarCode
                     // The transform is restored before throwing so that a bad character does not
                     // leave the caller's Graphics rotated.
                     if (pAngle != 0 && pImgFilePath == null) pG.Transform = mBack;
+                    if (pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = g; }
                     throw new errCode93BadChar(s);
                 }
 
@@ -469,10 +470,9 @@ namespace Pelrira.BarCode
                 else
                 {
                     // For evenly spread text, the width minus one glyph and a 0.1 cm margin is
-                    // divided across code.Length - 1 gaps. A one-character code divides by zero,
-                    // and in float this gives an infinite gap.
+                    // divided across code.Length - 1 gaps, or one gap for a one-character code.
                     float adjustAve = (pWidth - cm.PointTo(pG, pFont.SizeInPoints)
-                                        - cm.CmTo(pG, 0.1f)) / (code.Length - 1);
+                                        - cm.CmTo(pG, 0.1f)) / (code.Length > 1 ? code.Length - 1 : 1);
                     for (int i = noZero; i < noOne; i++)
                     {
                         pG.DrawString(
@@ -644,6 +644,7 @@ namespace Pelrira.BarCode
 				{
 					if (pAngle != 0 && pImgFilePath == null)
 						pG.Transform = mBack;
+					if (pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = g; }
 					throw new errCode93BadChar(s);
 				}
 
@@ -725,7 +726,7 @@ namespace Pelrira.BarCode
             if (pTw && pKintou)
             {
                 float adjustAve = (fLen - pX - cm.PointTo(pG, pFont.SizeInPoints) - 
-                    cm.CmTo(pG, 0.1f)) / (code.Length - 1);
+                    cm.CmTo(pG, 0.1f)) / (code.Length > 1 ? code.Length - 1 : 1);
                 for (int i = 0; i < code.Length; i++)
                 {
                     pG.DrawString(code.Substring(i, 1), pFont, Brushes.Black, pX + i * adjustAve +
@@ -826,12 +827,17 @@ namespace Pelrira.BarCode
                 return;
             }
 
-            pDrawDirect();
-
-            if (pImgFilePath != null)
-                cm = ocm;
-            else
-                pG.PageUnit = orgtGraphicsUnit;
+            try
+            {
+                pDrawDirect();
+            }
+            finally
+            {
+                if (pImgFilePath != null)
+                    cm = ocm;
+                else
+                    pG.PageUnit = orgtGraphicsUnit;
+            }
         } //DrawDirect
 
         /// <summary>
@@ -960,6 +966,7 @@ namespace Pelrira.BarCode
 					{
 						if (pAngle != 0 && pImgFilePath == null)
 							pG.Transform = mBack;
+						if (pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = g; }
 						throw new errCode93BadChar(s);
 					}
 
@@ -1062,7 +1069,7 @@ namespace Pelrira.BarCode
                     {
                         // fLen here is relative to pX, unlike in DrawDelicate, so pX is not
                         // subtracted.
-                        float adjustAve = (fLen - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (code.Length - 1);
+                        float adjustAve = (fLen - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (code.Length > 1 ? code.Length - 1 : 1);
                         for (int i = 0; i < code.Length; i++)
                             pG.DrawString(code.Substring(i, 1), pFont, Brushes.Black, pX + i * adjustAve +
                                 cm.CmTo(pG, 0.05f), pY + pHeight + cm.CmTo(pG, 0.01f));
@@ -1091,7 +1098,7 @@ namespace Pelrira.BarCode
                         pG.Dispose();
                         bmp.Dispose();
 						//2012/08/04 上部との整合を考えるとここは高さはそのままでよかった。
-                        pWidth = fLen * pMinLineWidth;
+                        pWidth = fLen * pMinLineWidth + kuroCnt * KuroBarChousei + shiroCnt * ShiroBarChousei;
 						pG = cm.GetCanvasAndGraphics(pWidth, pHeight, GraphicsUnit.Pixel, cm.dpi, pTw,
 							pFont, _imgFormat, ref bmp);
 
@@ -1155,24 +1162,6 @@ namespace Pelrira.BarCode
 			//文字数取得
 			string code = pCode.ToUpper();
 
-			float kuro = pMinLineWidth;
-			float kuroW = pMinLineWidth * (float)(2.5);
-
-			if (pMinLineWidth % 2 != 0)
-			{
-				kuroW = pMinLineWidth * (float)(3);
-			}
-
-			float[] lw = new float[2] { kuro, kuroW };
-
-			string s93 = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. *$/+%";
-			// This is a separate 9-bit encoding read from the top bit down. Each bit gives a
-			// narrow or wide element, so this path does not use asc or ptn, and it adds no check
-			// or start/stop characters.
-			int[] n93 = new int[44] { 289, 97, 352, 49, 304, 112, 37, 292, 100,
-             52, 265, 73, 328, 25, 280, 88, 13, 268, 76, 28, 259, 67, 322, 19,
-             274, 82, 7, 262, 70, 22, 385, 193, 448, 145, 400, 208, 133, 388,
-             196, 148, 168, 162, 138, 42 };
 			int noZero = 0;     //着目する文字の先頭
 			int noOne = code.Length;    //着目する文字の末尾
 
@@ -1195,18 +1184,7 @@ namespace Pelrira.BarCode
 					pMinLineWidth = (float)(1);
 				}
 
-				kuro = pMinLineWidth;
-				kuroW = pMinLineWidth * (float)(2.5);
-
-				if (pMinLineWidth % 2 != 0)
-				{
-					kuroW = pMinLineWidth * (float)(3);
-				}
-
-
-				lw[0] = kuro; lw[1] = kuroW;
-
-				float fLen = 0;
+				float fLen = pWriteSVGBars(xW, ptnStart, 0, nApeaRange > 0);
 
 				for (int i = 0; i < code.Length; i++)
 				{
@@ -1258,48 +1236,22 @@ namespace Pelrira.BarCode
 
 					#region 絵の作成
 					string s = code.Substring(i, 1);
-					int iPos = s93.IndexOf(s);
+					int iPos = asc.IndexOf(s);
 
 					if (iPos == -1)
 						throw new errCode93BadChar(s);
 
-					int mask = 256;
-
-					for (int k = 0; k < 9; k++)
-					{
-						int inNum = 0;
-						if ((n93[iPos] & (mask >> k)) != 0)
-						{
-							inNum = 1;
-						}
-
-						if (nApeaRange > 0)
-						{
-							if (k % 2 == 0)
-							{
-								// A bar is emitted as one 1 px line per whole unit of width, so a
-								// fractional wide width such as 2.5 rounds up to 3 lines.
-								for (int j = 0; j < lw[inNum]; j++)
-								{
-									xW.WriteStartElement("line");
-									xW.WriteAttributeString(PmSvgAttr.StartX.Name, Convert.ToString((pX / 25.4) * 96 + fLen + j) + "px");
-									xW.WriteAttributeString(PmSvgAttr.StartY.Name, Convert.ToString(pY) + "mm");
-									xW.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4) * 96 + fLen + j) + "px");
-									xW.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
-									xW.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									xW.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
-									xW.WriteEndElement();
-								}
-							}
-						}
-
-						fLen += lw[inNum];
-
-					}
-					// After each character's 9 elements, a gap of two narrow widths is added.
-					fLen += kuro * 2;
+					fLen = pWriteSVGBars(xW, ptn[iPos], fLen, nApeaRange > 0);
 					#endregion
 				}
+
+				// The two check characters (weights to 20, then to 15) and the stop follow the
+				// data, as in the bitmap paths.
+				string strCD = new CheckDigit().GetModulus47(code, 20).ToString();
+				fLen = pWriteSVGBars(xW, ptn[asc.IndexOf(strCD)], fLen, nApeaRange > 0);
+				string strCD2 = new CheckDigit().GetModulus47(code + strCD, 15).ToString();
+				fLen = pWriteSVGBars(xW, ptn[asc.IndexOf(strCD2)], fLen, nApeaRange > 0);
+				fLen = pWriteSVGBars(xW, ptnStop, fLen, nApeaRange > 0);
 
 				if (nApeaRange > 0)
 				{
@@ -1308,7 +1260,7 @@ namespace Pelrira.BarCode
 
 						// The fixed numbers mirror the bitmap path: one glyph width in px at 96
 						// dpi, 3.78 px being 0.1 cm, and 1.89 px being 0.05 cm.
-						float AdjustAve = (float)((fLen - wFontSize / 72f * 96 - 3.78f) / (code.Length - 1));
+						float AdjustAve = (float)((fLen - wFontSize / 72f * 96 - 3.78f) / (code.Length > 1 ? code.Length - 1 : 1));
 
 						for (int i = noZero; i < noOne; i++)
 						{
@@ -1391,6 +1343,34 @@ namespace Pelrira.BarCode
 			xW.Flush();		// 出力バッファの保存
 			xW.Close();
 
+		}
+
+		/// <summary>
+		/// Writes one pattern (module counts, bar first) from x = fLen px as 1 px lines, one per
+		/// pixel of each bar, when write is set, and returns the x after it.
+		/// </summary>
+		private float pWriteSVGBars(XmlTextWriter xW, string pattern, float fLen, bool write)
+		{
+			for (int k = 0; k < pattern.Length; k++)
+			{
+				float w = int.Parse(pattern.Substring(k, 1)) * pMinLineWidth;
+				if (write && k % 2 == 0)
+				{
+					for (int j = 0; j < w; j++)
+					{
+						xW.WriteStartElement("line");
+						xW.WriteAttributeString(PmSvgAttr.StartX.Name, Convert.ToString((pX / 25.4) * 96 + fLen + j) + "px");
+						xW.WriteAttributeString(PmSvgAttr.StartY.Name, Convert.ToString(pY) + "mm");
+						xW.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4) * 96 + fLen + j) + "px");
+						xW.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
+						xW.WriteAttributeString(PmSvgAttr.Color.Name, "black");
+						xW.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
+						xW.WriteEndElement();
+					}
+				}
+				fLen += w;
+			}
+			return fLen;
 		}
 
         //9桁の幅、0-9A-Z-. $/+%の文字、3128150247-形式
