@@ -362,6 +362,12 @@ namespace Pelrira.BarCode
 		}
 		if (pCode == "")
 		{
+			if (pImgFilePath != null)
+			{
+				pG.Dispose();
+				bf.Dispose();
+				pG = saveG;
+			}
 			return;
 		}
 		bool[][] bm;
@@ -519,7 +525,7 @@ namespace Pelrira.BarCode
 		pG.ScaleTransform(pScale, pScale);
 		float picScaleX = 1;
 		int stp = (int)(System.Math.Floor(pMinLinePitch * picScaleX));
-		for (int j = 0; j < bm.Length; j++)
+		for (int j = 0; j < bm[0].Length; j++)
 		{
 			for (int i = 0; i < bm.Length; i++)
 			{
@@ -585,10 +591,14 @@ namespace Pelrira.BarCode
 			pG.PageUnit = GraphicsUnit.Pixel;
 		}
 		pCode = code;
-		// This early return skips the unit restore, so pG stays in pixel units whenever an empty
-		// string is passed.
+		// This early return restores the caller's unit before leaving when an empty string is
+		// passed.
 		if (pCode == "")
 		{
+			if (pImgFilePath == null)
+			{
+				pG.PageUnit = unit;
+			}
 			return;
 		}
 		pDrawDirect();
@@ -756,10 +766,10 @@ namespace Pelrira.BarCode
 				if (bm[i][j])
 				{
 					doc.WriteStartElement("rect");
-					doc.WriteAttributeString("x", System.Convert.ToString(i * pMinLinePitch + pX));
-					doc.WriteAttributeString("y", System.Convert.ToString(j * pMinLinePitch + pY));
-					doc.WriteAttributeString("width", System.Convert.ToString(pMinLinePitch));
-					doc.WriteAttributeString("height", System.Convert.ToString(pMinLinePitch));
+					doc.WriteAttributeString("x", System.Convert.ToString(i * pMinLinePitch + pX, System.Globalization.CultureInfo.InvariantCulture));
+					doc.WriteAttributeString("y", System.Convert.ToString(j * pMinLinePitch + pY, System.Globalization.CultureInfo.InvariantCulture));
+					doc.WriteAttributeString("width", System.Convert.ToString(pMinLinePitch, System.Globalization.CultureInfo.InvariantCulture));
+					doc.WriteAttributeString("height", System.Convert.ToString(pMinLinePitch, System.Globalization.CultureInfo.InvariantCulture));
 					doc.WriteAttributeString("style", "fill:black");
 					doc.WriteEndElement();
 				}
