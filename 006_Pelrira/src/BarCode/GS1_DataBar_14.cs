@@ -846,7 +846,7 @@ namespace Pelrira.BarCode
                                 writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96d + offset + line) + "px");
                                 writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                                 writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 writer.WriteEndElement();
                             }
                         }
