@@ -1184,7 +1184,7 @@ namespace Pelrira.BarCode
                     {
                         pG.Dispose();
                         pRtnBitmap.Dispose();
-                        this.pWidth = rotX_2 * this.pMinLineWidth;
+                        this.pWidth = rotX_2 * this.pMinLineWidth + cnt_e1 * this.KuroBarChousei + cnt_e2 * this.ShiroBarChousei;
                         pG = cm.GetCanvasAndGraphics(this.pWidth, this.pHeight, GraphicsUnit.Pixel, cm.dpi, this.pTw, this.pFont, _imgFormat, ref pRtnBitmap);
                     }
                 }
@@ -1317,7 +1317,7 @@ namespace Pelrira.BarCode
                             writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(this.pX / 25.4 * 96 + rotX_2 + addX) + "px");
                             writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(this.pY + this.pHeight) + "mm");
                             writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");//--w:線色(文字列)
-                            writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(this.pMinLineWidth) + "px");
+                            writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                             writer.WriteEndElement();
                         }
                     }
@@ -1442,7 +1442,7 @@ namespace Pelrira.BarCode
                                 writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + rotX_2 + addX) + "px");
                                 writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                                 writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(this.pMinLineWidth) + "px");
+                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 writer.WriteEndElement();
                             }
                         }
@@ -1504,7 +1504,7 @@ namespace Pelrira.BarCode
                             writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(this.pX / 25.4 * 96 + rotX_2 + addX) + "px");
                             writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(this.pY + this.pHeight) + "mm");
                             writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                            writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(this.pMinLineWidth) + "px");
+                            writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                             writer.WriteEndElement();
                         }
                     }
