@@ -178,25 +178,6 @@ namespace Pelrira.BarCode
             Bitmap bmp = null;
             Graphics g = null;
 
-            if (pImgFilePath != null)
-            {
-                if (!pKintou)
-                {
-                    // When a lone leading digit is printed to the left, the drawing origin is
-                    // pushed right by the 0.3 cm text margin so that digit is not cut off at the
-                    // bitmap edge.
-                    float cmTextMargin = cm.CmTo(_unit, TEXTMARGIN_X);
-                    pX = pX + cmTextMargin;
-                }
-                g = pG;
-                // In image mode the bars are drawn on a new bitmap sized from pX, pWidth and
-                // pHeight, which are passed by ref and may be adjusted to the canvas. The caller's
-                // Graphics is parked in g until the save finishes.
-                pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
-
-            }
-
-
             //==================== check
             //==================================
             if (!cm.IsNumeric(st))
@@ -223,11 +204,32 @@ namespace Pelrira.BarCode
             }
             //==================================
 
+            if (pImgFilePath != null)
+            {
+                if (!pKintou)
+                {
+                    // When a lone leading digit is printed to the left, the drawing origin is
+                    // pushed right by the 0.3 cm text margin so that digit is not cut off at the
+                    // bitmap edge.
+                    float cmTextMargin = cm.CmTo(_unit, TEXTMARGIN_X);
+                    pX = pX + cmTextMargin;
+                }
+                g = pG;
+                // In image mode the bars are drawn on a new bitmap sized from pX, pWidth and
+                // pHeight, which are passed by ref and may be adjusted to the canvas. The caller's
+                // Graphics is parked in g until the save finishes.
+                pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
+
+            }
+
             Matrix m1 = pG.Transform;
 
-            Matrix m2 = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
-            pG.Transform = m2;
-            m2.Dispose();
+            if (pImgFilePath == null)
+            {
+                Matrix m2 = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
+                pG.Transform = m2;
+                m2.Dispose();
+            }
 
             pG.ScaleTransform(_scale, _scale);
 
@@ -635,23 +637,6 @@ namespace Pelrira.BarCode
             System.Drawing.Bitmap bmp2 = null;
             System.Drawing.Graphics g = null;
 
-            if (pImgFilePath != null)
-            {
-                if (!pKintou)
-                {
-                    adjustX = cm.CmTo(pG, TEXTMARGIN_X);
-                }
-                g = pG;
-                // The height is converted to pixels first because the canvas below is always built
-                // in pixel units.
-                pHeight = cm.ToPixel(_unit, pHeight);
-                // The canvas is created 262144 pixels wide because the final width is only known
-                // after drawing. It is cropped to the drawn width at the end.
-                pG = cm.GetCanvasAndGraphics(262144, ref pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bmp2);
-
-
-            }
-
             //==================== check
             //==================================
             if (!cm.IsNumeric(st))
@@ -675,6 +660,23 @@ namespace Pelrira.BarCode
                 throw new errJAN13BadLen();
             }
             //==================================
+            if (pImgFilePath != null)
+            {
+                if (!pKintou)
+                {
+                    adjustX = cm.CmTo(GraphicsUnit.Pixel, TEXTMARGIN_X);
+                }
+                g = pG;
+                // The height is converted to pixels first because the canvas below is always built
+                // in pixel units.
+                pHeight = cm.ToPixel(_unit, pHeight);
+                // The canvas is created 262144 pixels wide because the final width is only known
+                // after drawing. It is cropped to the drawn width at the end.
+                pG = cm.GetCanvasAndGraphics(262144, ref pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bmp2);
+
+
+            }
+
 
 
             Matrix m1 = pG.Transform;
@@ -999,6 +1001,7 @@ namespace Pelrira.BarCode
             // on it instead.
             if (pCode == "")
             {
+                if (pImgFilePath == null) { pG.PageUnit = unitbk; }
                 return;
             }
 
@@ -1034,18 +1037,11 @@ namespace Pelrira.BarCode
             // not move the caller's origin.
             if (pImgFilePath != null && !pKintou)
             {
-                adjust = cm.CmTo(pG, TEXTMARGIN_X);
+                adjust = cm.CmTo(GraphicsUnit.Pixel, TEXTMARGIN_X);
             }
 
             System.Drawing.Bitmap bmp = null;
             System.Drawing.Graphics g = null;
-
-            if (pImgFilePath != null)
-            {
-                g = pG;
-                pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
-
-            }
 
             //==================== check
             //==================================
@@ -1070,6 +1066,13 @@ namespace Pelrira.BarCode
                 throw new errJAN13BadLen();
             }
             //==================================
+            if (pImgFilePath != null)
+            {
+                g = pG;
+                pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
+
+            }
+
 
 
 
@@ -1445,7 +1448,7 @@ namespace Pelrira.BarCode
                         // The canvas is rebuilt at the measured width before pass r = 1, so the
                         // saved image matches the symbol rather than the requested width. The
                         // canvas from the first GetCanvasAndGraphics is disposed first.
-                        pWidth = px * pMinLineWidth;
+                        pWidth = px * pMinLineWidth + cnt * KuroBarChousei + cntG * ShiroBarChousei;
                         pG = cm.GetCanvasAndGraphics(pWidth + adjust, pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
 
                     }
@@ -1662,7 +1665,7 @@ namespace Pelrira.BarCode
                             xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4) * 96d + px + a) + "px");
                             xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + H2cmKisuu) + "mm");
                             xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                            xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                            xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                             xw.WriteEndElement();
                         }
                     }
@@ -1735,7 +1738,7 @@ namespace Pelrira.BarCode
                                 xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4) * 96d + px + a) + "px");
                                 xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                                 xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 xw.WriteEndElement();
                             }
 
@@ -1758,7 +1761,7 @@ namespace Pelrira.BarCode
                             xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4) * 96d + px + a) + "px");
                             xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + H2cmKisuu) + "mm");
                             xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                            xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                            xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                             xw.WriteEndElement();
                         }
 
@@ -1825,7 +1828,7 @@ namespace Pelrira.BarCode
                                 xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4) * 96d + px + a) + "px");
                                 xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                                 xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 xw.WriteEndElement();
                             }
 
@@ -1849,7 +1852,7 @@ namespace Pelrira.BarCode
                             xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4) * 96d + px + a) + "px");
                             xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + H2cmKisuu) + "mm");
                             xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                            xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                            xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                             xw.WriteEndElement();
                         }
                     }
