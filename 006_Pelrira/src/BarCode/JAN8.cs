@@ -178,14 +178,6 @@ namespace Pelrira.BarCode
 			string para = cm.GetParaBarcodeOffice(pCode, ref pFont, ref pHeight);
 			Bitmap rotatedImage = null;
 			Graphics gTmp = null;
-			if (pImgFilePath != null)
-			{
-				gTmp = pG;
-				// The caller's Graphics is parked in gTmp and restored after saving, so pG must
-				// not be disposed on the direct-draw path.
-				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, this._unit, cm.dpi, pTw, pFont, this._imgFormat, ref rotatedImage);
-			}
-
 			if (!cm.IsNumeric(para))
 			{
 				throw (new errJAN8BadChar());
@@ -209,9 +201,17 @@ namespace Pelrira.BarCode
 				throw (new errJAN8BadLen());
 			}
 
+			if (pImgFilePath != null)
+			{
+				gTmp = pG;
+				// The caller's Graphics is parked in gTmp and restored after saving, so pG must
+				// not be disposed on the direct-draw path.
+				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, this._unit, cm.dpi, pTw, pFont, this._imgFormat, ref rotatedImage);
+			}
+
 			// 回転
 			Matrix backupMatrix = pG.Transform;
-			Matrix mat = cm.Rotate(pAngle, pX * this._scale, pY * this._scale, pHeight * this._scale);
+			Matrix mat = cm.Rotate(pImgFilePath == null ? pAngle : 0, pX * this._scale, pY * this._scale, pHeight * this._scale);
 			pG.Transform = mat;
 			mat.Dispose();
 			pG.ScaleTransform(this._scale, this._scale);
@@ -521,15 +521,6 @@ namespace Pelrira.BarCode
 			string para = cm.GetParaBarcodeOffice(pCode, ref pFont, ref pHeight);
 			Bitmap rotatedImage = null;
 			Graphics gTmp = null;
-			if (pImgFilePath != null)
-			{
-				gTmp = pG;
-				// Delicate mode sizes by module width, so the canvas is allocated very wide and
-				// cropped later to the drawn width xp.
-				pHeight = cm.ToPixel(_unit, pHeight);
-				pG = cm.GetCanvasAndGraphics(262144, ref pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, this._imgFormat, ref rotatedImage);
-			}
-
 			if (!cm.IsNumeric(para))
 			{
 				throw (new errJAN8BadChar());
@@ -549,6 +540,15 @@ namespace Pelrira.BarCode
 			else
 			{
 				throw (new errJAN8BadLen());
+			}
+
+			if (pImgFilePath != null)
+			{
+				gTmp = pG;
+				// Delicate mode sizes by module width, so the canvas is allocated very wide and
+				// cropped later to the drawn width xp.
+				pHeight = cm.ToPixel(_unit, pHeight);
+				pG = cm.GetCanvasAndGraphics(262144, ref pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, this._imgFormat, ref rotatedImage);
 			}
 
 			// 回転
@@ -802,10 +802,17 @@ namespace Pelrira.BarCode
 
 			pCode = code;
 			pMinLineWidth = 1;
-			// An empty code returns silently; pG.PageUnit has not yet been restored on the direct
-			// path, so it stays Pixel.
+			// An empty code returns silently after restoring the page unit or the cloned settings.
 			if (pCode == "")
 			{
+				if (pImgFilePath != null)
+				{
+					cm = cmClone;
+				}
+				else
+				{
+					pG.PageUnit = unitBackup;
+				}
 				return;
 			}
 			this.pDrawDirect();
@@ -833,12 +840,6 @@ namespace Pelrira.BarCode
 			string para = cm.GetParaBarcodeOffice(pCode, ref pFont, ref pHeight);
 			Bitmap rotatedImage = null;
 			Graphics gTmp = null;
-			if (pImgFilePath != null)
-			{
-				gTmp = pG;
-				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, this._unit, cm.dpi, pTw, pFont, this._imgFormat, ref rotatedImage);
-			}
-
 			if (!cm.IsNumeric(para))
 			{
 				throw (new errJAN8BadChar());
@@ -858,6 +859,12 @@ namespace Pelrira.BarCode
 			else
 			{
 				throw (new errJAN8BadLen());
+			}
+
+			if (pImgFilePath != null)
+			{
+				gTmp = pG;
+				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, this._unit, cm.dpi, pTw, pFont, this._imgFormat, ref rotatedImage);
 			}
 
 			// 回転
@@ -1151,8 +1158,9 @@ namespace Pelrira.BarCode
 						rotatedImage.Dispose();
 						// The canvas from the first allocation was sized for the requested width;
 						// it is replaced with one exactly as wide as the module count times the
-						// chosen module width, so the saved image has no empty margin.
-						pWidth = xp * pMinLineWidth;
+						// chosen module width plus the adjustments, so the saved image has no
+						// empty margin.
+						pWidth = xp * pMinLineWidth + Ctntkr * this.KuroBarChousei + kuro * this.ShiroBarChousei;
 						pG = cm.GetCanvasAndGraphics(pWidth, pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, this._imgFormat, ref rotatedImage);
 					}
 				}
