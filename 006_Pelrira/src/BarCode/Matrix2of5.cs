@@ -168,6 +168,7 @@ namespace Pelrira.BarCode
                     {
                         pG.Transform = mtx;
                     }
+                    if (pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = wkg; }
                     throw new errMatrix2of5BadChar();
                 }
                 // The mask is reset for every character because the inner loop consumes it.
@@ -432,6 +433,7 @@ namespace Pelrira.BarCode
                     {
                         pG.Transform = mtx;
                     }
+                    if (pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = wkg; }
                     throw new errMatrix2of5BadChar();
                 }
                 lCalcFilter = 16;
@@ -549,7 +551,15 @@ namespace Pelrira.BarCode
                 if (pImgFilePath != null) { cm = wkCm; } else { pG.PageUnit = wkUnit; }
                 return;
             }
-            pDrawDirect();
+            try
+            {
+                pDrawDirect();
+            }
+            catch (errMatrix2of5BadChar)
+            {
+                if (pImgFilePath == null) { pG.PageUnit = wkUnit; }
+                throw;
+            }
             if (pImgFilePath != null)
             {
                 cm = wkCm;
@@ -667,6 +677,7 @@ namespace Pelrira.BarCode
                     if (lNumeric == -1)
                     {
                         if (pAngle != 0 && pImgFilePath == null) { pG.Transform = mtx; }
+                        if (pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = wkg; }
                         throw new errMatrix2of5BadChar();
                     }
                     lCalcFilter = 16;
@@ -846,7 +857,7 @@ namespace Pelrira.BarCode
                         if (i > 0)
                         {
                             // Each bar is written as a set of vertical lines one step apart, each
-                            // pMinLineWidth px wide. The loop runs while k is below the bar width,
+                            // 1 px wide. The loop runs while k is below the bar width,
                             // so fractional widths are rounded up.
                             for (int k = 0; k < mBarWidths[w_nBarInx]; k++)
                             {
@@ -858,7 +869,7 @@ namespace Pelrira.BarCode
                                 w.WriteAttributeString(PmSvgAttr.EndX.Name,System.Convert.ToString(pX/25.4*96 + lPoint + k)+"px");
                                 w.WriteAttributeString(PmSvgAttr.EndY.Name,System.Convert.ToString(pY+pHeight)+"mm");
                                 w.WriteAttributeString(PmSvgAttr.Color.Name,"black");
-                                w.WriteAttributeString(PmSvgAttr.LineWidth.Name,System.Convert.ToString(pMinLineWidth)+"px");
+                                w.WriteAttributeString(PmSvgAttr.LineWidth.Name,"1px");
                                 w.WriteEndElement();
                             }
                         }
@@ -912,6 +923,7 @@ namespace Pelrira.BarCode
                     //ASCII Check
                     if (lNumeric == -1)
                     {
+                        w.Close(); File.Delete(pFilePath);
                         throw new errMatrix2of5BadChar();
                     }
                     lCalcFilter = 16;
@@ -938,7 +950,7 @@ namespace Pelrira.BarCode
                                     w.WriteAttributeString(PmSvgAttr.EndX.Name, System.Convert.ToString(pX / 25.4 * 96 + lPoint + l) + "px");
                                     w.WriteAttributeString(PmSvgAttr.EndY.Name, System.Convert.ToString(pY + pHeight) + "mm");
                                     w.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                    w.WriteAttributeString(PmSvgAttr.LineWidth.Name,System.Convert.ToString(pMinLineWidth) + "px");
+                                    w.WriteAttributeString(PmSvgAttr.LineWidth.Name,"1px");
                                     w.WriteEndElement();
                                 }
                             }
@@ -971,7 +983,7 @@ namespace Pelrira.BarCode
                                 w.WriteAttributeString(PmSvgAttr.EndX.Name, System.Convert.ToString(pX / 25.4 * 96 + lPoint + k) + "px");
                                 w.WriteAttributeString(PmSvgAttr.EndY.Name, System.Convert.ToString(pY + pHeight) + "mm");
                                 w.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                w.WriteAttributeString(PmSvgAttr.LineWidth.Name,System.Convert.ToString(pMinLineWidth) + "px");
+                                w.WriteAttributeString(PmSvgAttr.LineWidth.Name,"1px");
                                 w.WriteEndElement();
                             }
                         }
