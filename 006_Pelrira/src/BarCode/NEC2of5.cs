@@ -326,11 +326,16 @@ namespace Pelrira.BarCode
 			}
 
 
-			pDraw();
-
-			if (pImgFilePath != null)
+			try
 			{
-				cm = cmForTemporaryStorage;
+				pDraw();
+			}
+			finally
+			{
+				if (pImgFilePath != null)
+				{
+					cm = cmForTemporaryStorage;
+				}
 			}
 		}
 
@@ -425,6 +430,13 @@ namespace Pelrira.BarCode
 						// The caller's transform is restored before throwing, so a failed call
 						// does not leave the caller's Graphics rotated.
 						pG.Transform = mtrxOld;
+					}
+
+					if (pImgFilePath != null)
+					{
+						pG.Dispose();
+						bmp.Dispose();
+						pG = tentativeGrp;
 					}
 
 					throw new errNEC2of5BadChar();
@@ -757,6 +769,13 @@ namespace Pelrira.BarCode
 						pG.Transform = mtrxOld;
 					}
 
+					if (pImgFilePath != null)
+					{
+						pG.Dispose();
+						bmp.Dispose();
+						pG = tentativeGrp;
+					}
+
 					throw new errNEC2of5BadChar();
 				}
 
@@ -922,15 +941,20 @@ namespace Pelrira.BarCode
 			}
 
 
-			pDrawDirect();
-
-			if (pImgFilePath != null)
+			try
 			{
-				cm = cmForTemporaryStorage;
+				pDrawDirect();
 			}
-			else
+			finally
 			{
-				pG.PageUnit = strUnit;
+				if (pImgFilePath != null)
+				{
+					cm = cmForTemporaryStorage;
+				}
+				else
+				{
+					pG.PageUnit = strUnit;
+				}
 			}
 		}
 
@@ -1077,6 +1101,13 @@ namespace Pelrira.BarCode
 						if (pAngle != 0 && pImgFilePath == null)
 						{
 							pG.Transform = mtrxOld;
+						}
+
+						if (pImgFilePath != null)
+						{
+							pG.Dispose();
+							bmp.Dispose();
+							pG = tentativeGrp;
 						}
 
 						throw new errNEC2of5BadChar();
@@ -1326,7 +1357,7 @@ namespace Pelrira.BarCode
 								writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + pLeft + dotCnt) + "px");
 								writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 								writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-								writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+								writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 								writer.WriteEndElement();
 
 								dotCnt += 1;
@@ -1385,6 +1416,8 @@ namespace Pelrira.BarCode
 					var numberIndex = numbers.IndexOf(number);
 					if (numberIndex == -1)
 					{
+						writer.Close();
+						System.IO.File.Delete(pFilePath);
 						throw new errNEC2of5BadChar();
 					}
 
@@ -1409,7 +1442,7 @@ namespace Pelrira.BarCode
 									writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + pLeft + dotCnt) + "px");
 									writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 									writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+									writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 									writer.WriteEndElement();
 
 									dotCnt += 1;
@@ -1442,7 +1475,7 @@ namespace Pelrira.BarCode
 								writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + pLeft + dotCnt) + "px");
 								writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 								writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-								writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+								writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 								writer.WriteEndElement();
 								dotCnt += 1;
 							}
