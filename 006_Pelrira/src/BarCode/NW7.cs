@@ -331,6 +331,7 @@ namespace Pelrira.BarCode
 				if(headChar == "A" || headChar == "B" || headChar == "C" || headChar == "D" || 
 					tailChar == "A" || tailChar == "B" || tailChar == "C" || tailChar == "D")
 				{
+					if(pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = orgG; }
 					throw new errNW7BadChar(tmp);
 				}
 
@@ -363,6 +364,7 @@ namespace Pelrira.BarCode
 						pG.Transform	= org;
 					}
 
+					if(pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = orgG; }
 					throw new errNW7BadChar(cChar);
 				}
 
@@ -696,6 +698,7 @@ namespace Pelrira.BarCode
 				if(startChar == "A" || startChar == "B" || startChar == "C" || startChar == "D" || 
 					stopChar == "A" || stopChar == "B" || stopChar == "C" || stopChar == "D")
 				{
+					if(pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = orgG; }
 					throw new errNW7BadChar(tmp);
 				}
 
@@ -760,6 +763,7 @@ namespace Pelrira.BarCode
 						pG.Transform	= org;
 					}
 
+					if(pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = orgG; }
 					throw new errNW7BadChar(cChar);
 				}
 
@@ -907,18 +911,31 @@ namespace Pelrira.BarCode
 			// character.
 			if(pCode == "")
 			{
+				if(pImgFilePath != null)
+				{
+					cm = newCm;
+				}
+				else
+				{
+					pG.PageUnit = orgUnit;
+				}
 				return;
 			}
 
-			pDrawDirect();
-
-			if(pImgFilePath != null)
+			try
 			{
-				cm = newCm;
+				pDrawDirect();
 			}
-			else
+			finally
 			{
-				pG.PageUnit = orgUnit;
+				if(pImgFilePath != null)
+				{
+					cm = newCm;
+				}
+				else
+				{
+					pG.PageUnit = orgUnit;
+				}
 			}
 		}
 
@@ -977,6 +994,7 @@ namespace Pelrira.BarCode
 				if(startChar == "A" || startChar == "B" || startChar == "C" || startChar == "D" || 
 					stopChar == "A" || stopChar == "B" || stopChar == "C" || stopChar == "D")
 				{
+					if(pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = orgG; }
 					throw new errNW7BadChar(tmp);
 				}
 
@@ -1094,6 +1112,7 @@ namespace Pelrira.BarCode
 							pG.Transform	= org;
 						}
 
+						if(pImgFilePath != null) { pG.Dispose(); bmp.Dispose(); pG = orgG; }
 						throw new errNW7BadChar(cChar);
 					}
 
@@ -1287,6 +1306,7 @@ namespace Pelrira.BarCode
 				if(startChar == "A" || startChar == "B" || startChar == "C" || startChar == "D" || 
 					stopChar == "A" || stopChar == "B" || stopChar == "C" || stopChar == "D")
 				{
+					xw.Close(); System.IO.File.Delete(pFilePath);
 					throw new errNW7BadChar(code);
 				}
 
@@ -1396,6 +1416,7 @@ namespace Pelrira.BarCode
 					int	cNo = c128CharSet.IndexOf(cChar);
 					if(cNo == -1)
 					{
+						xw.Close(); System.IO.File.Delete(pFilePath);
 						throw new errNW7BadChar(cChar);
 					}
 
@@ -1426,7 +1447,7 @@ namespace Pelrira.BarCode
 									xw.WriteAttributeString (PmSvgAttr.EndX.Name, System.Convert.ToString(pX / 25.4 * 96 + Lpos + m) + "px");
 									xw.WriteAttributeString (PmSvgAttr.EndY.Name, System.Convert.ToString(pY + pHeight) + "mm");
 									xw.WriteAttributeString (PmSvgAttr.Color.Name, "black");
-									xw.WriteAttributeString (PmSvgAttr.LineWidth.Name, System.Convert.ToString(pMinLineWidth) + "px");
+									xw.WriteAttributeString (PmSvgAttr.LineWidth.Name, "1px");
 									xw.WriteEndElement();
 								}
 							}
