@@ -241,11 +241,16 @@ namespace Pelrira.BarCode
         }
 
         // ** キャンバス作製と描画 **
-        pDraw();
-
-        if(pImgFilePath != null)
+        try
         {
-            cm = cm_right;
+            pDraw();
+        }
+        finally
+        {
+            if(pImgFilePath != null)
+            {
+                cm = cm_right;
+            }
         }
 
     }
@@ -275,22 +280,6 @@ namespace Pelrira.BarCode
 
         Bitmap wBMP=null;
         Graphics _orgGraph = null;
-
-        //画像出力の場合はbitmapキャンバスを作製、描画後にGraphicsを入れ替え
-        if(pImgFilePath != null)
-        {
-            _orgGraph=pG;
-            if(!pKintou)
-            {
-                // Without TextKintou the leading digit sits left of the bars, so the image gets a
-                // TEXTMARGIN_X margin to hold it.
-                float marginX = cm.CmTo(_unit, TEXTMARGIN_X);
-                pX = pX + marginX;
-                cm.RightMargin = marginX;
-
-            }
-            pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref wBMP);
-        }
 
         if(!cm.IsNumeric(sCode))
         {
@@ -344,6 +333,22 @@ namespace Pelrira.BarCode
         }
 
         wCode="0"+sCode+wCheckDigit;
+
+        //画像出力の場合はbitmapキャンバスを作製、描画後にGraphicsを入れ替え
+        if(pImgFilePath != null)
+        {
+            _orgGraph=pG;
+            if(!pKintou)
+            {
+                // Without TextKintou the leading digit sits left of the bars, so the image gets a
+                // TEXTMARGIN_X margin to hold it.
+                float marginX = cm.CmTo(_unit, TEXTMARGIN_X);
+                pX = pX + marginX;
+                cm.RightMargin = marginX;
+
+            }
+            pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref wBMP);
+        }
 
         // ********* バーコードを書く ***********
 
@@ -694,26 +699,9 @@ namespace Pelrira.BarCode
 
         //画像出力時の調整
         float imgXex = 0;
-        // When text is drawn outside the bars in image output, every x is shifted right by
-        // TEXTMARGIN_X so the leading digit fits on the canvas.
-        if(pImgFilePath != null && !pKintou)
-        {
-            imgXex = cm.CmTo(pG, TEXTMARGIN_X);
-        }
 
-        //画像バーコードの指示ならbitmapキャンバス作製
         Bitmap wBMP=null;
         Graphics _orgGraph = null;
-        if(pImgFilePath != null)
-        {
-            _orgGraph=pG;
-            // The height is converted to pixels first because the canvas below is made in
-            // GraphicsUnit.Pixel.
-            pHeight = cm.ToPixel(_unit, pHeight);
-            // The canvas starts 262144 px wide because the final width is only known after
-            // drawing. It is cropped to the used width before saving.
-            pG = cm.GetCanvasAndGraphics(262144f, ref pHeight,GraphicsUnit.Pixel,cm.dpi,pTw,pFont,_imgFormat,ref wBMP);
-        }
 
         if(!cm.IsNumeric(sCode))
         {
@@ -759,6 +747,25 @@ namespace Pelrira.BarCode
         }
 
         wCode = "0" + sCode + wCheckDigit;
+
+        //画像バーコードの指示ならbitmapキャンバス作製
+        if(pImgFilePath != null)
+        {
+            _orgGraph=pG;
+            // The height is converted to pixels first because the canvas below is made in
+            // GraphicsUnit.Pixel.
+            pHeight = cm.ToPixel(_unit, pHeight);
+            // The canvas starts 262144 px wide because the final width is only known after
+            // drawing. It is cropped to the used width before saving.
+            pG = cm.GetCanvasAndGraphics(262144f, ref pHeight,GraphicsUnit.Pixel,cm.dpi,pTw,pFont,_imgFormat,ref wBMP);
+        }
+
+        // When text is drawn outside the bars in image output, every x is shifted right by
+        // TEXTMARGIN_X so the leading digit fits on the canvas.
+        if(pImgFilePath != null && !pKintou)
+        {
+            imgXex = cm.CmTo(pG, TEXTMARGIN_X);
+        }
 
         //回転を調整する
         System.Drawing.Drawing2D.Matrix beforTranslate =pG.Transform;
@@ -1048,24 +1055,37 @@ namespace Pelrira.BarCode
             // The module width is reset to 1 on every call, because pass 0 rewrites it from the
             // requested width.
             pMinLineWidth = 1;
-            // An empty code returns before the license checks and draws nothing. For image output
-            // the cm changes made above are then not rolled back.
+            // An empty code returns before the license checks and draws nothing; the state changed
+            // above is still put back.
             if(pCode == "")
             {
+                if(pImgFilePath != null)
+                {
+                    cm = cm_right;
+                }
+                else
+                {
+                    pG.PageUnit =orgUnit;
+                }
                 return;
             }
 
             // ** キャンバス作製と描画 **
-            pDrawDirect();
-
-            //画像ファイルの場合は元に帰す
-            if(pImgFilePath != null)
+            try
             {
-                cm = cm_right;
+                pDrawDirect();
             }
-            else
+            finally
             {
-                pG.PageUnit =orgUnit;
+                //画像ファイルの場合は元に帰す
+                if(pImgFilePath != null)
+                {
+                    cm = cm_right;
+                }
+                else
+                {
+                    pG.PageUnit =orgUnit;
+                }
             }
 
     }
@@ -1089,21 +1109,9 @@ namespace Pelrira.BarCode
 
         //画像出力時の調整
         float imgXex = 0;
-        if(pImgFilePath != null && !pKintou)
-        {
-            imgXex = cm.CmTo(pG, TEXTMARGIN_X);
-        }
 
-        //画像バーコードの指示ならbitmapキャンバス作製
         Bitmap wBMP=null;
         Graphics _orgGraph = null;
-        if(pImgFilePath != null)
-        {
-            _orgGraph=pG;
-            // For image output this first canvas only serves the measuring pass. It is replaced
-            // once the line width is known.
-            pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref wBMP);
-        }
 
         if(!cm.IsNumeric(sCode))
         {
@@ -1149,6 +1157,20 @@ namespace Pelrira.BarCode
         }
 
         wCode="0"+sCode+wCheckDigit;
+
+        //画像バーコードの指示ならbitmapキャンバス作製
+        if(pImgFilePath != null)
+        {
+            _orgGraph=pG;
+            // For image output this first canvas only serves the measuring pass. It is replaced
+            // once the line width is known.
+            pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref wBMP);
+        }
+
+        if(pImgFilePath != null && !pKintou)
+        {
+            imgXex = cm.CmTo(pG, TEXTMARGIN_X);
+        }
 
         //回転の処理
         System.Drawing.Drawing2D.Matrix beforTranslate =pG.Transform;
@@ -1542,15 +1564,6 @@ namespace Pelrira.BarCode
             pFilePath=pFilePath + ".svg";
         }
 
-        // ファイル出力
-        XmlTextWriter writer = new XmlTextWriter(pFilePath, System.Text.Encoding.UTF8);
-        writer.Formatting = Formatting.Indented;
-
-        writer.WriteStartDocument();
-        writer.WriteStartElement("svg");
-        writer.WriteAttributeString("xmlns", "http://www.w3.org/2000/svg");
-        writer.WriteAttributeString("xmlns:xlink", "http://www.w3.org/1999/xlink");
-
         string wCode = pCode;
         string wFinalCode;
         if(!cm.IsNumeric(wCode))
@@ -1595,6 +1608,15 @@ namespace Pelrira.BarCode
         }
 
         wFinalCode="0"+wCode+wCheckDigit;
+
+        // ファイル出力
+        XmlTextWriter writer = new XmlTextWriter(pFilePath, System.Text.Encoding.UTF8);
+        writer.Formatting = Formatting.Indented;
+
+        writer.WriteStartDocument();
+        writer.WriteStartElement("svg");
+        writer.WriteAttributeString("xmlns", "http://www.w3.org/2000/svg");
+        writer.WriteAttributeString("xmlns:xlink", "http://www.w3.org/1999/xlink");
 
         // 基準単位となるミニマムサイズ
         float kijun_0_min_width_white = pMinLineWidth;
@@ -1758,7 +1780,7 @@ namespace Pelrira.BarCode
                         writer.WriteAttributeString(PmSvgAttr.EndX.Name,System.Convert.ToString(((pX/25.4)*96)+orgPosX+i2)+"px");
                         writer.WriteAttributeString(PmSvgAttr.EndY.Name,System.Convert.ToString(pY +pHeight+kintouStrHeightPlus)+"mm");
                         writer.WriteAttributeString(PmSvgAttr.Color.Name,"black");
-                        writer.WriteAttributeString(PmSvgAttr.LineWidth.Name,System.Convert.ToString(pMinLineWidth)+"px");
+                        writer.WriteAttributeString(PmSvgAttr.LineWidth.Name,"1px");
                         writer.WriteEndElement();
                     }
                 }
@@ -1837,7 +1859,7 @@ namespace Pelrira.BarCode
                             writer.WriteAttributeString(PmSvgAttr.EndX.Name,System.Convert.ToString(((pX/25.4)*96)+orgPosX+i2)+"px");
                             writer.WriteAttributeString(PmSvgAttr.EndY.Name,System.Convert.ToString(pY +pHeight)+"mm");
                             writer.WriteAttributeString(PmSvgAttr.Color.Name,"black");
-                            writer.WriteAttributeString(PmSvgAttr.LineWidth.Name,System.Convert.ToString(pMinLineWidth)+"px");
+                            writer.WriteAttributeString(PmSvgAttr.LineWidth.Name,"1px");
                             writer.WriteEndElement();
                         }
                     }
@@ -1858,7 +1880,7 @@ namespace Pelrira.BarCode
                         writer.WriteAttributeString(PmSvgAttr.EndX.Name,System.Convert.ToString(((pX/25.4)*96)+orgPosX+i2)+"px");
                         writer.WriteAttributeString(PmSvgAttr.EndY.Name,System.Convert.ToString(pY +pHeight+kintouStrHeightPlus)+"mm");
                         writer.WriteAttributeString(PmSvgAttr.Color.Name,"black");
-                        writer.WriteAttributeString(PmSvgAttr.LineWidth.Name,System.Convert.ToString(pMinLineWidth)+"px");
+                        writer.WriteAttributeString(PmSvgAttr.LineWidth.Name,"1px");
                         writer.WriteEndElement();
                     }
                 }
