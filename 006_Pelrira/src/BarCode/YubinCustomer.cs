@@ -243,17 +243,18 @@ namespace Pelrira.BarCode
                         this.pG.Transform = orgTransMatrix;
                     }
                     this.pG.PageUnit = orgPageUnit;
+                    if (pImgFilePath != null) { pG.Dispose(); bm.Dispose(); this.pG = pgOld; }
                     throw new errYubinBadChar(chkStr);
                 }
     
                 //郵便用の「ハイフン」用処理
                 if (iValCount==19 && stBNCODE[iPos].Length > 3)
                 {                    
-                    for (int jj = 0; jj < stCC[0].Length; jj++)
+                    for (int jj = 0; jj < 3; jj++)
                     {
-                        WriteBar(stCC[0].Substring(jj, 1), PosX);
+                        WriteBar(stBNCODE[iPos].Substring(jj, 1), PosX);
                         PosX = PosX + X_BAR * 2;
-                        buffStr += stCC[0].Substring(jj, 1);
+                        buffStr += stBNCODE[iPos].Substring(jj, 1);
                     }
                     iValCount++;
                     break;
@@ -404,6 +405,7 @@ namespace Pelrira.BarCode
             // Off-screen bitmap used only so that unit conversion sees millimetre page units.
             // Nothing is drawn on it.
             Bitmap bm = new Bitmap(2000, 300);    //単位換算用の描画先
+            Graphics pgOld = this.pG;
             this.pG = Graphics.FromImage(bm);
             this.pG.PageUnit = GraphicsUnit.Millimeter;
 
@@ -437,13 +439,26 @@ namespace Pelrira.BarCode
             }
     
             int iValCount = 0;
-            // Unlike the bitmap path, a letter in the last slot is written in full, so the code
-            // can run to 21 slots.
+            // As in the bitmap path, a letter in the last slot writes only its control symbol, so
+            // the code stays at 20 slots.
             for (int ii = 0; ii < stCODE128.Length; ii++)
             {
                 string chkStr = stCODE128.Substring(ii, 1);
                 int iPos = stCODELIST.IndexOf(chkStr);
-                if (iPos == -1) { throw new errYubinBadChar(chkStr); }
+                if (iPos == -1) { this.pG.Dispose(); bm.Dispose(); this.pG = pgOld; svg.Close(); System.IO.File.Delete(pFilePath); throw new errYubinBadChar(chkStr); }
+
+                if (iValCount == 19 && stBNCODE[iPos].Length > 3)
+                {
+                    for (int jj = 0; jj < 3; jj++)
+                    {
+                        WriteBarSvg(stBNCODE[iPos].Substring(jj, 1), PosX);
+
+                        PosX = PosX + X_BAR * 2;
+                        buffStr = buffStr + stBNCODE[iPos].Substring(jj, 1);
+                    }
+                    iValCount++;
+                    break;
+                }
 
                 for (int jj = 0; jj < stBNCODE[iPos].Length; jj++)
                 {
@@ -541,6 +556,9 @@ namespace Pelrira.BarCode
             svg.WriteEndDocument();
             svg.Flush();
             svg.Close();
+            this.pG.Dispose();
+            bm.Dispose();
+            this.pG = pgOld;
         }
 
         /// <summary>
