@@ -249,7 +249,7 @@ namespace Pelrira.Reports
 					else
 					{
 						// スタートストップコードを含まない場合は遅れる
-						float aMojiWidth = (pWidth - cm.PointTo(g,pFont.SizeInPoints)- cm.CmTo(g,0.1f)) / (aCode.Length-2-1);
+						float aMojiWidth = (pWidth - cm.PointTo(g,pFont.SizeInPoints)- cm.CmTo(g,0.1f)) / Math.Max(aCode.Length-2-1,1);
 						for(int i=s;i<e;i++)
 						{
 							contents_.DrawString(aCode.Substring(i,1),pFont,blackBrush,pX+(i-1)*aMojiWidth+cm.CmTo(g,0.05f),pY+pHeight+1);
