@@ -295,7 +295,7 @@ namespace Pelrira.Reports
                 return false;
             }
 
-            if (!System.Text.RegularExpressions.Regex.IsMatch(content, @"[0-9]+?"))
+            if (!System.Text.RegularExpressions.Regex.IsMatch(content, @"^[0-9]+\z"))
             {
                 error_msg = "Invalid characters in input";
                 return false;
