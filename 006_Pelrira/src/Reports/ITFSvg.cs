@@ -326,7 +326,7 @@ namespace Pelrira.Reports
                   if ((iiTime > 0) && ((i % 2) == 0))
                   {
                       // A bar is filled with one vertical line per pixel step, each stroked
-                      // pMinLineWidth px wide. The line count is the width rounded up, so a width
+                      // 1 px wide. The line count is the width rounded up, so a width
                       // of 2.5 draws lines at x, x+1 and x+2. Digit bars and stop bars are filled
                       // the same way.
                       for (int j = 0; j < lineWidthArray[n]; j += 1)
@@ -340,7 +340,7 @@ namespace Pelrira.Reports
                           output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, Convert.ToString((pX / 25.4 * 96) + x + j) + "px");
                           output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                           output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-                          output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                          output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
                           output.WriteEndElement(null);
                       }
                   }
@@ -508,7 +508,7 @@ namespace Pelrira.Reports
                               output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, Convert.ToString((pX / 25.4 * 96) + x + k) + "px");
                               output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                               output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-                              output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                              output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
                               output.WriteEndElement(null);
                           }
                       }
@@ -590,7 +590,7 @@ namespace Pelrira.Reports
                           output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndX, Convert.ToString((pX / 25.4 * 96) + x + k) + "px");
                           output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                           output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.Color, "black");
-                          output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                          output.WriteAttribute(Pelrira.BarCode.PmSvgAttr.LineWidth, "1px");
                           output.WriteEndElement(null);
                       }
                   }
