@@ -365,7 +365,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(((pX / 25.4 * 96) + offset) + k) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + (pHeight + guardExtend)) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -449,7 +449,7 @@ namespace Pelrira.Reports
                             if ((leftPatterns[(parity), (digit)] & (moduleMask >> module)) != 0)
                             {
                                 // One vertical line is drawn per whole pixel across the bar width,
-                                // each stroked pMinLineWidth wide, so neighbouring lines overlap.
+                                // each stroked 1 px wide, so the lines tile the bar.
                                 // A fractional width rounds the count up: 3.2 px gives lines at
                                 // +0, +1, +2 and +3.
                                 for (int px = 0; px < widths[0]; px++)
@@ -460,17 +460,15 @@ namespace Pelrira.Reports
                                     output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(((pX / 25.4 * 96) + offset) + px) + "px");
                                     output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + (pHeight)) + "mm");
                                     output.WriteAttribute(PmSvgAttr.Color, "black");
-                                    output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                                    output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                     output.WriteEndElement();
                                 }
                             }
                         }
 
-                        // The step follows the module's position: even positions take the bar
-                        // width and odd ones the space width, whether or not the module was dark.
-                        // Each digit therefore advances 4 × narrowBar + 3 × narrowSpace, e.g. 4 ×
-                        // 3.2 + 3 × 3 = 21.8 px with module 3 and KuroBarChousei 0.2.
-                        if (((module) % (2) == 0))
+                        // The step follows the module's colour: dark modules take the bar
+                        // width and light ones the space width, matching the drawn bars.
+                        if ((leftPatterns[(parity), (digit)] & (moduleMask >> module)) != 0)
                         {
                             offset += widths[0];
                         }
@@ -500,7 +498,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(((pX / 25.4 * 96) + offset) + px) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + (pHeight + guardExtend)) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -575,12 +573,12 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(((pX / 25.4 * 96) + offset) + px) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + (pHeight)) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement();
                             }
                         }
 
-                        if (((module) % (2) == 0))
+                        if ((rightPatterns[(digit)] & (moduleMask >> module)) != 0)
                         {
                             offset += widths[0];
                         }
@@ -608,7 +606,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(((pX / 25.4 * 96) + offset) + px) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + (pHeight + guardExtend)) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -678,8 +676,8 @@ namespace Pelrira.Reports
                 {
                     // The module width in whole pixels is the requested width, converted from mm
                     // to px at 96 px per inch, divided by the pass-0 width and truncated. With
-                    // both adjustments at 0, the pass-0 width is 95 px (54 bar slots plus 41 space
-                    // slots). So 76 mm gives 287.2 / 95 = 3.02, which becomes 3 px and a 285 px
+                    // both adjustments at 0, the pass-0 width is 95 px, one per module.
+                    // So 76 mm gives 287.2 / 95 = 3.02, which becomes 3 px and a 285 px
                     // barcode. With zero adjustments, truncation keeps the drawn width at or under
                     // the request.
                     this.pMinLineWidth = (int)((pWidth / 25.4 * 96) / offset);
