@@ -184,6 +184,8 @@ namespace Pelrira.Reports
                 return;
             if (pWidth <= 0)
                 return;
+            if (pOutput == null)
+                return;
 
             pDraw(pOutput);
         }
@@ -408,7 +410,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + nextPosition + w) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + plFont) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
 
                         }
@@ -485,7 +487,7 @@ namespace Pelrira.Reports
                         if (dFlg > 0 &&
                             (startPatternNum[num] & (checkPortion >> h)) != 0)
                         {
-                            // A module is filled with one line per pixel, each pMinLineWidth px
+                            // A module is filled with one line per pixel, each 1 px
                             // thick, at offsets 0, 1, … below lineWidth[0]. A fractional width
                             // such as 2.3 gives 3 lines.
                             for (int w = 0; w < lineWidth[0]; w++)
@@ -496,16 +498,16 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + nextPosition + w) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
 
 
-                        // The advance follows the module's position, not its colour: even h steps
-                        // by the black width and odd h by the white width. With both adjustments
+                        // The advance follows the module's colour: a black module steps by the
+                        // black width and a white one by the white width. With both adjustments
                         // zero, every module advances pMinLineWidth.
-                        if (h % 2 == 0)
+                        if ((startPatternNum[num] & (checkPortion >> h)) != 0)
                             nextPosition += lineWidth[0];
                         else
                             nextPosition += lineWidth[2];
@@ -529,7 +531,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + nextPosition + w) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + plFont) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }
@@ -602,13 +604,13 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + nextPosition + w) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
 
 
-                        if (h % 2 == 0)
+                        if ((endPatternNum[num] & (checkPortion >> h)) != 0)
                             nextPosition += lineWidth[0];
                         else
                             nextPosition += lineWidth[2];
@@ -632,7 +634,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + nextPosition + w) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + plFont) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }
