@@ -362,7 +362,7 @@ namespace Pelrira.Reports
 				{
 					// Even mode divides the width, less the font size and 0.1 cm, into Length-1
 					// steps, so the first and last digits sit at the ends.
-					float codewidth = (pWidth - cm.PointTo(gr, pFont.SizeInPoints) - cm.CmTo(gr, (float)0.1)) / (code.Length - 1);
+					float codewidth = (pWidth - cm.PointTo(gr, pFont.SizeInPoints) - cm.CmTo(gr, (float)0.1)) / Math.Max(code.Length - 1, 1);
 					for (int i = 0; i < code.Length; i++)
 					{
 						contents_.DrawString(code.Substring(i, 1), pFont, b1
