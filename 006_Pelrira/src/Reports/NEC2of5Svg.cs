@@ -161,7 +161,7 @@ namespace Pelrira.Reports
             pY = cm.CmTo(pG, 5);
             pCode = code;
             // pX, pY and pHeight are fixed; pWidth grows by one unit per character.
-            pWidth = cm.CmTo(pG, (pCode.Length * 1));
+            pWidth = cm.CmTo(pG, (pCode == null ? 0 : pCode.Length * 1));
             pHeight = cm.CmTo(pG, 1.5f);
 
             if (pCode == null)
@@ -366,7 +366,7 @@ namespace Pelrira.Reports
                     if (j > 0 & (i % 2) == 0)
                     {
                         // A bar of width w becomes ceil(w) vertical lines one px apart, each
-                        // pMinLineWidth px wide. X is pX converted from mm to px plus the px
+                        // 1 px wide. X is pX converted from mm to px plus the px
                         // offset; Y stays in mm.
                         for (b33 = 0; b33 < BS[temp]; b33++)
                         {                
@@ -377,7 +377,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(pX / 25.4 * 96 + BarStart + b33) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + pHeight) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }                   
@@ -470,7 +470,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(pX / 25.4 * 96 + BarStart + b33) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
@@ -501,7 +501,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(pX / 25.4 * 96 + BarStart + b33) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + pHeight) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }
@@ -521,7 +521,7 @@ namespace Pelrira.Reports
                 // 5 digits give (300 - 12 - 3.78) / 4 = 71.055 px.
                 if (j > 0 & pTw & pKintou == true)
                 {
-                    Single kosa = (Single)((((BarStart - (pFont.SizeInPoints / 72 * 96)) - 3.78f) / (strCode.Length - 1)));
+                    Single kosa = (Single)((((BarStart - (pFont.SizeInPoints / 72 * 96)) - 3.78f) / Math.Max(strCode.Length - 1, 1)));
                     for (int ii = 0; ii < strCode.Length; ii++)
                     {
                         
