@@ -158,7 +158,7 @@ namespace Pelrira.Reports
             pX = cm.CmTo(pG, 5);
             pY = cm.CmTo(pG, 5);
             pCode = code;
-            pWidth = cm.CmTo(pG, (pCode.Length * 1));
+            pWidth = cm.CmTo(pG, ((pCode == null ? 0 : pCode.Length) * 1));
             pHeight = cm.CmTo(pG, 1.5f);
 
             if (pCode == null)
@@ -461,7 +461,7 @@ namespace Pelrira.Reports
                         temp = System.Convert.ToInt32((BARDATAOBJ[nData] & (0x40 >> iBar))) !=0  ? 1 : 0;
                         if (j > 0 & (iBar % 2) == 0)
                         {
-                            // Drawn as ceil(w) one-px-apart lines of stroke pMinLineWidth. X is in
+                            // Drawn as ceil(w) one-px-apart lines of stroke 1 px. X is in
                             // px, Y in mm.
                             for (b33 = 0; b33 < BS[temp]; b33++)
                             {
@@ -472,7 +472,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, System.Convert.ToString(pX / 25.4 * 96 + BarStart + b33) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, System.Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, System.Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
@@ -505,7 +505,7 @@ namespace Pelrira.Reports
                     else
                     {//左右左右（左右開始登録終了無）
                         Int32 lCount = strCode.Length - 2;
-                        kosa = (Single)((((BarStart - (pFont.SizeInPoints / 72 * 96)) - 3.78f) / (lCount - 1)));
+                        kosa = (Single)((((BarStart - (pFont.SizeInPoints / 72 * 96)) - 3.78f) / Math.Max(lCount - 1, 1)));
                     }
 
                     for (int ii = 0; ii < strCode.Length; ii++)
