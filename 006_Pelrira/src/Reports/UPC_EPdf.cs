@@ -243,7 +243,7 @@ namespace Pelrira.Reports
 			// cfData, indexed by the check digit, picks a row of cdData for each of the six
 			// positions. Bit 32>>i set means row 1. Example: check digit 3 gives 14 = 001110, so
 			// positions 2 to 4 use row 1.
-			int[] cfData = new int[]{0, 11, 13, 14, 19, 25, 28, 21, 22, 26};
+			int[] cfData = new int[]{7, 11, 13, 14, 19, 25, 28, 21, 22, 26};
 			// Each entry is a 7-bit module pattern read from bit 64 downward. A set bit marks a
 			// light module in this drawing loop.
 			int[,] cdData = new int[,]{{39, 51, 27, 33, 29, 57, 5, 17, 9, 23}, {13, 25, 19, 61, 35, 49, 47, 59, 55, 11}};
