@@ -290,7 +290,7 @@ namespace Pelrira.Reports
             //PPPPPPP
             int[] PPPPPPP =
             {
-                0,
+                0b000111, //7
                 0b001011, //11
                 0b001101, //13
                 0b001110, //14
@@ -432,7 +432,7 @@ namespace Pelrira.Reports
                     if ((b > 0) && (c % 2 == 0))
                     {
                         // A bar of width w is drawn as one line per whole pixel, j = 0 up to
-                        // ceil(w) - 1, each stroked at pMinLineWidth.
+                        // ceil(w) - 1, each stroked 1 px wide.
                         for (int j = 0; j < BarWidth[tmplist]; j++)
                         {
                             output.WriteStartElement(PmSvgNode.Line);
@@ -441,7 +441,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + tpX + j) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + posTexty) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -503,8 +503,8 @@ namespace Pelrira.Reports
                         output.WriteEndElement(PmSvgNode.Text);
                     }
 
-                    // The bit picks row 0 or 1 of APPPPP. PPPPPPP[0] is 0, so a check digit of 0
-                    // puts every data digit in row 0.
+                    // The bit picks row 0 or 1 of APPPPP. PPPPPPP[0] is 0b000111, so a check digit of 0
+                    // puts the first three data digits in row 0.
                     int tmpA = 0;
                     // Shift binds tighter than &, so this reads PPPPPPP[ii] & (i >> c).
                     if ((PPPPPPP[ii] & i >> c) != 0)
@@ -513,8 +513,8 @@ namespace Pelrira.Reports
                     }
 
                     int tmpB = Int32.Parse(tp.Substring(c, 1));
-                    // Seven modules per digit. b2 >> j tests bit 6 - j, from 64 down to 1. Even j
-                    // advance a narrow bar width and odd j a narrow space width, whether or not a
+                    // Seven modules per digit. b2 >> j tests bit 6 - j, from 64 down to 1. Set bits
+                    // advance a narrow bar width and clear bits a narrow space width, whether or not a
                     // line is drawn.
                     int b2 = 64;
                     for (int j = 0; j < 7; j++)
@@ -531,13 +531,13 @@ namespace Pelrira.Reports
                                     output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + tpX + i2) + "px");
                                     output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                     output.WriteAttribute(PmSvgAttr.Color, "black");
-                                    output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                    output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                     output.WriteEndElement();
                                 }
                             }
                         }
 
-                        if (j % 2 == 0)
+                        if ((APPPPP[tmpA, tmpB] & b2 >> j) != 0)
                         {
                             tpX += BarWidth[0];
                         }
@@ -566,7 +566,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + tpX + j) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + posTexty) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
