@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Windows;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -153,6 +154,7 @@ namespace Pelrira.Reports
             // An instance made from PmSvgOutput has no Graphics and returns here. The
             // five-argument Draw has no such check and works with it.
             if ( this.pG == null) return;
+            if ( this.pOutput == null) return;
             if ( pCode == null) return;
             if ( pCode == "") return;
             if ( pHeight <= 0 ) return;
@@ -320,13 +322,13 @@ namespace Pelrira.Reports
                     {
                         output.WriteStartElement(PmSvgNode.Text);
                         // テキストのY座標(ミリメートル)
-                        output.WriteAttribute(PmSvgAttr.Y, Convert.ToString(wY) + "mm");
+                        output.WriteAttribute(PmSvgAttr.Y, Convert.ToString(wY, CultureInfo.InvariantCulture) + "mm");
                         // このグループはバーコード下のテキスト文字を１文字づつ書き込む場合の間隔をミリメートル＝＞ピクセル変換しています。
-                        output.WriteAttribute(PmSvgAttr.X, Convert.ToString(((this.pX / 25.4) * 96) + wLeft) + "px");
+                        output.WriteAttribute(PmSvgAttr.X, Convert.ToString(((this.pX / 25.4) * 96) + wLeft, CultureInfo.InvariantCulture) + "px");
                         // フォントの名前
                         output.WriteAttribute(PmSvgAttr.FontName, pFont.FontFamily.GetName(wLCID_US));
                         // フォントのサイズ
-                        output.WriteAttribute(PmSvgAttr.FontSize, Convert.ToString(pFont.Size) + "pt");
+                        output.WriteAttribute(PmSvgAttr.FontSize, Convert.ToString(pFont.Size, CultureInfo.InvariantCulture) + "pt");
                         if (pFont.Bold)
                         {
                             output.WriteAttribute(PmSvgAttr.Color, "black");
@@ -404,12 +406,12 @@ namespace Pelrira.Reports
                                     output.WriteStartElement(PmSvgNode.Line);
                                     // x is written in px (pX mm / 25.4 * 96, so 25.4 mm is 96 px)
                                     // while y is written in mm. wLeft and bh are already in px.
-                                    output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(((pX / 25.4)*96) + wLeft + bh) + "px");
-                                    output.WriteAttribute(PmSvgAttr.StartY, Convert.ToString(pY) + "mm");
-                                    output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4)*96) + wLeft + bh) + "px");
-                                    output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
+                                    output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(((pX / 25.4)*96) + wLeft + bh, CultureInfo.InvariantCulture) + "px");
+                                    output.WriteAttribute(PmSvgAttr.StartY, Convert.ToString(pY, CultureInfo.InvariantCulture) + "mm");
+                                    output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4)*96) + wLeft + bh, CultureInfo.InvariantCulture) + "px");
+                                    output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight, CultureInfo.InvariantCulture) + "mm");
                                     output.WriteAttribute(PmSvgAttr.Color, "black");
-                                    output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                    output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                     output.WriteEndElement(null);
                                 }
                             }
@@ -446,21 +448,21 @@ namespace Pelrira.Reports
                     }
                     else
                     {
-                        wKan = (float)((wLeft - ((pFont.SizeInPoints / 72.0f * 96) * 1) - (3.78f)) / (wcode.Length - 2 - 1));
+                        wKan = (float)((wLeft - ((pFont.SizeInPoints / 72.0f * 96) * 1) - (3.78f)) / Math.Max(wcode.Length - 2 - 1, 1));
                     }
 
                     for (int i = pMojiNo; i < mojiNo2; i++)
                     {
                         output.WriteStartElement(PmSvgNode.Text);
                         // テキストのY座標(ミリメートル)
-                        output.WriteAttribute(PmSvgAttr.Y, Convert.ToString(wY) + "mm");
+                        output.WriteAttribute(PmSvgAttr.Y, Convert.ToString(wY, CultureInfo.InvariantCulture) + "mm");
                         // Text starts 1.89 px (0.5 mm) right of pX. Using i − pMojiNo makes the
                         // first printed character slot 0 whether or not the '*' is shown.
-                        output.WriteAttribute(PmSvgAttr.X, Convert.ToString(((pX / 25.4) * 96) + ((i - pMojiNo) * wKan) + 1.89f) + "px");
+                        output.WriteAttribute(PmSvgAttr.X, Convert.ToString(((pX / 25.4) * 96) + ((i - pMojiNo) * wKan) + 1.89f, CultureInfo.InvariantCulture) + "px");
                         // フォントの名前
                         output.WriteAttribute(PmSvgAttr.FontName, pFont.FontFamily.GetName(wLCID_US));
                         // フォントのサイズ
-                        output.WriteAttribute(PmSvgAttr.FontSize, Convert.ToString(pFont.Size) + "pt");
+                        output.WriteAttribute(PmSvgAttr.FontSize, Convert.ToString(pFont.Size, CultureInfo.InvariantCulture) + "pt");
                         if (pFont.Bold)
                         {
                             output.WriteAttribute(PmSvgAttr.Color, "black");
