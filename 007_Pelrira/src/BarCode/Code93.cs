@@ -440,7 +440,7 @@ namespace Pelrira.BarCode
                         (pWidth
                         - cm.PointTo(pG, pFont.SizeInPoints)
                         - cm.CmTo(pG, 0.1f)) //<- 文字のすれすれを避けるためのセーフティマージン
-                        / (code.Length - 1);
+                        / Math.Max(code.Length - 1, 1);
 
                     // Characters are spread evenly, with the first starting 0.05 cm in and the
                     // last at (Length − 1) × cWidth. Taking off the font size and the 0.1 cm
@@ -698,7 +698,7 @@ namespace Pelrira.BarCode
                     - pX
                     - cm.PointTo(pG, pFont.SizeInPoints)
                     - cm.CmTo(pG, 0.1f))
-                    / (code.Length - 1);
+                    / Math.Max(code.Length - 1, 1);
                 for (int i = 0; i < code.Length; i++)
                 {
                     pG.DrawString(code.Substring(i, 1), pFont, Brushes.Black,
@@ -792,7 +792,7 @@ namespace Pelrira.BarCode
             // This value is replaced in pDrawDirect by the width computed in its first pass.
             pMinLineWidth = 1f;//とりあえず
 
-            if (pCode == "") { return; }
+            if (pCode == "") { if (pImgFilePath == null) { pG.PageUnit = preUnit; } return; }
 
             //描画
             pDrawDirect();
@@ -1024,7 +1024,7 @@ namespace Pelrira.BarCode
                         (kk
                         - cm.PointTo(pG, pFont.SizeInPoints)
                         - cm.CmTo(pG, 0.1f))
-                        / (code.Length - 1);
+                        / Math.Max(code.Length - 1, 1);
                     for (int i = 0; i < code.Length; i++)
                     {
                         pG.DrawString(code.Substring(i, 1), pFont, Brushes.Black,
@@ -1047,13 +1047,17 @@ namespace Pelrira.BarCode
                     {
                         pG.Dispose();
                         canvas.Dispose();
-                        // kk still holds the module count from pass 0, so this is the symbol width
-                        // at the new module width before any per-module adjustment. The canvas is
+                        // kk still holds the module count from pass 0, so this plus the per-module
+                        // adjustments is the symbol width at the new module width. The canvas is
                         // rebuilt to that width.
-                        pWidth = kk * pMinLineWidth;
+                        pWidth = kk * pMinLineWidth + nb_moji * this.KuroBarChousei + check_character * this.ShiroBarChousei;
                         //描画対象を変更
                         pG = cm.GetCanvasAndGraphics(pWidth, pHeight,
                             GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref canvas);
+                        matrix = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
+                        pG.Transform = matrix;
+                        matrix.Dispose();
+                        pG.ScaleTransform(_scale, _scale);
                     }
                 }
             }
@@ -1123,35 +1127,6 @@ namespace Pelrira.BarCode
             //パラメータチェック
             string code = pCode.ToUpper();
             
-            float[] _minLineWidth = new float[] {
-				pMinLineWidth,
-				pMinLineWidth*2.5f,
-			};
-            if (pMinLineWidth % 2.0f != 0.0f)
-            {
-                _minLineWidth = new float[]{
-				    pMinLineWidth,
-				    pMinLineWidth*3.0f,
-			    };
-            }
-
-            // This method looks characters up in its own table, not in asc. A character's position
-            // selects its entry in the local ptn, so both keep the same order and count (44 each).
-            string ascii = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ-. *$/+%";
-
-            // Each entry is read as nine bits from 0x100 downward. A set bit makes that element
-            // wide and a clear bit makes it narrow.
-            int[] ptn = {
-							/* 0 */         0x121, 0x061, 0x160, 0x031, 0x130, 0x070,
-							/* 1 */         0x025, 0x124, 0x064, 0x034, 0x109, 0x049,
-							/* 2 */         0x148, 0x019, 0x118, 0x058, 0x00d, 0x10c,
-							/* 3 */         0x04c, 0x01c, 0x103, 0x043, 0x142, 0x013,
-							/* 4 */         0x112, 0x052, 0x007, 0x106, 0x046, 0x016,
-							/* 5 */         0x181, 0x0c1, 0x1c0, 0x091, 0x190, 0x0d0,
-							/* 6 */         0x085, 0x184, 0x0c4, 0x094, 0x0a8, 0x0a2,
-							/* 7 */         0x08a, 0x02a
-						};
-
             int asc_start = 0;
             int asc_stop = code.Length;
 
@@ -1176,16 +1151,8 @@ namespace Pelrira.BarCode
                 {
                     pMinLineWidth = 1f;
                 }
-                _minLineWidth[0] = pMinLineWidth;
-                _minLineWidth[1] = pMinLineWidth * 2.5f;
-                // An odd module width makes wide elements 3 modules, an even one 2.5; a width of 1
-                // gives 3 px and a width of 2 gives 5 px.
-                if (pMinLineWidth % 2.0f != 0.0f)
-                {
-                    _minLineWidth[1] = pMinLineWidth * 3.0f;
-                }
-
                 float nextX = 0;
+                WriteSvgPattern(w, ptnStart, ref nextX, loopWord > 0);
 
                 for (int ii = 0; ii < code.Length; ii++)
                 {
@@ -1239,44 +1206,31 @@ namespace Pelrira.BarCode
                     }
                     string w_ascii = code.Substring(ii, 1);
                     int w_dat = 0;
-                    w_dat = ascii.IndexOf(w_ascii);
+                    w_dat = asc.IndexOf(w_ascii);
                     if (w_dat == -1)
                     {
+                        w.Close();
                         throw (new errCode93BadChar(w_ascii));
                     }
-                    int w_mask = 0x100;
-                    for (int i = 0; i < 9; i++)
-                    {
-                        int w_on = 0;
-                        if ((ptn[w_dat] & (w_mask >> i)) != 0)
-                        {
-                            w_on = 1;
-                        }
-                        if (loopWord > 0)	//if one board 
-                        {
-                            if (i % 2 == 0)
-                            {
-                                // One line is written per whole pixel of element width, so a wide
-                                // element of 2.5 gives lines at j = 0, 1 and 2.
-                                for (int j = 0; j < _minLineWidth[w_on]; j++)
-                                {
-                                    w.WriteStartElement("line");
-                                    w.WriteAttributeString(PmSvgAttr.StartX.Name, Convert.ToString((double)pX / 25.4d * 96d + nextX + j) + "px");
-                                    w.WriteAttributeString(PmSvgAttr.StartY.Name, Convert.ToString(pY) + "mm");
-                                    w.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((double)pX / 25.4d * 96d + nextX + j) + "px");
-                                    w.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
-                                    w.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                    w.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
-                                    w.WriteEndElement();
-                                }
-                            }
-                        }
-                        // Spaces advance nextX without writing anything.
-                        nextX += _minLineWidth[w_on];		//TENNI
-                    }
-                    // Two narrow widths are added after each character's nine elements.
-                    nextX += _minLineWidth[0] * 2;
+                    WriteSvgPattern(w, this.ptn[w_dat], ref nextX, loopWord > 0);
                 } //END ONE MOJI
+
+                CheckDigit cd = new CheckDigit();
+                string checkdigit = cd.GetModulus47(code, 15).ToString();
+                if (asc.IndexOf(checkdigit) == -1)
+                {
+                    throw (new errCode93BadChar(checkdigit));
+                }
+                WriteSvgPattern(w, this.ptn[asc.IndexOf(checkdigit)], ref nextX, loopWord > 0);
+
+                CheckDigit cd2 = new CheckDigit();
+                string checkdigit2 = cd2.GetModulus47(code + checkdigit, 20).ToString();
+                if (asc.IndexOf(checkdigit2) == -1)
+                {
+                    throw (new errCode93BadChar(checkdigit2));
+                }
+                WriteSvgPattern(w, this.ptn[asc.IndexOf(checkdigit2)], ref nextX, loopWord > 0);
+                WriteSvgPattern(w, ptnStop, ref nextX, loopWord > 0);
 
                 //テキスト分割指定のみ
                 if (loopWord > 0 && pTw && pKintou)
@@ -1287,7 +1241,7 @@ namespace Pelrira.BarCode
                         (float)((nextX
                         - pFont.SizeInPoints / 72 * 96 //<- これでmm単位の戻り値になるところを、pxに補正している
                         - 3.78f) //<- 文字のすれすれを避けるためのセーフティマージン 1mm=3.78px
-                        / (code.Length - 1));
+                        / Math.Max(code.Length - 1, 1));
 
                     for (int ii = asc_start; ii < asc_stop; ii++)
                     {
@@ -1368,6 +1322,31 @@ namespace Pelrira.BarCode
             w.WriteEndDocument();
             w.Flush();
             w.Close();
+        }
+
+        private void WriteSvgPattern(XmlTextWriter w, string pattern, ref float nextX, bool write)
+        {
+            for (int i = 0; i < pattern.Length; i++)
+            {
+                float ew = int.Parse(pattern.Substring(i, 1)) * pMinLineWidth;
+                if (write && i % 2 == 0)
+                {
+                    // One line is written per whole pixel of element width.
+                    for (int j = 0; j < ew; j++)
+                    {
+                        w.WriteStartElement("line");
+                        w.WriteAttributeString(PmSvgAttr.StartX.Name, Convert.ToString((double)pX / 25.4d * 96d + nextX + j) + "px");
+                        w.WriteAttributeString(PmSvgAttr.StartY.Name, Convert.ToString(pY) + "mm");
+                        w.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((double)pX / 25.4d * 96d + nextX + j) + "px");
+                        w.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
+                        w.WriteAttributeString(PmSvgAttr.Color.Name, "black");
+                        w.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
+                        w.WriteEndElement();
+                    }
+                }
+                // Spaces advance nextX without writing anything.
+                nextX += ew;
+            }
         }
 
 
