@@ -644,6 +644,10 @@ namespace Pelrira.BarCode
 					pG.PageUnit = graphicsUnit;
 				}
 			}
+			else if (pImgFilePath == null)
+			{
+				pG.PageUnit = graphicsUnit;
+			}
 		}
 
 		/// <summary>
@@ -899,6 +903,7 @@ namespace Pelrira.BarCode
 					int num7 = text2.IndexOf(text3);
 					if (num7 == -1)
 					{
+						xmlTextWriter.Close();
 						throw new errCode39BadChar(text3);
 					}
 					int num8 = 256;
@@ -922,7 +927,7 @@ namespace Pelrira.BarCode
 								xmlTextWriter.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96.0 + (double)num6 + (double)l) + "px");
 								xmlTextWriter.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 								xmlTextWriter.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-								xmlTextWriter.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+								xmlTextWriter.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 								xmlTextWriter.WriteEndElement();
 							}
 						}
