@@ -199,21 +199,6 @@ namespace Pelrira.BarCode
 			//
 			System.Drawing.Bitmap img = null;
 			System.Drawing.Graphics refG = null;
-			if (pImgFilePath != null)
-			{
-				// Must run before GetCanvasAndGraphics. pX is passed by ref there, so the canvas
-				// is sized to include the leading digit at pX - 0.3 cm.
-				if (pKintou == false)
-				{
-					// 数字をバーコードのガード外左に出力するため、
-					// 先頭の数字の分だけ描画位置を右にずらしておく
-					float ladjust = cm.CmTo(_unit, TEXTMARGIN_X);
-					pX += ladjust;
-				}
-
-				refG = pG;
-				pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref img);
-			}
 
 			if (cm.IsNumeric(code) == false)
 			{
@@ -242,6 +227,22 @@ namespace Pelrira.BarCode
 				default:
 					// 桁数エラー
 					throw new errJAN13BadLen();
+			}
+
+			if (pImgFilePath != null)
+			{
+				// Must run before GetCanvasAndGraphics. pX is passed by ref there, so the canvas
+				// is sized to include the leading digit at pX - 0.3 cm.
+				if (pKintou == false)
+				{
+					// 数字をバーコードのガード外左に出力するため、
+					// 先頭の数字の分だけ描画位置を右にずらしておく
+					float ladjust = cm.CmTo(_unit, TEXTMARGIN_X);
+					pX += ladjust;
+				}
+
+				refG = pG;
+				pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref img);
 			}
 
 
@@ -675,17 +676,6 @@ namespace Pelrira.BarCode
 			//
 			System.Drawing.Bitmap img = null;
 			System.Drawing.Graphics refG = null;
-			if (pImgFilePath != null)
-			{
-				refG = pG;
-				// The canvas below is in pixels, so the height is converted before the canvas is
-				// made.
-				pHeight = cm.ToPixel(_unit, pHeight);
-				// The canvas is made very wide because the final width is not known until the bars
-				// are drawn. It is cropped to the drawn width before saving.
-				pG = cm.GetCanvasAndGraphics(262144, ref pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref img);
-			}
-
 			if (cm.IsNumeric(code) == false)
 			{
 				//非数字エラー
@@ -711,6 +701,22 @@ namespace Pelrira.BarCode
 				default:
 					// 桁数エラー
 					throw new errJAN13BadLen();
+			}
+
+			if (pImgFilePath != null)
+			{
+				refG = pG;
+				// The canvas below is in pixels, so the height is converted before the canvas is
+				// made.
+				pHeight = cm.ToPixel(_unit, pHeight);
+				// The canvas is made very wide because the final width is not known until the bars
+				// are drawn. It is cropped to the drawn width before saving.
+				pG = cm.GetCanvasAndGraphics(262144, ref pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref img);
+				if (pTw == true && pKintou == false)
+				{
+					// 先頭の数字の分だけ描画位置を右にずらしておく
+					pX += cm.CmTo(pG, TEXTMARGIN_X);
+				}
 			}
 
 			System.Drawing.Drawing2D.Matrix oldMatrix = pG.Transform;
@@ -932,8 +938,8 @@ namespace Pelrira.BarCode
 			//
 			if (pImgFilePath != null)
 			{
-				// In image mode pX is 0, so sumW is the drawn width. The fraction is dropped, so a
-				// partial last pixel is cut off.
+				// In image mode sumW is the drawn width from the canvas origin. The fraction is
+				// dropped, so a partial last pixel is cut off.
 				System.Drawing.Rectangle grect = new System.Drawing.Rectangle(0, 0, (int)sumW, img.Height);
 				System.Drawing.Bitmap gbmp = img.Clone(grect, img.PixelFormat);
 
@@ -995,6 +1001,10 @@ namespace Pelrira.BarCode
 			// An empty code returns before any license or format check, and nothing is drawn.
 			if (pCode == "")
 			{
+				if (pImgFilePath == null)
+				{
+					pG.PageUnit = oldUnit;
+				}
 				return;
 			}
 			pDrawDirect();
@@ -1026,11 +1036,6 @@ namespace Pelrira.BarCode
 			//
 			System.Drawing.Bitmap img = null;
 			System.Drawing.Graphics refG = null;
-			if (pImgFilePath != null)
-			{
-				refG = pG;
-				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref img);
-			}
 
 			if (cm.IsNumeric(code) == false)
 			{
@@ -1057,6 +1062,12 @@ namespace Pelrira.BarCode
 				default:
 					// 桁数エラー
 					throw new errJAN13BadLen();
+			}
+
+			if (pImgFilePath != null)
+			{
+				refG = pG;
+				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref img);
 			}
 
 			System.Drawing.Drawing2D.Matrix oldMatrix = pG.Transform;
@@ -1341,9 +1352,18 @@ namespace Pelrira.BarCode
 						pG.Dispose();
 						img.Dispose();
 						// The pass-0 canvas was only a placeholder. It is replaced by one 95 ×
-						// module width wide before anything is drawn.
-						pWidth = (float)(totalDotX * pMinLineWidth);
+						// module width wide plus the per-module adjustments and room for the leading digit,
+						// before anything is drawn.
+						if (pTw == true && pKintou == false)
+						{
+							pX = cm.CmTo(System.Drawing.GraphicsUnit.Pixel, TEXTMARGIN_X);
+						}
+						pWidth = (float)(totalDotX * pMinLineWidth) + black * KuroBarChousei + white * ShiroBarChousei + pX;
 						pG = cm.GetCanvasAndGraphics(pWidth, pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref img);
+						_matrix = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
+						pG.Transform = _matrix;
+						_matrix.Dispose();
+						pG.ScaleTransform(_scale, _scale);
 					}
 				}
 			}
@@ -1409,6 +1429,7 @@ namespace Pelrira.BarCode
 			if (cm.IsNumeric(pCode) == false)
 			{
 				//非数字エラー
+				wr.Close();
 				throw new errJAN13BadChar();
 			}
 
@@ -1422,6 +1443,7 @@ namespace Pelrira.BarCode
 					// チェックデジットをチェック
 					if (pCode.Substring(12, 1) != checkDigit.Modulus10W3(pCode.Substring(0, 12)))
 					{
+						wr.Close();
 						throw new errJAN13CheckDigit();
 					}
 					code = pCode;
@@ -1432,6 +1454,7 @@ namespace Pelrira.BarCode
 					break;
 				default:
 					// 桁数エラー
+					wr.Close();
 					throw new errJAN13BadLen();
 			}
 
@@ -1571,7 +1594,7 @@ namespace Pelrira.BarCode
 							wr.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + ds + totalDotX) + "px");
 							wr.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + altoFactorW) + "mm");
 							wr.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+							wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							wr.WriteEndElement();
 						}
 					}
@@ -1638,7 +1661,7 @@ namespace Pelrira.BarCode
 									wr.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + ds + totalDotX) + "px");
 									wr.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 									wr.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+									wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 									wr.WriteEndElement();
 								}
 							}
@@ -1662,7 +1685,7 @@ namespace Pelrira.BarCode
 							wr.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + ds + totalDotX) + "px");
 							wr.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + altoFactorW) + "mm");
 							wr.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+							wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							wr.WriteEndElement();
 						}
 					}
@@ -1723,7 +1746,7 @@ namespace Pelrira.BarCode
 									wr.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + ds + totalDotX) + "px");
 									wr.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 									wr.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+									wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 									wr.WriteEndElement();
 								}
 							}
@@ -1746,7 +1769,7 @@ namespace Pelrira.BarCode
 							wr.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + ds + totalDotX) + "px");
 							wr.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + altoFactorW) + "mm");
 							wr.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+							wr.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							wr.WriteEndElement();
 						}
 					}
