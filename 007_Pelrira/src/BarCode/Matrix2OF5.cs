@@ -229,12 +229,17 @@ namespace Pelrira.BarCode
 				pY = 0;
 			}
 
-			pDraw();
-
-			if(pImgFilePath != null) // 復元
+			try
 			{
-				// Puts back the cm copy taken before the dpi change.
-				this.cm = cm1;
+				pDraw();
+			}
+			finally
+			{
+				if(pImgFilePath != null) // 復元
+				{
+					// Puts back the cm copy taken before the dpi change.
+					this.cm = cm1;
+				}
 			}
 		}
 
@@ -325,6 +330,12 @@ namespace Pelrira.BarCode
 				if(index == -1)
 				{
 					pG.Transform = matBackup; // 描画位置を元に戻す：描画位置を変えるので、処理終了前に戻す必要有
+					if(pImgFilePath != null) // 画像出力する時
+					{
+						pG.Dispose();
+						cavBitmap.Dispose();
+						pG = chkG; // 退避していた正規の出力先を復帰
+					}
 
 					throw new errMatrix2of5BadChar();
 				}
@@ -469,7 +480,7 @@ namespace Pelrira.BarCode
 					// Digits are spread evenly across pWidth less one character width (the font
 					// size in points) and 0.1 cm. They start 0.05 cm in, which is half that
 					// margin.
-					float xOffset = (this.pWidth - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, (float)0.1)) / (_code.Length - 1); // 文字間のX軸オフセット値を均等に
+					float xOffset = (this.pWidth - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, (float)0.1)) / Math.Max(_code.Length - 1, 1); // 文字間のX軸オフセット値を均等に
 					for(int p = 0; p < _code.Length; p++)
 					{
                         pG.DrawString(_code.Substring(p, 1), pFont, System.Drawing.Brushes.Black, this.pX + (xOffset * p) + cm.CmTo(pG, (float)0.05), this.pY + (h + cm.CmTo(pG, (float)0.01)) * pHeight / h);
@@ -548,11 +559,16 @@ namespace Pelrira.BarCode
 				pY = 0;
 			}
 
-			pDrawDelicate();
-
-			if(pImgFilePath != null) // 復元
+			try
 			{
-				this.cm = cm1;
+				pDrawDelicate();
+			}
+			finally
+			{
+				if(pImgFilePath != null) // 復元
+				{
+					this.cm = cm1;
+				}
 			}
 		}
 
@@ -667,6 +683,12 @@ namespace Pelrira.BarCode
 				if(index == -1)
 				{
 					pG.Transform = matBackup; // 描画位置を元に戻す：描画位置を変えるので、処理終了前に戻す必要有
+					if(pImgFilePath != null) // 画像出力する時
+					{
+						pG.Dispose();
+						cavBitmap.Dispose();
+						pG = chkG; // 退避していた正規の出力先を復帰
+					}
 
 					throw new errMatrix2of5BadChar();
 				}
@@ -723,7 +745,7 @@ namespace Pelrira.BarCode
 				{
 					// x - pX is the full barcode width, so the evenly spaced digits span the bars
 					// rather than pWidth.
-					float xOffset = (x - this.pX - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, (float)0.1)) / (_code.Length - 1); // バーコード文字をバーコードの左寄せ：文字幅を均等に描画する場合
+					float xOffset = (x - this.pX - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, (float)0.1)) / Math.Max(_code.Length - 1, 1); // バーコード文字をバーコードの左寄せ：文字幅を均等に描画する場合
 					for(int p = 0; p < _code.Length; p++)
 					{
 						pG.DrawString(_code.Substring(p, 1), pFont, System.Drawing.Brushes.Black, this.pX + (xOffset * p) + cm.CmTo(pG, (float)0.05), this.pY + this.pHeight + cm.CmTo(pG, (float)0.01)); // 続けて描画
@@ -828,17 +850,21 @@ namespace Pelrira.BarCode
 			}
 
 
-			pDrawDirect();
-
-
-			// 元に戻す
-			if(pImgFilePath != null)
+			try
 			{
-				this.cm = cm1;
+				pDrawDirect();
 			}
-			else
+			finally
 			{
-				pG.PageUnit = page;
+				// 元に戻す
+				if(pImgFilePath != null)
+				{
+					this.cm = cm1;
+				}
+				else
+				{
+					pG.PageUnit = page;
+				}
 			}
 		}
 
@@ -979,6 +1005,12 @@ namespace Pelrira.BarCode
 					if(index == -1)
 					{
 						pG.Transform = matBackup; // 描画位置を元に戻す：描画位置を変えるので、処理終了前に戻す必要有
+						if(pImgFilePath != null) // 画像出力する時
+						{
+							pG.Dispose();
+							cavBitmap.Dispose();
+							pG = chkG; // 退避していた正規の出力先を復帰
+						}
 
 						throw new errMatrix2of5BadChar();
 					}
@@ -1045,7 +1077,7 @@ namespace Pelrira.BarCode
 					{
 						// x starts at 0 in this method and pX is added per digit, so x here is the
 						// barcode width alone.
-						float xOffset = (x - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, (float)0.1)) / (_code.Length - 1); // バーコード文字をバーコードの左寄せ：文字幅を均等に描画する場合
+						float xOffset = (x - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, (float)0.1)) / Math.Max(_code.Length - 1, 1); // バーコード文字をバーコードの左寄せ：文字幅を均等に描画する場合
 						for(int p = 0; p < _code.Length; p++)
 						{
 							pG.DrawString(_code.Substring(p, 1), pFont, System.Drawing.Brushes.Black, this.pX + (xOffset * p) + cm.CmTo(pG, (float)0.05), this.pY + this.pHeight + cm.CmTo(pG, (float)0.01)); // 続けて描画
@@ -1072,9 +1104,15 @@ namespace Pelrira.BarCode
 						cavBitmap.Dispose();
 
 						// The replacement canvas is sized as the nominal width times the new
-						// narrow width, and pass 1 draws into it.
-						this.pWidth = x * this.pMinLineWidth;
+						// narrow width plus the per-element adjustments, and pass 1 draws into it.
+						this.pWidth = x * this.pMinLineWidth + (kuroCount * KuroBarChousei) + ((shiroCount + _code.Length + 1) * ShiroBarChousei);
 						pG = this.cm.GetCanvasAndGraphics(pWidth, pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref cavBitmap);
+
+						mat = this.cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
+						pG.Transform = mat;
+						mat.Dispose();
+
+						pG.ScaleTransform(_scale, _scale);             // 描画倍率を変更
 					}
 				}
 			}
@@ -1205,7 +1243,7 @@ namespace Pelrira.BarCode
 					if(L > 0 && (i % 2) == 0)
 					{
 						// One line is written per whole unit of bar width, spaced 1 px apart and
-						// each stroked pMinLineWidth px wide. X is pX converted from mm to px,
+						// each stroked 1 px wide. X is pX converted from mm to px,
 						// plus the offset within the barcode.
 						for(int l = 0; l < width[c]; l++) // 全文字幅に渡る描画
 						{
@@ -1215,7 +1253,7 @@ namespace Pelrira.BarCode
 							writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(this.pX / 25.4 * 96 + x + l) + "px");
 							writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(this.pY + this.pHeight) + "mm");
 							writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(this.pMinLineWidth) + "px");
+							writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							writer.WriteEndElement(); // 描画バー閉じ
 						}
 					}
@@ -1272,6 +1310,7 @@ namespace Pelrira.BarCode
 					// throw can only follow the svg start tag.
 					if(index == -1)
 					{
+						writer.Close();
 						throw new errMatrix2of5BadChar();
 					}
 
@@ -1293,7 +1332,7 @@ namespace Pelrira.BarCode
 								writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(this.pX / 25.4 * 96 + x + l) + "px");
 								writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(this.pY + this.pHeight) + "mm");
 								writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-								writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(this.pMinLineWidth) + "px");
+								writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 								writer.WriteEndElement(); // 描画バー閉じ
 							}
 						}
@@ -1321,7 +1360,7 @@ namespace Pelrira.BarCode
 							writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(this.pX / 25.4 * 96 + x + l) + "px");
 							writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(this.pY + this.pHeight) + "mm");
 							writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(this.pMinLineWidth) + "px");
+							writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							writer.WriteEndElement(); // 描画バー閉じ
 						}
 					}
@@ -1332,7 +1371,7 @@ namespace Pelrira.BarCode
 				if(L > 0 && pTw == true && pKintou == true)
 				{
 					// バーコード文字
-					float xOffset = (float)((x - pFont.SizeInPoints / 72 * 96 - 3.78f) / (barCode.Length - 1)); // バーコード文字をバーコードの左寄せ：文字幅を均等に描画する場合
+					float xOffset = (float)((x - pFont.SizeInPoints / 72 * 96 - 3.78f) / Math.Max(barCode.Length - 1, 1)); // バーコード文字をバーコードの左寄せ：文字幅を均等に描画する場合
 					for(int p = 0; p < barCode.Length; p++)
 					{
 						writer.WriteStartElement("text"); // テキスト開始
