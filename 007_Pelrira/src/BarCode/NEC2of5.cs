@@ -410,6 +410,10 @@ namespace Pelrira.BarCode
             // pHeight / LineHeight, where d is 0.01 cm in page units. For pHeight 2.4, LineHeight
             // is 2 and the offset is (2 + d) * 1.2.
             LineHeight = Convert.ToInt32(pHeight);
+            if (LineHeight == 0)
+            {
+                LineHeight = 1;
+            }
 
 
             if (pTw)
@@ -429,7 +433,7 @@ namespace Pelrira.BarCode
                 else
                 {
                     //文字は、バーコードの長さに応じて均等に配置される。
-                    float stepw = (pWidth - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (otext.Length - 1);
+                    float stepw = (pWidth - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(otext.Length - 1, 1);
                     for (int the = 0; the < otext.Length; the++)
                     {
                         pG.DrawString(otext.Substring(the, 1),
@@ -694,7 +698,7 @@ namespace Pelrira.BarCode
             //文字は、バーコードの長さに応じて均等に配置される。
             if (pTw && pKintou)
             {
-                float stepw = (x - pX - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (otext.Length - 1);
+                float stepw = (x - pX - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(otext.Length - 1, 1);
                 for (int the = 0; the < otext.Length; the++)
                 {
                     pG.DrawString(otext.Substring(the, 1),
@@ -1011,7 +1015,7 @@ namespace Pelrira.BarCode
                 //文字を均等に印刷する
                 if (pass > 0 && pTw && pKintou)
                 {
-                    float stepw = (bx - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (otext.Length - 1);
+                    float stepw = (bx - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(otext.Length - 1, 1);
                     for (int the = 0; the < otext.Length; the++)
                     {
                         pG.DrawString(otext.Substring(the, 1),
@@ -1176,7 +1180,7 @@ namespace Pelrira.BarCode
                     if (i > 0 && (k % 2) == 0)
                     {
                         // Each bar is written as one vertical line per pixel column,
-                        // LineWidth[fat] lines in all, each stroked pMinLineWidth wide.
+                        // LineWidth[fat] lines in all, each stroked 1 px wide.
                         for (int l = 0; l < LineWidth[fat]; l++)
                         {
                             xt.WriteStartElement("line");
@@ -1187,7 +1191,7 @@ namespace Pelrira.BarCode
                             xt.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + l) + "px");
                             xt.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                             xt.WriteAttributeString(PmSvgAttr.Color.Name, "black");//黒
-                            xt.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                            xt.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                             xt.WriteEndElement();
                         }
                     }
@@ -1246,6 +1250,7 @@ namespace Pelrira.BarCode
                     int pos = BARCODE_ID.IndexOf(otext.Substring(j, 1));
                     if (pos == -1)
                     {
+                        xt.Close();
                         throw (new errNEC2of5BadChar());
                     }
 
@@ -1268,7 +1273,7 @@ namespace Pelrira.BarCode
                                 xt.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + l) + "px");
                                 xt.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                                 xt.WriteAttributeString(PmSvgAttr.Color.Name, "black");	//黒
-                                xt.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                xt.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 xt.WriteEndElement();
                             }
                         }
@@ -1295,7 +1300,7 @@ namespace Pelrira.BarCode
                             xt.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + l) + "px");
                             xt.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                             xt.WriteAttributeString(PmSvgAttr.Color.Name, "black");//黒
-                            xt.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                            xt.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                             xt.WriteEndElement();
                         }
                     }
@@ -1308,7 +1313,7 @@ namespace Pelrira.BarCode
                     // 3.78 px and 1.89 px are 1 mm and 0.5 mm at 96 px per inch. They match the
                     // 0.1 cm and 0.05 cm margins used when drawing. The font size is converted
                     // from points at 96/72.
-                    float stepw = (float)((x - pFont.SizeInPoints / 72f * 96f - 3.78f) / (otext.Length - 1));//Pixel換算
+                    float stepw = (float)((x - pFont.SizeInPoints / 72f * 96f - 3.78f) / Math.Max(otext.Length - 1, 1));//Pixel換算
 
                     for (int j = 0; j < otext.Length; j++)
                     {
