@@ -300,6 +300,7 @@ namespace Pelrira.BarCode
 			else if (start == "A" || start == "B" || start == "C" || start == "D"
 					|| stop == "A" || stop == "B" || stop == "C" || stop == "D")
 			{
+				pG.Transform = matrix;
 				throw new errNW7BadChar(code);
 			}
 			else//付加
@@ -474,7 +475,7 @@ namespace Pelrira.BarCode
 					{
 						// Hidden start/stop leaves Length - 2 characters, hence Length - 3 steps.
 						// i - 1 puts the first body character at step 0.
-						float displaw = (pWidth - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (barcode.Length - 2 - 1);
+						float displaw = (pWidth - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(barcode.Length - 2 - 1, 1);
 						for (int i = idxStart; i < idxEnd; i++)
 						{
 							pG.DrawString(barcode.Substring(i, 1), pFont, Brushes.Black, pX + (i - 1) * displaw + cm.CmTo(pG, 0.05f), pY + (height + cm.CmTo(pG, 0.01f)) * pHeight / height);
@@ -620,6 +621,7 @@ namespace Pelrira.BarCode
 			else if (start == "A" || start == "B" || start == "C" || start == "D"
 					|| stop == "A" || stop == "B" || stop == "C" || stop == "D")
 			{
+				pG.Transform = matrix;
 				throw new errNW7BadChar(code);
 			}
 			else//付加
@@ -711,7 +713,7 @@ namespace Pelrira.BarCode
 				}
 				else
 				{
-					float displaw = (x - pX - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (barcode.Length - 2 - 1);
+					float displaw = (x - pX - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(barcode.Length - 2 - 1, 1);
 					for (int i = 1; i < barcode.Length - 1; i++)
 					{
 						pG.DrawString(barcode.Substring(i, 1), pFont, Brushes.Black, pX + (i - 1) * displaw + cm.CmTo(pG, 0.05f), pY + pHeight + cm.CmTo(pG, 0.01f));
@@ -809,7 +811,7 @@ namespace Pelrira.BarCode
 			pMinLineWidth = 1;
 			// An empty code returns before any drawing; the start/stop checks need at least one
 			// character.
-			if (pCode == "") return;
+			if (pCode == "") { if (pImgFilePath == null) pG.PageUnit = u; return; }
 			pDrawDirect();
 
 			if (pImgFilePath != null)
@@ -864,6 +866,7 @@ namespace Pelrira.BarCode
 			else if (start == "A" || start == "B" || start == "C" || start == "D"
 					|| stop == "A" || stop == "B" || stop == "C" || stop == "D")
 			{
+				pG.Transform = matrix;
 				throw new errNW7BadChar(code);
 			}
 			else//付加
@@ -984,7 +987,7 @@ namespace Pelrira.BarCode
 					}
 					else
 					{
-						float displaw = (x - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / (barcode.Length - 2 - 1);
+						float displaw = (x - cm.PointTo(pG, pFont.SizeInPoints) - cm.CmTo(pG, 0.1f)) / Math.Max(barcode.Length - 2 - 1, 1);
 						for (int i = 1; i < barcode.Length - 1; i++)
 						{
 							pG.DrawString(barcode.Substring(i, 1), pFont, Brushes.Black, pX + (i - 1) * displaw + cm.CmTo(pG, 0.05f), pY + pHeight + cm.CmTo(pG, 0.01f));
@@ -1006,9 +1009,13 @@ namespace Pelrira.BarCode
 						pG.Dispose();
 						bitmap.Dispose();
 						// Pass 0 drew nothing, so the canvas is rebuilt at the width pass 1 needs:
-						// x times the unit found above.
-						pWidth = x * pMinLineWidth;
+						// x times the unit found above, plus the per-bar and per-space adjustments.
+						pWidth = x * pMinLineWidth + black_blocks * KuroBarChousei + (white_blocks + barcode.Length * 2) * ShiroBarChousei;
 						pG = cm.GetCanvasAndGraphics(pWidth, pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
+						rmatrix = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
+						pG.Transform = rmatrix;
+						rmatrix.Dispose();
+						pG.ScaleTransform(_scale, _scale);
 					}
 				}
 			}//End of Pass Loop
@@ -1080,6 +1087,7 @@ namespace Pelrira.BarCode
 			else if (start == "A" || start == "B" || start == "C" || start == "D"
 					|| stop == "A" || stop == "B" || stop == "C" || stop == "D")
 			{
+				xw.Close();
 				throw new errNW7BadChar(code);
 			}
 			else//付加
@@ -1177,6 +1185,7 @@ namespace Pelrira.BarCode
 					int ci = codestr.IndexOf(ch);
 					if (ci == -1)
 					{
+						xw.Close();
 						throw new errNW7BadChar(ch);
 
 					}
@@ -1191,7 +1200,7 @@ namespace Pelrira.BarCode
 						if (pass > 0 && bitcntr % 2 == 0)
 						{
 							// Each bar becomes one vertical line per whole unit of its width, 1 px
-							// apart, each stroked at pMinLineWidth. A block of 2.5 gives three
+							// apart, each stroked at 1 px. A block of 2.5 gives three
 							// lines (j = 0, 1, 2).
 							for (int j = 0; j < blockWidth[bit]; j++)
 							{
@@ -1201,7 +1210,7 @@ namespace Pelrira.BarCode
 								xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + j) + "px");
 								xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 								xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-								xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+								xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 								xw.WriteEndElement();
 
 							}
@@ -1223,7 +1232,7 @@ namespace Pelrira.BarCode
 					}
 					else
 					{
-						displaw = (float)((x - (((float)pFont.SizeInPoints) / 72f) * 96f - 3.78f) / (barcode.Length - 2 - 1));
+						displaw = (float)((x - (((float)pFont.SizeInPoints) / 72f) * 96f - 3.78f) / Math.Max(barcode.Length - 2 - 1, 1));
 					}
 					for (int i = idxStart; i < idxEnd; i++)
 					{
