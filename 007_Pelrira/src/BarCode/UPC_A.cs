@@ -148,11 +148,16 @@ namespace Pelrira.BarCode
 				pY = 0;
 			}
 
-			pDraw();
-
-			if (pImgFilePath != null)
+			try
 			{
-				cm = cm2;
+				pDraw();
+			}
+			finally
+			{
+				if (pImgFilePath != null)
+				{
+					cm = cm2;
+				}
 			}
 		}
 
@@ -172,19 +177,6 @@ namespace Pelrira.BarCode
 
 			System.Drawing.Bitmap bmp = null;
 			System.Drawing.Graphics tempg = null;
-			if (pImgFilePath != null)
-			{
-				if (!pKintou)
-				{
-					// Room is made on the left for the first digit, which is drawn outside the
-					// bars. RightMargin reserves the same room for the last digit.
-					float mLeft = cm.CmTo(_unit, TEXTMARGIN_X);
-					pX += mLeft;
-					cm.RightMargin = mLeft;
-				}
-				tempg = pG;
-				pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
-			}
 
 			if (cm.IsNumeric(code) == false)
 			{
@@ -207,6 +199,20 @@ namespace Pelrira.BarCode
 			else
 			{
 				throw new errUPC_ABadLen();
+			}
+
+			if (pImgFilePath != null)
+			{
+				if (!pKintou)
+				{
+					// Room is made on the left for the first digit, which is drawn outside the
+					// bars. RightMargin reserves the same room for the last digit.
+					float mLeft = cm.CmTo(_unit, TEXTMARGIN_X);
+					pX += mLeft;
+					cm.RightMargin = mLeft;
+				}
+				tempg = pG;
+				pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
 			}
 
 			// The caller's transform is saved before the rotation and scale are applied, and it is
@@ -611,17 +617,6 @@ namespace Pelrira.BarCode
 
 			System.Drawing.Bitmap bmp = null;
 			System.Drawing.Graphics tempg = null;
-			if (pImgFilePath != null)
-			{
-				tempg = pG;
-				// The delicate path works in pixels, so the height is converted before the canvas
-				// is made.
-				pHeight = cm.ToPixel(_unit, pHeight);
-				// The metafile is bound to pG's device context. The DC must be released before pG
-				// is drawn on again.
-				pG = cm.GetCanvasAndGraphics(262144, ref pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
-			}
-
 			if (cm.IsNumeric(code) == false)
 			{
 				throw (new errUPC_ABadChar());
@@ -641,6 +636,22 @@ namespace Pelrira.BarCode
 			else
 			{
 				throw new errUPC_ABadLen();
+			}
+
+			if (pImgFilePath != null)
+			{
+				tempg = pG;
+				// The delicate path works in pixels, so the height is converted before the canvas
+				// is made.
+				pHeight = cm.ToPixel(_unit, pHeight);
+				// The metafile is bound to pG's device context. The DC must be released before pG
+				// is drawn on again.
+				pG = cm.GetCanvasAndGraphics(262144, ref pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
+				if (pTw && !pKintou)
+				{
+					// The first digit is drawn left of the bars, so the bars start that much in.
+					pX += cm.CmTo(pG, TEXTMARGIN_X);
+				}
 			}
 
 			System.Drawing.Drawing2D.Matrix matX = pG.Transform;
@@ -870,9 +881,14 @@ namespace Pelrira.BarCode
 			if (pImgFilePath != null)
 			{
 				// The canvas is created 262144 pixels wide because the width is unknown in
-				// advance. Only the part actually used, up to the final x, is copied out and
-				// saved.
-				var rect = new System.Drawing.Rectangle(0, 0, (int)x, bmp.Height);
+				// advance. Only the part actually used, up to the final x and the check digit
+				// drawn after it, is copied out and saved.
+				int cropWidth = (int)x;
+				if (pTw && !pKintou)
+				{
+					cropWidth = (int)Math.Ceiling(x + cm.CmTo(pG, 0.0375f) + pG.MeasureString(code.Substring(11, 1), pFont).Width);
+				}
+				var rect = new System.Drawing.Rectangle(0, 0, cropWidth, bmp.Height);
 				var pasteImg = bmp.Clone(rect, bmp.PixelFormat);
 				pasteImg.Save(pImgFilePath, _imgFormat);
 
@@ -933,6 +949,14 @@ namespace Pelrira.BarCode
 			// An empty code draws nothing and raises no error.
 			if (pCode == "")
 			{
+				if (pImgFilePath != null)
+				{
+					cm = cm2;
+				}
+				else
+				{
+					pG.PageUnit = peGBak;
+				}
 				return;
 			}
 
@@ -964,12 +988,6 @@ namespace Pelrira.BarCode
 
 			System.Drawing.Bitmap bmp = null;
 			System.Drawing.Graphics tempg = null;
-			if (pImgFilePath != null)
-			{
-				tempg = pG;
-				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
-			}
-
 			if (cm.IsNumeric(code) == false)
 			{
 				throw (new errUPC_ABadChar());
@@ -989,6 +1007,12 @@ namespace Pelrira.BarCode
 			else
 			{
 				throw new errUPC_ABadLen();
+			}
+
+			if (pImgFilePath != null)
+			{
+				tempg = pG;
+				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
 			}
 
 			System.Drawing.Drawing2D.Matrix matX = pG.Transform;
@@ -1145,9 +1169,9 @@ namespace Pelrira.BarCode
 							}
 							pRowWidth += size[0] * len + size[2];
 							;
+							index2 += len;
 							len = 0;
 
-							index2 += len;
 							index3 += 1;
 						}
 						else
@@ -1231,9 +1255,9 @@ namespace Pelrira.BarCode
 							}
 							pRowWidth += size[0] * len + size[2];
 							;
+							index2 += len;
 							len = 0;
 
-							index2 += len;
 							index3 += 1;
 						}
 						else
@@ -1320,11 +1344,21 @@ namespace Pelrira.BarCode
 						pG.Dispose();
 						bmp.Dispose();
 
-						pWidth = pRowWidth * pMinLineWidth;
+						if (pTw && !pKintou)
+						{
+							// Room for the first digit left of the bars and the check digit right of them.
+							pX = cm.CmTo(System.Drawing.GraphicsUnit.Pixel, TEXTMARGIN_X);
+							cm.RightMargin = pX;
+						}
+						pWidth = pRowWidth * pMinLineWidth + index2 * KuroBarChousei + index3 * ShiroBarChousei + pX;
 						// The image canvas made before the fit was sized to the requested width.
-						// It is thrown away and rebuilt at exactly modules × fitted width, so the
-						// saved file has no unused right margin.
+						// It is thrown away and rebuilt at modules × fitted width plus the
+						// adjustments, so the saved file has no unused right margin.
 						pG = cm.GetCanvasAndGraphics((float)pWidth, (float)pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bmp);
+						matT = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
+						pG.Transform = matT;
+						matT.Dispose();
+						pG.ScaleTransform(_scale, _scale);
 
 					}
 				}
@@ -1392,6 +1426,7 @@ namespace Pelrira.BarCode
 
 			if (cm.IsNumeric(pCode) == false)
 			{
+				xw.Close();
 				throw (new errUPC_ABadChar());
 			}
 			CheckDigit checkDigit = new CheckDigit();
@@ -1400,6 +1435,7 @@ namespace Pelrira.BarCode
 			{
 				if (pCode.Substring(11, 1) != checkDigit.Modulus10W3(pCode.Substring(0, 11)))
 				{
+					xw.Close();
 					throw (new errUPC_ACheckDigit());
 				}
 				code = pCode;
@@ -1410,6 +1446,7 @@ namespace Pelrira.BarCode
 			}
 			else
 			{
+				xw.Close();
 				throw new errUPC_ABadLen();
 			}
 
@@ -1533,7 +1570,7 @@ namespace Pelrira.BarCode
 									xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + k) + "px");
 									xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + ghk) + "mm");
 									xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 									xw.WriteEndElement();
 								}
 							}
@@ -1612,7 +1649,7 @@ namespace Pelrira.BarCode
 									xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + l) + "px");
 									xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 									xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 									xw.WriteEndElement();
 								}
 							}
@@ -1639,7 +1676,7 @@ namespace Pelrira.BarCode
 									xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + k) + "px");
 									xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + ghk) + "mm");
 									xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 									xw.WriteEndElement();
 								}
 							}
@@ -1719,7 +1756,7 @@ namespace Pelrira.BarCode
 									xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + l) + "px");
 									xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 									xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 									xw.WriteEndElement();
 								}
 							}
@@ -1745,7 +1782,7 @@ namespace Pelrira.BarCode
 									xw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + k) + "px");
 									xw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + ghk) + "mm");
 									xw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+									xw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 									xw.WriteEndElement();
 								}
 							}
