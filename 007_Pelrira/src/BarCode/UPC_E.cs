@@ -212,23 +212,6 @@ namespace Pelrira.BarCode
 			string s = "";
 			System.Drawing.Bitmap bitmap = null;
 			System.Drawing.Graphics origingGraphics = null;
-			if (!(pImgFilePath == null))
-			{
-				if (!pKintou)
-				{
-					// Without stretched text, the leading digit is printed left of the bars.
-					// Shifting the origin right by this margin, and reserving the same on the
-					// right, keeps that digit inside the bitmap.
-					float leftMargin = cm.CmTo(_unit, TEXTMARGIN_X);
-					pX += leftMargin;
-					cm.RightMargin = leftMargin;
-				}
-				origingGraphics = pG;
-				// The canvas is sized from pX, pWidth and pHeight, and those are passed by ref so
-				// they come back in the canvas units. Later drawing must use the updated values.
-				pG=cm.GetCanvasAndGraphics(ref pX,ref pWidth,ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat,
-				   ref bitmap);
-			}
 
 			if (!(cm.IsNumeric(sCode)))
 			{
@@ -277,6 +260,24 @@ namespace Pelrira.BarCode
 
 			s = "0" + sCode + sCheckDigit;
 
+			if (!(pImgFilePath == null))
+			{
+				if (!pKintou)
+				{
+					// Without stretched text, the leading digit is printed left of the bars.
+					// Shifting the origin right by this margin, and reserving the same on the
+					// right, keeps that digit inside the bitmap.
+					float leftMargin = cm.CmTo(_unit, TEXTMARGIN_X);
+					pX += leftMargin;
+					cm.RightMargin = leftMargin;
+				}
+				origingGraphics = pG;
+				// The canvas is sized from pX, pWidth and pHeight, and those are passed by ref so
+				// they come back in the canvas units. Later drawing must use the updated values.
+				pG=cm.GetCanvasAndGraphics(ref pX,ref pWidth,ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat,
+				   ref bitmap);
+			}
+
 			// The current transform is saved so it can be restored once the barcode and text are
 			// drawn.
 			System.Drawing.Drawing2D.Matrix backupMatrix = pG.Transform;
@@ -293,7 +294,7 @@ namespace Pelrira.BarCode
 			int iCheckDigit = int.Parse(sCheckDigit);
 			//チェックディジットから1文字目左パターンを出力
 			int[] UPCE_leftpattern = {
-											0, 11, 13, 14, 19, 25, 28, 21, 22, 26
+											7, 11, 13, 14, 19, 25, 28, 21, 22, 26
 											};
 
 			int[,] upce_l = {
@@ -591,17 +592,6 @@ namespace Pelrira.BarCode
 			System.Drawing.Bitmap bitmap = null;
 			System.Drawing.Graphics origingGraphics = null;
 
-			if (!(pImgFilePath == null))
-			{
-				origingGraphics = pG;
-				// The height is turned into pixels first, because the canvas below is created in
-				// pixel units.
-				pHeight = cm.ToPixel(_unit, pHeight);
-				// The canvas is made very wide, because the final width is only known after
-				// drawing. It is cropped to mb when saved.
-				pG = cm.GetCanvasAndGraphics(262144f, ref pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
-			}
-
 			if (!(cm.IsNumeric(sCode)))
 			{
 				throw new errUPC_EBadChar();
@@ -642,6 +632,17 @@ namespace Pelrira.BarCode
 
 			s = "0" + sCode + sCheckDigit;
 
+			if (!(pImgFilePath == null))
+			{
+				origingGraphics = pG;
+				// The height is turned into pixels first, because the canvas below is created in
+				// pixel units.
+				pHeight = cm.ToPixel(_unit, pHeight);
+				// The canvas is made very wide, because the final width is only known after
+				// drawing. It is cropped to mb when saved.
+				pG = cm.GetCanvasAndGraphics(262144f, ref pHeight, System.Drawing.GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
+			}
+
 			System.Drawing.Drawing2D.Matrix backupMatrix = pG.Transform;
 			System.Drawing.Drawing2D.Matrix matrix = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
 			pG.Transform = matrix;
@@ -653,7 +654,7 @@ namespace Pelrira.BarCode
 
 			//チェックディジットから1文字目左パターンを出力
 			int[] UPCE_leftpattern = {
-											0, 11, 13, 14, 19, 25, 28, 21, 22, 26
+											7, 11, 13, 14, 19, 25, 28, 21, 22, 26
 											};
 
 			int[,] upce_l = {
@@ -917,12 +918,6 @@ namespace Pelrira.BarCode
 			System.Drawing.Bitmap bitmap = null;
 			System.Drawing.Graphics origingGraphics = null;
 
-			if (!(pImgFilePath == null))
-			{
-				origingGraphics = pG;
-				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
-			}
-
 			if (!(cm.IsNumeric(sCode)))
 			{
 				throw new errUPC_EBadChar();
@@ -963,6 +958,12 @@ namespace Pelrira.BarCode
 
 			s = "0" + sCode + sCheckDigit;
 
+			if (!(pImgFilePath == null))
+			{
+				origingGraphics = pG;
+				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref bitmap);
+			}
+
 			System.Drawing.Drawing2D.Matrix backupMatrix = pG.Transform;
 			System.Drawing.Drawing2D.Matrix matrix = cm.Rotate(pAngle, pX * _scale, pY * _scale, pHeight * _scale);
 			pG.Transform = matrix;
@@ -974,7 +975,7 @@ namespace Pelrira.BarCode
 
 			//チェックディジットから1文字目左パターンを出力
 			int[] UPCE_leftpattern = {
-											0, 11, 13, 14, 19, 25, 28, 21, 22, 26
+											7, 11, 13, 14, 19, 25, 28, 21, 22, 26
 											};
 
 			int[,] upce_l = {
@@ -1273,16 +1274,6 @@ namespace Pelrira.BarCode
 			{
 				pFilePath += ".svg";
 			}
-			XmlTextWriter XmlW = new XmlTextWriter(pFilePath, System.Text.Encoding.UTF8);
-
-			XmlW.Formatting = System.Xml.Formatting.Indented;
-			XmlW.WriteStartDocument();
-
-			XmlW.WriteStartElement("svg");
-
-			XmlW.WriteAttributeString("xmlns", "http://www.w3.org/2000/svg");
-			XmlW.WriteAttributeString("xmlns:xlink", "http://www.w3.org/1999/xlink");
-
 			string sCode = pCode;
 			string s = "";
 
@@ -1326,6 +1317,16 @@ namespace Pelrira.BarCode
 
 			s = "0" + sCode + sCheckDigit;
 
+			XmlTextWriter XmlW = new XmlTextWriter(pFilePath, System.Text.Encoding.UTF8);
+
+			XmlW.Formatting = System.Xml.Formatting.Indented;
+			XmlW.WriteStartDocument();
+
+			XmlW.WriteStartElement("svg");
+
+			XmlW.WriteAttributeString("xmlns", "http://www.w3.org/2000/svg");
+			XmlW.WriteAttributeString("xmlns:xlink", "http://www.w3.org/1999/xlink");
+
 			float uw1 = pMinLineWidth;
 			float uw2 = pMinLineWidth * 2.5f;
 			if (pMinLineWidth % 2 != 0)
@@ -1345,7 +1346,7 @@ namespace Pelrira.BarCode
 
 			//チェックディジットから1文字目左パターンを出力
 			int[] UPCE_leftpattern = {
-											0, 11, 13, 14, 19, 25, 28, 21, 22, 26
+											7, 11, 13, 14, 19, 25, 28, 21, 22, 26
 											};
 
 			int[,] upce_l = {
@@ -1445,7 +1446,7 @@ namespace Pelrira.BarCode
 							// they do not extend.
 							XmlW.WriteAttributeString(PmSvgAttr.EndY.Name, System.Convert.ToString(pY + pHeight + ww) + "mm");
 							XmlW.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							XmlW.WriteAttributeString(PmSvgAttr.LineWidth.Name, System.Convert.ToString(pMinLineWidth) + "px");
+							XmlW.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							XmlW.WriteEndElement();
 						}
 					}
@@ -1516,7 +1517,7 @@ namespace Pelrira.BarCode
 								XmlW.WriteAttributeString(PmSvgAttr.EndX.Name, System.Convert.ToString(pX / 25.4 * 96 + mb + iii) + "px");
 								XmlW.WriteAttributeString(PmSvgAttr.EndY.Name, System.Convert.ToString(pY + pHeight) + "mm");
 								XmlW.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-								XmlW.WriteAttributeString(PmSvgAttr.LineWidth.Name, System.Convert.ToString(pMinLineWidth) + "px");
+								XmlW.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 								XmlW.WriteEndElement();
 							}
 						}
@@ -1537,7 +1538,7 @@ namespace Pelrira.BarCode
 							XmlW.WriteAttributeString(PmSvgAttr.EndX.Name, System.Convert.ToString(pX / 25.4 * 96 + mb + ii) + "px");
 							XmlW.WriteAttributeString(PmSvgAttr.EndY.Name, System.Convert.ToString(pY + pHeight + ww) + "mm");
 							XmlW.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							XmlW.WriteAttributeString(PmSvgAttr.LineWidth.Name, System.Convert.ToString(pMinLineWidth) + "px");
+							XmlW.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							XmlW.WriteEndElement();
 						}
 					}
