@@ -128,11 +128,16 @@ namespace Pelrira.BarCode
                 pY = 0;
             }
 
-            pDraw();
-
-            if (pImgFilePath != null)
+            try
             {
-                cm = im;
+                pDraw();
+            }
+            finally
+            {
+                if (pImgFilePath != null)
+                {
+                    cm = im;
+                }
             }
 
         }
@@ -241,6 +246,12 @@ namespace Pelrira.BarCode
                     // surface is left unchanged.
                     pG.Transform = OldMatrix;
                     pG.PageUnit = Unit;
+                    if (pImgFilePath != null)
+                    {
+                        pG.Dispose();
+                        canvas.Dispose();
+                        pG = gph;
+                    }
                     throw new errYubinBadChar(sKeta);
                 }
 
@@ -423,6 +434,7 @@ namespace Pelrira.BarCode
             // Nothing is drawn on it for output.
             Bitmap bt = new Bitmap(2000, 300);
 
+            Graphics oldG = pG;
             pG = Graphics.FromImage(bt);
             pG.PageUnit = GraphicsUnit.Millimeter;
 
@@ -472,6 +484,10 @@ namespace Pelrira.BarCode
                 cNum = keta.IndexOf(sKeta);
                 if (cNum == -1)
                 {
+                    pG.Dispose();
+                    bt.Dispose();
+                    pG = oldG;
+                    sv.Close();
                     throw new errYubinBadChar(sKeta);
                 }
 
@@ -587,6 +603,10 @@ namespace Pelrira.BarCode
             sv.WriteEndDocument();
             sv.Flush();
             sv.Close();
+
+            pG.Dispose();
+            bt.Dispose();
+            pG = oldG;
 
         }
 
