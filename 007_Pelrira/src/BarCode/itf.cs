@@ -374,7 +374,7 @@ namespace Pelrira.BarCode{
 					}
 					// The bitmap is created from pG, so it takes that surface's resolution. Its
 					// height is the target height in pixels.
-					pImage = new Bitmap((Int32)(w * pMinLineWidth),(int)sizeY, pG);//Print_GraphicsUnit追加
+					pImage = new Bitmap((Int32)(w * pMinLineWidth + cc * KuroBarChousei + cs * ShiroBarChousei),(int)sizeY, pG);//Print_GraphicsUnit追加
 					ppG = Graphics.FromImage(pImage);
 					ppG.PageUnit = GraphicsUnit.Pixel;
 				}
@@ -979,13 +979,17 @@ namespace Pelrira.BarCode{
 					if(pMinLineWidth == 0){
 						pMinLineWidth = 1;
 					}
-					// The first canvas was only used for measuring. It is replaced by one exactly
-					// x times the module width wide.
+					// The first canvas was only used for measuring. It is replaced by one x times
+					// the module width plus the corrections wide.
 					if(pImgFilePath != null){
 						pG.Dispose();
 						cvs.Dispose();
-						pWidth = x * pMinLineWidth;	//回数×１本の細さをイメージをセットするイメージに
+						pWidth = x * pMinLineWidth + cc * KuroBarChousei + cs * ShiroBarChousei;	//回数×１本の細さをイメージをセットするイメージに
 						pG = cm.GetCanvasAndGraphics(pWidth, pHeight, GraphicsUnit.Pixel, cm.dpi,pTw, pFont, _imgFormat, ref cvs);
+						changedMatrix = cm.Rotate(pAngle, pX*_scale, pY*_scale, pHeight*_scale);
+						pG.Transform = changedMatrix;
+						changedMatrix.Dispose();
+						pG.ScaleTransform(_scale, _scale);//拡大縮小
 					}
 				}
 			}
@@ -1040,6 +1044,7 @@ namespace Pelrira.BarCode{
 
 		//--------ITFバーコードの描画 ------------------------------
 			if(cm.IsNumeric(pCode) == false){
+				xtw.Close();
 				throw new errITFBadChar();
 			}
 			if((ss.Length % 2) != 0){
@@ -1085,7 +1090,7 @@ namespace Pelrira.BarCode{
 					int W = 0;
 					if((m > 0) && ((i % 2) == 0)){
 						// Each bar is written as h[W] vertical lines one px apart, each with a
-						// stroke of pMinLineWidth px. x positions are in px (mm / 25.4 * 96) and y
+						// stroke of 1 px. x positions are in px (mm / 25.4 * 96) and y
 						// positions in mm.
 						for(jj = 0; jj < h[W]; ++jj){
 							xtw.WriteStartElement("line");
@@ -1094,7 +1099,7 @@ namespace Pelrira.BarCode{
 							xtw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + jj) + "px");
 							xtw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 							xtw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							xtw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+							xtw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							xtw.WriteEndElement();
 						}
 					}
@@ -1206,7 +1211,7 @@ namespace Pelrira.BarCode{
 								xtw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + jj) + "px");
 								xtw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 								xtw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-								xtw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+								xtw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 								xtw.WriteEndElement();
 							}
 						}
@@ -1257,7 +1262,7 @@ namespace Pelrira.BarCode{
 							xtw.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString(pX / 25.4 * 96 + x + jj) + "px");
 							xtw.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
 							xtw.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-							xtw.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+							xtw.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
 							xtw.WriteEndElement();
 						}
 					}
