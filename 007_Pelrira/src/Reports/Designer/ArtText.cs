@@ -223,7 +223,7 @@ namespace Pelrira.Reports.Designer {
 			d._ShearX = (float)Convert.ToDouble(reader.GetAttribute(PmXmlAttr.ShearX.Name));
 			d._ShearY = (float)Convert.ToDouble(reader.GetAttribute(PmXmlAttr.ShearY.Name));
 			d._ShearStretch = Convert.ToBoolean(reader.GetAttribute(PmXmlAttr.ShearStretch.Name));
-			// The shadow colours are saved only when both offsets are non-zero, so these fallbacks
+			// The shadow colours are saved only when either offset is non-zero, so these fallbacks
 			// (Gray and DeepSkyBlue) apply otherwise. Gray differs from the Silver default set in
 			// the constructor.
 			d._ShadowColor = PelriraC.ToColor(reader.GetAttribute(PmXmlAttr.ShadowColor.Name), Color.Gray);
@@ -281,9 +281,9 @@ namespace Pelrira.Reports.Designer {
 			}
 			if (this._ShadowX != 0) output.WriteAttribute(PmXmlAttr.ShadowX, this.影Ｘ位置);
 			if (this._ShadowY != 0) output.WriteAttribute(PmXmlAttr.ShadowY, this.影Ｙ位置);
-			// A shadow with only one non-zero offset keeps its position, but its colours, line
-			// width and stretch are not saved.
-			if (this._ShadowX != 0 && this._ShadowY != 0) {
+			// A shadow with at least one non-zero offset keeps its position, colours, line
+			// width and stretch.
+			if (this._ShadowX != 0 || this._ShadowY != 0) {
 				output.WriteAttribute(PmXmlAttr.ShadowColor, this._ShadowColor.Name);
 				output.WriteAttribute(PmXmlAttr.ShadowLineColor, this._ShadowLineColor.Name);
 				output.WriteAttribute(PmXmlAttr.ShadowLineWidth, this.影枠線幅);
