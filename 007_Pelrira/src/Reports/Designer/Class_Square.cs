@@ -105,9 +105,11 @@ namespace Pelrira.Reports.Designer
 		}
 		internal Square Clone()
 		{
-			// The clone is shallow, so it shares the same RPos array as the original. Changing a
-			// corner on one changes it on the other.
-			return (Square)this.MemberwiseClone();
+			// The clone is shallow, except that RPos is copied, so each shape keeps its own
+			// corner settings.
+			Square obj = (Square)this.MemberwiseClone();
+			obj.RPos = (bool[])this.RPos.Clone();
+			return obj;
 		}
 /*
            <REC Name="TestSquare1" X="400" Y="10" Width="20" Height="170" Angle="15" 
