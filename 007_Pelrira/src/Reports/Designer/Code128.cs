@@ -127,9 +127,7 @@ namespace Pelrira.Reports.Designer
             pX = cm.CmTo(pG, 5);
             pY = cm.CmTo(pG, 5);
             pCode = code;
-            // This line reads code.Length before the null check below. A null code therefore
-            // throws here and does not return quietly.
-            pWidth = cm.CmTo(pG, pCode.Length);
+            pWidth = cm.CmTo(pG, pCode == null ? 0 : pCode.Length);
             pHeight = cm.CmTo(pG, 1.5f);
 
             // These guards only validate. The fields above are already overwritten, so a rejected
@@ -197,9 +195,9 @@ namespace Pelrira.Reports.Designer
 
             string originalString = pCode;
             // The index in this string is the value of the symbol in the pattern table. The
-            // character after '^' is a space, so a space in the input matches position 0 first. No
+            // character after '^' is an underscore, at value 63. No
             // character here reaches value 64.
-            string strStringSeq = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^ `abcdefghijklmnopqrstuvwxyz{|}~";
+            string strStringSeq = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
 
             #region 変数の初期化
             // Two-digit pairs "00" to "99". A pair's index is its value, and the value 100 means
@@ -569,6 +567,8 @@ namespace Pelrira.Reports.Designer
             // Stretches the bitmap into the target rectangle, so each bitmap pixel is scaled by
             // pWidth/strbarstats.
             pG.DrawImage(strgazo, pX, pY, pWidth, pHeight);
+            g.Dispose();
+            strgazo.Dispose();
 
             if (pTw)
             {
@@ -639,7 +639,7 @@ namespace Pelrira.Reports.Designer
                 "77", "78", "79", "80", "81", "82", "83", "84", "85", "86", "87",
                 "88", "89", "90", "91", "92", "93", "94", "95", "96", "97", "98",
                 "99" };
-            string strStringSeq = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^ `abcdefghijklmnopqrstuvwxyz{|}~";
+            string strStringSeq = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
             string[] Pattern = new string[] { 
                 "212222", "222122", "222221", "121223", "121322", "131222", "122213", "122312", "132212", "221213",
                 "221312", "231212", "112232", "122132", "122231", "113222", "123122", "123221", "223211", "221132",
@@ -844,12 +844,13 @@ namespace Pelrira.Reports.Designer
             pG.Transform = savedTransform;
         }
         /// <summary>
-        /// Sets pG.PageUnit to Pixel permanently, with no restore, so the caller's Graphics stays
-        /// in pixels after this returns.
+        /// Sets pG.PageUnit to Pixel while drawing and restores the caller's unit afterwards.
         /// </summary>
         public void DrawDirect(string code, float x, float y, float width, float height)
         {
+            System.Drawing.GraphicsUnit oldUnit = pG.PageUnit;
             pG.PageUnit = System.Drawing.GraphicsUnit.Pixel;
+            try {
             pX = x;
             pY = y;
             pCode = code;
@@ -859,6 +860,9 @@ namespace Pelrira.Reports.Designer
             if (pCode == null) return;
             if (pCode == "") return;
             pDrawDirect();
+            } finally {
+                pG.PageUnit = oldUnit;
+            }
         }
         /// <summary>
         /// Two passes. Pass 0 measures the symbol at 1 unit per module and draws nothing. Pass 1
@@ -880,7 +884,7 @@ namespace Pelrira.Reports.Designer
             Linewidth[0] = minLineCount;
             Linewidth[1] = minLineCount;
             float currentPosX = pX;
-            string strStringSeq = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^ `abcdefghijklmnopqrstuvwxyz{|}~";
+            string strStringSeq = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
             string[] patternSeq = new string[] { 
                 "00", "01", "02", "03", "04", "05", "06", "07", "08", "09", "10", 
                 "11", "12", "13", "14", "15", "16", "17", "18", "19", "20", "21",
