@@ -124,7 +124,7 @@ namespace Pelrira.Reports.Designer
 			pX = cm.CmTo(pG,(float)5);
 			pY = cm.CmTo(pG,(float)5);
 			pCode = code;
-			pWidth = cm.CmTo(pG ,pCode.Length);
+			pWidth = cm.CmTo(pG ,pCode == null ? 0 : pCode.Length);
 			pHeight = cm.CmTo(pG ,(float)1.5);
 			// An empty code or a non-positive size draws nothing and returns without error.
 			if(pG == null) return;
@@ -353,6 +353,8 @@ namespace Pelrira.Reports.Designer
 			//印刷倍率
 			//ビットマップをバーコードのサイズへ引き伸ばして貼り付ける。ということ
 			pG.DrawImage(bitmapBar ,pX ,pY ,pWidth ,pHeight);       //ビットマップに描かれたものを呼び出して、描いたり貼り付けたりする
+			gBar.Dispose();
+			bitmapBar.Dispose();
 
 			//英数字を表示するか
 			if(pTw){
@@ -561,9 +563,10 @@ namespace Pelrira.Reports.Designer
 		///</summary>
 		public void DrawDirect(string code, float x ,float y ,float width ,float height ){
 			//ピクセルで描くためにpageUnitをﾋﾟｸｾﾙにします
+			System.Drawing.GraphicsUnit oldUnit = pG.PageUnit;
 			pG.PageUnit = System.Drawing.GraphicsUnit.Pixel;
-			// pG stays in pixel units after this call returns, so later drawing on the same
-			// Graphics uses pixels.
+			// The caller's unit is restored when this call returns.
+			try{
 			pX = x;
 			pY = y;
 			pCode = code;
@@ -575,6 +578,9 @@ namespace Pelrira.Reports.Designer
 			if(pCode == null) return;
 			if(pCode == "") return;
 			pDrawDirect();
+			}finally{
+				pG.PageUnit = oldUnit;
+			}
 		}
 
 		///<summary>
