@@ -78,9 +78,8 @@ namespace Pelrira.Reports.Designer
             this.pX = cm.CmTo(pG, 5);
             this.pY = cm.CmTo(pG, 5);
             this.pCode = code;
-            // The default size allows 1 cm per character, 1.5 cm high, placed at 5 cm by 5 cm. The
-            // length is read before the null check below, so a null code throws here.
-            this.pWidth = cm.CmTo(pG, this.pCode.Length);
+            // The default size allows 1 cm per character, 1.5 cm high, placed at 5 cm by 5 cm.
+            this.pWidth = cm.CmTo(pG, this.pCode == null ? 0 : this.pCode.Length);
             this.pHeight = cm.CmTo(pG, 1.5F);
 
             if (pG == null)
@@ -419,7 +418,7 @@ namespace Pelrira.Reports.Designer
             obs_code = pCode;
 
             string digits = "0123456789";
-            string codeBchars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^ `abcdefghijklmnopqrstuvwxyz{|}~";
+            string codeBchars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
             string chr;
             Int32 i, j;	//カウンタ
             Int32 c;		//入力文字
@@ -933,6 +932,8 @@ namespace Pelrira.Reports.Designer
             // The whole bitmap is scaled to the target rectangle. A bar's width on the page is
             // therefore its module count times pWidth divided by the total module width.
             pG.DrawImage(img, this.pX, this.pY, this.pWidth, this.pHeight);
+            g.Dispose();
+            img.Dispose();
 
             if (this.pTw == true)
             {
@@ -1244,7 +1245,7 @@ namespace Pelrira.Reports.Designer
             obs_code = this.pCode;
 
             string digits = "0123456789";
-            string codeBchars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^ `abcdefghijklmnopqrstuvwxyz{|}~";
+            string codeBchars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
             string chr;
             Int32 i, j;	//カウンタ
             Int32 c;		//入力文字
@@ -1657,8 +1658,11 @@ namespace Pelrira.Reports.Designer
             if (pG == null)
             { return; }
 
-            // The page unit stays Pixel after this call. The caller's unit is not restored.
+            // The page unit is Pixel while drawing; the caller's unit is restored afterwards.
+            System.Drawing.GraphicsUnit oldUnit = this.pG.PageUnit;
             this.pG.PageUnit = System.Drawing.GraphicsUnit.Pixel;
+            try
+            {
 
             this.pX = x;
             this.pY = y;
@@ -1688,6 +1692,11 @@ namespace Pelrira.Reports.Designer
             }
 
             this.pDrawConvenience();
+            }
+            finally
+            {
+                this.pG.PageUnit = oldUnit;
+            }
         }
 
        /// <summary>
@@ -1949,7 +1958,7 @@ namespace Pelrira.Reports.Designer
             obs_code = pCode;
             
             string digits = "0123456789";
-            string codeBchars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^ `abcdefghijklmnopqrstuvwxyz{|}~";
+            string codeBchars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
             string chr;
             Int32 i, j;	//カウンタ
             Int32 c;		//入力文字
@@ -2287,7 +2296,10 @@ namespace Pelrira.Reports.Designer
 
         public void DrawDirect(string code, float x, float y, float width, float height)
         {
+            System.Drawing.GraphicsUnit oldUnit = this.pG.PageUnit;
             this.pG.PageUnit = System.Drawing.GraphicsUnit.Pixel;
+            try
+            {
 
             this.pX = x;
             this.pY = y;
@@ -2305,6 +2317,11 @@ namespace Pelrira.Reports.Designer
             { return; }
 
             pDrawDirect();
+            }
+            finally
+            {
+                this.pG.PageUnit = oldUnit;
+            }
         }
         private void pDrawDirect()
         {
@@ -2570,7 +2587,7 @@ namespace Pelrira.Reports.Designer
             obs_code = this.pCode;
 
             string digits = "0123456789";
-            string codeBchars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^ `abcdefghijklmnopqrstuvwxyz{|}~";
+            string codeBchars = " !\"#$%&'()*+,-./0123456789:;<=>?@ABCDEFGHIJKLMNOPQRSTUVWXYZ[\\]^_`abcdefghijklmnopqrstuvwxyz{|}~";
             string chr;
             Int32 i, j;	//カウンタ
             Int32 c;		//入力文字
