@@ -267,7 +267,7 @@ namespace Pelrira.Reports.Designer
 
         [LocalizedCategory("4.文字")]
         [DefaultValue(PelriraBool2.しない)]
-        [PropertyDisplayName("Text")]
+        [PropertyDisplayName("IsVertical")]
         public PelriraBool2 縦書き
         {
             get
