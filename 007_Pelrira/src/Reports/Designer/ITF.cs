@@ -106,7 +106,7 @@ namespace Pelrira.Reports.Designer
 			pY = cm.CmTo(pG, 5f);
 
 			pCode = code;
-			pWidth = cm.CmTo(pG, pCode.Length);
+			pWidth = cm.CmTo(pG, pCode == null ? 0 : pCode.Length);
 			pHeight = cm.CmTo(pG, 1.5f);
 
 			if (pG == null)
@@ -399,6 +399,8 @@ namespace Pelrira.Reports.Designer
 			}
 
 			pG.DrawImage(img, pX, pY, pWidth, pHeight);
+			ig.Dispose();
+			img.Dispose();
 
 			if (pTw)
 			{
@@ -606,9 +608,12 @@ namespace Pelrira.Reports.Designer
 
 		public void DrawDirect(string code, float x, float y, float width, float height)
 		{
-			// This switches the caller's Graphics to pixel units and does not switch it back.
+			// This switches the caller's Graphics to pixel units and switches it back at the end.
 			// Widths from here on are in pixels.
+			GraphicsUnit oldUnit = pG.PageUnit;
 			pG.PageUnit = System.Drawing.GraphicsUnit.Pixel;
+			try
+			{
 			pX = x;
 			pY = y;
 			pCode = code;
@@ -622,6 +627,11 @@ namespace Pelrira.Reports.Designer
 				return;
 
 			pDrawDirect();
+			}
+			finally
+			{
+				pG.PageUnit = oldUnit;
+			}
 		}
 		private void pDrawDirect()
 		{
