@@ -150,9 +150,7 @@ namespace Pelrira.Reports.Designer
 
             //バーコードモジュールの横幅
             pCode = code;
-            // The width is computed before the null check below, so a null code throws here rather
-            // than returning.
-            pWidth = cm.CmTo(pG, pCode.Length);
+            pWidth = cm.CmTo(pG, pCode == null ? 0 : pCode.Length);
 
             //高さ
             pHeight = cm.CmTo(pG, 1.5f);
@@ -516,6 +514,8 @@ namespace Pelrira.Reports.Designer
 
             //本体に書き込む
             pG.DrawImage(image, pX, pY, pWidth, pHeight + preHeight);
+            g.Dispose();
+            image.Dispose();
 
             //テキスト印刷
             if (pTw == true)
@@ -778,8 +778,9 @@ namespace Pelrira.Reports.Designer
         /// <param name="height">描画高さ</param>
         public void DrawDirect(string code, float x, float y, float width, float height)
         {
-            // This leaves the caller's Graphics in pixel units after the call returns. Coordinates
-            // and sizes passed in are read as pixels.
+            // The caller's Graphics is switched to pixel units while drawing and restored
+            // afterwards. Coordinates and sizes passed in are read as pixels.
+            System.Drawing.GraphicsUnit preUnit = pG.PageUnit;
             pG.PageUnit = GraphicsUnit.Pixel;
             pX = x;
             pY = y;
@@ -790,11 +791,18 @@ namespace Pelrira.Reports.Designer
             // the measurement pass.
             pMinLineWidth = 1;
 
-            if (pCode == null) return;
-            if (pCode == "") return;
+            if (pCode == null) { pG.PageUnit = preUnit; return; }
+            if (pCode == "") { pG.PageUnit = preUnit; return; }
 
             //描画
-            pDrawDirect();
+            try
+            {
+                pDrawDirect();
+            }
+            finally
+            {
+                pG.PageUnit = preUnit;
+            }
         }
 
         /// <summary>
