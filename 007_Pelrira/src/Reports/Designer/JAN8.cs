@@ -106,7 +106,7 @@ namespace Pelrira.Reports.Designer
             pX=cm.CmTo(pG,5);
             pY=cm.CmTo(pG,5);
 			pCode=code;
-			pWidth=cm.CmTo(pG,pCode.Length);
+			pWidth=cm.CmTo(pG,pCode==null ? 0 : pCode.Length);
 			pHeight=cm.CmTo(pG,1.5f);
 			// These checks come after the size fields are set, so an early return still leaves pX,
 			// pY, pWidth and pHeight updated.
@@ -438,8 +438,8 @@ namespace Pelrira.Reports.Designer
             }
 
             pG.Transform = oldM;
-			// tImg is not disposed here. Only its Graphics is.
 			tG.Dispose();
+			tImg.Dispose();
 		}
 		/// <summary>
 		/// 緻密にバーコード描画
@@ -632,8 +632,10 @@ namespace Pelrira.Reports.Designer
 
 		public void DrawDirect(string code,float x,float y,float width,float height)
 		{
-			// PageUnit is set to Pixel on the caller's Graphics and is not restored afterward.
+			// PageUnit is set to Pixel on the caller's Graphics and restored afterward.
+			GraphicsUnit oldUnit=pG.PageUnit;
 			pG.PageUnit=GraphicsUnit.Pixel;
+			try{
 			pX=x;
 			pY=y;
 			pCode=code;
@@ -645,6 +647,9 @@ namespace Pelrira.Reports.Designer
 			if(pCode==null)return;
 			if(pCode=="")return;
 			pDrawDirect();
+			}finally{
+				pG.PageUnit=oldUnit;
+			}
 		}
 		/// <summary>
 		/// 緻密にバーコード描画
