@@ -105,7 +105,7 @@ namespace Pelrira.Reports.Designer
 		pX=cm.CmTo(pG ,5);
 		pY=cm.CmTo(pG ,5);
 		pCode = code;
-		pWidth = cm.CmTo(pG ,pCode.Length);
+		pWidth = cm.CmTo(pG ,pCode==null ? 0 : pCode.Length);
 		pHeight = cm.CmTo(pG ,1.5F);
 
 		if (pG==null) return;
@@ -301,6 +301,8 @@ namespace Pelrira.Reports.Designer
 					float YV=cm.CmTo(pG,0.01F);
 
 				pG.DrawImage(i2, pX,pY,pWidth,pHeight );
+				g2.Dispose();
+				i2.Dispose();
 
 				if (pTw)
 				{
@@ -471,7 +473,9 @@ namespace Pelrira.Reports.Designer
 			// Produce more sophisticated image when scanning with bar code scanner- fix width
 			// The linear width is chosen so that the bar code fits the given width.
 
+		GraphicsUnit oldUnit=pG.PageUnit;
 		pG.PageUnit = System.Drawing.GraphicsUnit.Pixel ;
+		try {
 		pX=x;
 		pY=y;
 		pCode = code;
@@ -483,6 +487,9 @@ namespace Pelrira.Reports.Designer
 		if (pCode=="") return;
 
 		pDrawDirect();
+		} finally {
+			pG.PageUnit=oldUnit;
+		}
 		}
 
 		private void pDrawDirect()
