@@ -363,6 +363,8 @@ namespace Pelrira.Reports.Designer
 			// 白黒画像を貼り付ける
 			// pXはオブジェクトの左上の座標である。
 			pG.DrawImage(img, pX ,pY ,pWidth ,pHeight);	
+			g.Dispose();
+			img.Dispose();
 
 			// テキストを描く
 			if (pTw == true)
@@ -591,7 +593,9 @@ namespace Pelrira.Reports.Designer
 		public void DrawDirect(string code ,float x , float y , float width , float height)
 		{
 			// ピクセル単位に変更（Imageを作るときはピクセル単位でさせていする）
+			GraphicsUnit oldUnit = pG.PageUnit;
 			pG.PageUnit = GraphicsUnit.Pixel;
+			try{
 
 			// バーコードのX座標を指定
 			pX = x;
@@ -608,6 +612,9 @@ namespace Pelrira.Reports.Designer
 			if(pCode == "")return;
 
 			pDrawDirect();
+			}finally{
+				pG.PageUnit = oldUnit;
+			}
 		}
 
 		#region バーコード描画（座標，距離指定無し）
@@ -645,6 +652,7 @@ namespace Pelrira.Reports.Designer
 				 setCode2 == "A"	 || setCode2 == "B" ||
 				 setCode2 == "C"	 || setCode2 == "D" )
 			{
+				pG.Transform = m;
 				throw new errNW7BadChar(setCode);
 			}
 			else
