@@ -691,7 +691,7 @@ namespace Pelrira.BarCode
 			// shifted right by pKinxou so the leading digit fits.
 			if (!(pImgFilePath == null) & !(pKintou))
 			{
-				pKinxou = cm.CmTo(pG, TEXTMARGIN_X);
+				pKinxou = cm.CmTo(GraphicsUnit.Pixel, TEXTMARGIN_X);
 			}
 
 
@@ -1073,7 +1073,7 @@ namespace Pelrira.BarCode
 			float pKinxou = 0f;
 			if (!(pImgFilePath == null) & !(pKintou))
 			{
-				pKinxou = cm.CmTo(pG, TEXTMARGIN_X);
+				pKinxou = cm.CmTo(GraphicsUnit.Pixel, TEXTMARGIN_X);
 			}
 
 
@@ -1410,10 +1410,10 @@ namespace Pelrira.BarCode
 					if ((pImgFilePath != null))
 					{
 						// The first canvas is thrown away. A new one is made exactly 95×module
-						// wide, plus the text margin on both sides.
+						// wide plus the adjustments, plus the text margin on both sides.
 						pG.Dispose();
 						pImg.Dispose();
-						pWidth = testX * pMinLineWidth;
+						pWidth = testX * pMinLineWidth + counterB * KuroBarChousei + counterW * ShiroBarChousei;
 						pG = cm.GetCanvasAndGraphics(pWidth + pKinxou * 2, pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref pImg);
 					}
 				}
