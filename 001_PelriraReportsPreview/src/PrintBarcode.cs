@@ -112,7 +112,8 @@ namespace Pelrira.Reports.Preview
                 r.GetType().GetProperty("DispStartStopCode")?.SetValue(r, StartStop);
             }
             // The convenience-store code has its own fixed-module, two-line layout.
-            if (Kind == PmBarcodeType.Convi && r is EAN128Pdf convPdf) convPdf.DrawConvenience(Code, x, y, height);
+            if (Kind == PmBarcodeType.Convi && r is EAN128 conv) conv.DrawConvenience(Code, x, y, height);
+            else if (Kind == PmBarcodeType.Convi && r is EAN128Pdf convPdf) convPdf.DrawConvenience(Code, x, y, height);
             else if (Kind == PmBarcodeType.Convi && r is EAN128Svg convSvg) convSvg.DrawConvenience(Code, x, y, height);
             else if (direct) r.DrawDirect(Code, x, y, width, height);
             else r.Draw(Code, x, y, width, height);
