@@ -287,7 +287,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + tpX + W) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -379,7 +379,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + tpX + W) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement();
                             }
                         }
@@ -414,7 +414,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + tpX + W) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement();
                         }
                     }
@@ -431,9 +431,8 @@ namespace Pelrira.Reports
                 {
                     // Evenly spaced digits: step = (total width - font size in pixels - 3.78) /
                     // (digits - 1). Example: tpX 120, a 9 pt font (12 px) and 5 digits give
-                    // 26.055. With a single digit the divisor is zero, and float division yields
-                    // infinity or NaN instead of throwing.
-                    float tmp = (float)((tpX - pFont.SizeInPoints / 72f * 96f - 3.78f) / (tp.Length - 1));
+                    // 26.055. A single digit keeps a divisor of 1.
+                    float tmp = (float)((tpX - pFont.SizeInPoints / 72f * 96f - 3.78f) / Math.Max(tp.Length - 1, 1));
                     for (int i = 0; i < tp.Length; i++)
                     {
                         output.WriteStartElement(PmSvgNode.Text);
