@@ -362,7 +362,7 @@ namespace Pelrira.Reports
 				{
 					// Spreads the digits evenly, less the font size and 0.1 cm, with the first
 					// digit 0.05 cm from the left edge.
-					float codewidth = (pWidth - cm.PointTo(gr, pFont.SizeInPoints) - cm.CmTo(gr, (float)0.1)) / (code.Length - 1);
+					float codewidth = (pWidth - cm.PointTo(gr, pFont.SizeInPoints) - cm.CmTo(gr, (float)0.1)) / Math.Max(code.Length - 1, 1);
 					for (int i = 0; i < code.Length; i++)
 					{
 						contents_.DrawString(code.Substring(i, 1), pFont, b1
