@@ -366,7 +366,7 @@ namespace Pelrira.Reports
 					{
 						// Without start and stop, the shown count is Length-2, so the even spacing
 						// uses Length-3 steps and starts at index i-1.
-						float codewidth = (pWidth - cm.PointTo(gr, pFont.SizeInPoints) - cm.CmTo(gr, (float)0.1)) / (code.Length - 2 - 1);
+						float codewidth = (pWidth - cm.PointTo(gr, pFont.SizeInPoints) - cm.CmTo(gr, (float)0.1)) / Math.Max(code.Length - 2 - 1, 1);
 						for (int i = iS; i < iE; i++)
 						{
 							contents_.DrawString(code.Substring(i, 1), pFont, b1
