@@ -588,7 +588,7 @@ namespace Pelrira.Reports
                             // level.
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + po_guard) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, (Convert.ToString(pMinLineWidth)) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }
@@ -663,7 +663,7 @@ namespace Pelrira.Reports
                         if (cnt == 1 && (left[nnn] & (64 >> j)) != 0) {
 
                             // A black module is filled with obj[0] vertical lines one pixel apart,
-                            // each stroked pMinLineWidth px wide.
+                            // each stroked 1 px wide.
                             for (int k = 0; k < obj[0]; k++) {
                                 output.WriteStartElement(PmSvgNode.Line);
                                 output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(pX / 25.4 * 96 + po_x + k) + "px");
@@ -671,14 +671,13 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + po_x + k) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, (Convert.ToString(pMinLineWidth)) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
-                        // The position advances by obj[0] on even module positions and by obj[2]
-                        // on odd ones, whatever the bit, so the adjustments follow position rather
-                        // than colour.
-                        if (j % 2 == 0) {
+                        // The position advances by obj[0] on a black module and by obj[2] on a
+                        // white one, so the adjustments follow the colour.
+                        if ((left[nnn] & (64 >> j)) != 0) {
                             po_x += obj[0];
                         } else {
                             po_x += obj[2];
@@ -704,7 +703,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + po_x + j) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + po_guard) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, (Convert.ToString(pMinLineWidth)) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }
@@ -781,11 +780,11 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + po_x + k) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, (Convert.ToString(pMinLineWidth)) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
-                        if (j % 2 == 0) {
+                        if ((right[nnn] & (64 >> j)) != 0) {
                             po_x += obj[0];
                         } else {
                             po_x += obj[2];
@@ -811,7 +810,7 @@ namespace Pelrira.Reports
                             output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(pX / 25.4 * 96 + po_x + j) + "px");
                             output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight + po_guard) + "mm");
                             output.WriteAttribute(PmSvgAttr.Color, "black");
-                            output.WriteAttribute(PmSvgAttr.LineWidth, (Convert.ToString(pMinLineWidth)) + "px");
+                            output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                             output.WriteEndElement(null);
                         }
                     }
