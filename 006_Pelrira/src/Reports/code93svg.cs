@@ -330,7 +330,7 @@ namespace Pelrira.Reports
                         {
                             // バーの上線を引く
                             // バーの太さを変更します。
-                            for (int bh = 0; bh < hBarKyori[0]; bh++)
+                            for (int bh = 0; bh < hBarKyori[0] * wPtn; bh++)
                             {
                                 output.WriteStartElement(PmSvgNode.Line);
                                 output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
@@ -338,7 +338,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
@@ -427,7 +427,7 @@ namespace Pelrira.Reports
                         {
                             if (j > 0)
                             {
-                                for (int bh = 0; bh < hBarKyori[0]; bh++)
+                                for (int bh = 0; bh < hBarKyori[0] * wPtn; bh++)
                                 {
                                     output.WriteStartElement(PmSvgNode.Line);
                                     output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
@@ -435,7 +435,7 @@ namespace Pelrira.Reports
                                     output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
                                     output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                     output.WriteAttribute(PmSvgAttr.Color, "black");
-                                    output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                    output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                     output.WriteEndElement(null);
                                 }
                             }
@@ -468,7 +468,7 @@ namespace Pelrira.Reports
                     {
                         if (j > 0)
                         {
-                            for (int bh = 0; bh < hBarKyori[0]; bh++)
+                            for (int bh = 0; bh < hBarKyori[0] * wPtn; bh++)
                             {
                                 output.WriteStartElement(PmSvgNode.Line);
                                 output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
@@ -476,7 +476,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
@@ -507,7 +507,7 @@ namespace Pelrira.Reports
                     {
                         if (j > 0)
                         {
-                           for (int bh = 0; bh < hBarKyori[0]; bh++)
+                           for (int bh = 0; bh < hBarKyori[0] * wPtn; bh++)
                             {
                                 output.WriteStartElement(PmSvgNode.Line);
                                 output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
@@ -515,7 +515,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
@@ -539,7 +539,7 @@ namespace Pelrira.Reports
                         {
                             // バーの上線を引く
                             // バーの太さを変更します。
-                            for (int bh = 0; bh < hBarKyori[0]; bh++)
+                            for (int bh = 0; bh < hBarKyori[0] * wPtn; bh++)
                             {
                                 output.WriteStartElement(PmSvgNode.Line);
                                 output.WriteAttribute(PmSvgAttr.StartX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
@@ -547,7 +547,7 @@ namespace Pelrira.Reports
                                 output.WriteAttribute(PmSvgAttr.EndX, Convert.ToString(((pX / 25.4) * 96) + wLeft + bh) + "px");
                                 output.WriteAttribute(PmSvgAttr.EndY, Convert.ToString(pY + pHeight) + "mm");
                                 output.WriteAttribute(PmSvgAttr.Color, "black");
-                                output.WriteAttribute(PmSvgAttr.LineWidth, Convert.ToString(pMinLineWidth) + "px");
+                                output.WriteAttribute(PmSvgAttr.LineWidth, "1px");
                                 output.WriteEndElement(null);
                             }
                         }
