@@ -1044,6 +1044,10 @@ namespace Pelrira.BarCode
             // An empty code draws nothing and returns before pDrawDirect runs.
             if (pCode == "")
             {
+                if (pImgFilePath == null)
+                {
+                    pG.PageUnit = backupGraphicsUnit;
+                }
                 return;
             }
 
@@ -1514,6 +1518,7 @@ namespace Pelrira.BarCode
             // 2014/09/02追加　数字ではない場合は中止
             if (!cm.IsNumeric(pCode))
             {
+                writer.Close();
                 throw new errJAN8BadChar();
             }
 
@@ -1526,6 +1531,7 @@ namespace Pelrira.BarCode
                 // 引数（コード）のチェックデジットとチェックデジットクラスで算出したものが異なる場合
                 if (pCode.Substring(7, 1) != cdg.Modulus10W3(pCode.Substring(0, 7)))
                 {
+                    writer.Close();
                     throw new errJAN8CheckDigit();
                 }
                 strOffice = pCode;
@@ -1538,6 +1544,7 @@ namespace Pelrira.BarCode
             else
             {
                 // 7桁、8桁以外で入力されている場合
+                writer.Close();
                 throw new errJAN8BadLen();
             }
 
@@ -1623,7 +1630,7 @@ namespace Pelrira.BarCode
                                 writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4 * 96) + penX + i2) + "px");
                                 writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + buttomKintou) + "mm");
                                 writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 writer.WriteEndElement();
                             }
                         }
@@ -1691,7 +1698,7 @@ namespace Pelrira.BarCode
                                 writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4 * 96) + penX + i2) + "px");
                                 writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                                 writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 writer.WriteEndElement();
                             }
                         }
@@ -1717,7 +1724,7 @@ namespace Pelrira.BarCode
                                 writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4 * 96) + penX + i2) + "px");
                                 writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + buttomKintou) + "mm");
                                 writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 writer.WriteEndElement();
                             }
                         }
@@ -1780,7 +1787,7 @@ namespace Pelrira.BarCode
                                 writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4 * 96) + penX + i2) + "px");
                                 writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight) + "mm");
                                 writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 writer.WriteEndElement();
                             }
                         }
@@ -1806,7 +1813,7 @@ namespace Pelrira.BarCode
                                 writer.WriteAttributeString(PmSvgAttr.EndX.Name, Convert.ToString((pX / 25.4 * 96) + penX + i2) + "px");
                                 writer.WriteAttributeString(PmSvgAttr.EndY.Name, Convert.ToString(pY + pHeight + buttomKintou) + "mm");
                                 writer.WriteAttributeString(PmSvgAttr.Color.Name, "black");
-                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, Convert.ToString(pMinLineWidth) + "px");
+                                writer.WriteAttributeString(PmSvgAttr.LineWidth.Name, "1px");
                                 writer.WriteEndElement();
                             }
                         }
