@@ -155,7 +155,7 @@ namespace Pelrira.Reports.Designer
             pY = cm.CmTo(pG, 5f);
             pCode = code;
             // Default layout: 1 cm of width per character, placed at (5 cm, 5 cm), 1.5 cm tall.
-            pWidth = cm.CmTo(pG, pCode.Length);
+            pWidth = cm.CmTo(pG, pCode == null ? 0 : pCode.Length);
             pHeight = cm.CmTo(pG, 1.5f);
 
             if (pG == null) return;
@@ -342,6 +342,8 @@ namespace Pelrira.Reports.Designer
 
             //出力ビットマップを描画先に移す。幅を調整して描く
             pG.DrawImage(bit, pX, pY, pWidth, pHeight);
+            bitg.Dispose();
+            bit.Dispose();
 
             //文字列描く
             if (pTw)
@@ -536,8 +538,11 @@ namespace Pelrira.Reports.Designer
         /// <remarks>例えば、最小線幅 0.1mmということは解像度 1インチあたり 300dotくらいがベスト</remarks>
         public void DrawDirect(string code, float x, float y, float width, float height)
         {
-            // Pixel mode is set on the caller's Graphics and is not restored by this method.
+            // Pixel mode is set on the caller's Graphics and restored at the end of this method.
+            GraphicsUnit oldUnit = pG.PageUnit;
             pG.PageUnit = GraphicsUnit.Pixel;       //やっぱりバーコードを描くときはピクセルで
+            try
+            {
 
             pX = x;
             pY = y;
@@ -553,6 +558,11 @@ namespace Pelrira.Reports.Designer
             if (pCode == "") return;
 
             pDrawDirect();
+            }
+            finally
+            {
+                pG.PageUnit = oldUnit;
+            }
         }
 
         private void pDrawDirect()
