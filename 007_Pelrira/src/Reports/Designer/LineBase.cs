@@ -219,7 +219,7 @@ namespace Pelrira.Reports.Designer
 
         #region プロパティ「DashStyle」
         [LocalizedCategory("3.線")]
-        [PropertyDisplayName("DashStyle")]
+        [PropertyDisplayName("DashPitch")]
         public string 点線間隔
         {
             get
