@@ -381,8 +381,8 @@ namespace Pelrira.Reports
 
             if (ShadowX != 0) output.WriteAttribute(PmXmlAttr.ShadowX, ShadowX);
             if (ShadowY != 0) output.WriteAttribute(PmXmlAttr.ShadowY, ShadowY);
-            // A shadow with either offset at 0 writes no colors or line width.
-            if (ShadowX != 0 && ShadowY != 0)
+            // A shadow with either offset non-zero writes its colors and line width.
+            if (ShadowX != 0 || ShadowY != 0)
             {
                 output.WriteAttribute(PmXmlAttr.ShadowColor, ShadowColor.Name);
                 output.WriteAttribute(PmXmlAttr.ShadowLineColor, ShadowLineColor.Name);
@@ -474,7 +474,7 @@ namespace Pelrira.Reports
 
             if (artTextD.ShadowX != 0) output.WriteAttribute(PmXmlAttr.ShadowX, artTextD.ShadowX);
             if (artTextD.ShadowY != 0) output.WriteAttribute(PmXmlAttr.ShadowY, artTextD.ShadowY);
-            if (artTextD.ShadowX != 0 && artTextD.ShadowY != 0)
+            if (artTextD.ShadowX != 0 || artTextD.ShadowY != 0)
             {
                 output.WriteAttribute(PmXmlAttr.ShadowColor, artTextD.ShadowColor.Name);
                 output.WriteAttribute(PmXmlAttr.ShadowLineColor, artTextD.ShadowLineColor.Name);
