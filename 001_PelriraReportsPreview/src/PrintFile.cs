@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Xml;
@@ -192,17 +193,28 @@ namespace Pelrira.Reports.Preview
         /// </summary>
         internal void SaveSvg(string path)
         {
-            using (StreamWriter w = new StreamWriter(path, false, new UTF8Encoding(false)))
+            // SVG lengths take a decimal point, so the writers' numbers are written in the invariant
+            // culture whatever the user's culture is.
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
+            try
             {
-                PmSvgOutput output = new PmSvgOutput(w);
-                w.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<svg xmlns=\"http://www.w3.org/2000/svg\" width=\""
-                    + PageWidth + "mm\" height=\"" + PageHeight + "mm\">\n");
-                foreach (object o in Objects)
+                using (StreamWriter w = new StreamWriter(path, false, new UTF8Encoding(false)))
                 {
-                    if (o is IDrawObject) ((IDrawObject)o).ConvertToSvg(output, null);
-                    else ((PrintBarcode)o).DrawSvg(output);
+                    PmSvgOutput output = new PmSvgOutput(w);
+                    w.Write("<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<svg xmlns=\"http://www.w3.org/2000/svg\" width=\""
+                        + PageWidth + "mm\" height=\"" + PageHeight + "mm\">\n");
+                    foreach (object o in Objects)
+                    {
+                        if (o is IDrawObject) ((IDrawObject)o).ConvertToSvg(output, null);
+                        else ((PrintBarcode)o).DrawSvg(output);
+                    }
+                    w.Write("</svg>\n");
                 }
-                w.Write("</svg>\n");
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
     }
