@@ -73,6 +73,25 @@ namespace Pelrira.Reports.Design.Tests
         }
 
         [Fact]
+        public void AShadowWithOneOffsetKeepsItsColourAndLineWidth()
+        {
+            using (DesignForm f = new DesignForm(new[] { Sample }))
+            {
+                ArtText a = Shape<ArtText>(f, "Deco");
+                a.影Ｘ位置 = 2f;
+                a.影Ｙ位置 = 0f;
+                a.影文字色 = Color.Red;
+                a.影枠線幅 = 1f;
+                f.Save(Temp("s.prepd"));
+                using (DesignForm g = new DesignForm(new[] { Temp("s.prepd") }))
+                {
+                    Assert.Equal(Color.Red.ToArgb(), Shape<ArtText>(g, "Deco").影文字色.ToArgb());
+                    Assert.Equal(1f, Shape<ArtText>(g, "Deco").影枠線幅);
+                }
+            }
+        }
+
+        [Fact]
         public void FileOpenOfAFileThatIsNotALayoutShowsTheMessageAndKeepsTheLayout()
         {
             File.WriteAllText(Temp("bad.prepd"), "this is not a layout");
@@ -150,6 +169,7 @@ namespace Pelrira.Reports.Design.Tests
         [InlineData(PelriraBarKind.NW7, "A1234B", BarcodeFormat.CODABAR, "1234")]
         [InlineData(PelriraBarKind.Code39, "ABC-123", BarcodeFormat.CODE_39, "ABC-123")]
         [InlineData(PelriraBarKind.Code128, "Pelrira-128", BarcodeFormat.CODE_128, "Pelrira-128")]
+        [InlineData(PelriraBarKind.Code128, "A_B", BarcodeFormat.CODE_128, "A_B")]
         [InlineData(PelriraBarKind.GS1_128, "{FNC1}0114938365260100", BarcodeFormat.CODE_128, "0114938365260100")]
         [InlineData(PelriraBarKind.UPC_A, "12345678901", BarcodeFormat.UPC_A, "123456789012")]
         [InlineData(PelriraBarKind.DATABAR_拡張型, "0190012345678908310301223311991231", BarcodeFormat.RSS_EXPANDED, "(01)90012345678908(3103)012233(11)991231")]

@@ -173,7 +173,9 @@ namespace Pelrira.Reports.Preview.Tests
             string pdf = Temp("out.pdf"), xml = Temp("out.xml"), svg = Temp("out.svg");
             file.Save(pdf);
             file.Save(xml);
-            file.Save(svg);
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");   // a decimal comma
+            try { file.Save(svg); } finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 
             Assert.Contains("4901234567894", Run("pdftotext", "\"" + pdf + "\" -").Replace(" ", ""));
             string png = Path.ChangeExtension(pdf, null);
@@ -196,6 +198,7 @@ namespace Pelrira.Reports.Preview.Tests
             doc.Load(svg);
             Assert.Equal("svg", doc.DocumentElement.Name);
             Assert.True(doc.GetElementsByTagName("line").Count > 40);
+            Assert.All(doc.GetElementsByTagName("line").Cast<XmlElement>(), l => Assert.DoesNotContain(",", l.GetAttribute("x1")));
             Assert.Contains("4901234567894", doc.DocumentElement.InnerText.Replace(" ", ""));
         }
     }

@@ -94,6 +94,29 @@ namespace Pelrira.Reports.Tests
             Assert.Equal(67, most);
         }
 
+        // A letter that falls in the 20th place writes only its own control symbol (K: CC2 = 3 4 2).
+        [Fact]
+        public void JapanPostLetterInLastPlaceKeepsItsControlSymbol()
+        {
+            var bmp = new Bitmap(1200, 100);
+            bmp.SetResolution(300, 300);
+            Graphics g = Graphics.FromImage(bmp);
+            g.Clear(Color.White);
+            g.PageUnit = GraphicsUnit.Pixel;
+            new YubinCustomer(g).Draw("1234567890123456789K", 20, 20, 10);
+            g.Dispose();
+            // Rows 41 (tracker), 24 (ascender) and 58 (descender) of the 42.5 px high bars at y 20.
+            string bars = "";
+            for (int x = 1; x < bmp.Width; x++)
+            {
+                if (bmp.GetPixel(x, 41).R >= 128 || bmp.GetPixel(x - 1, 41).R < 128) continue;
+                bool top = bmp.GetPixel(x + 3, 24).R < 128, bottom = bmp.GetPixel(x + 3, 58).R < 128;
+                bars += top ? (bottom ? "1" : "2") : (bottom ? "3" : "4");
+            }
+            Assert.Equal(67, bars.Length);
+            Assert.Equal("342", bars.Substring(2 + 19 * 3, 3));
+        }
+
         [Fact]
         public void DataMatrixReadsBackPlainAndGs1()
         {
@@ -104,6 +127,37 @@ namespace Pelrira.Reports.Tests
                 g.Dispose();
                 string text = Decode.Read(bmp, BarcodeFormat.DATA_MATRIX);
                 Assert.Equal(code.Replace("{FNC1}", ""), text.TrimStart('\u001d'));
+            }
+        }
+
+        // A rectangular DataMatrix (8 x 18 modules) through the fixed-pitch path.
+        [Fact]
+        public void RectangularDataMatrixReadsBack()
+        {
+            Bitmap bmp = Decode.Canvas(400, 200, out Graphics g);
+            new DataMatrix(g) { CodeSize = DxCodeSize.DxSzRectAuto }.DrawDelicate("12345", 50, 50, 10);
+            g.Dispose();
+            Assert.Equal("12345", Decode.Read(bmp, BarcodeFormat.DATA_MATRIX));
+        }
+
+        // The image-file constructor has no Graphics: the text margin is measured on the canvas.
+        [Theory]
+        [InlineData("UPC_E", "0123456")]
+        [InlineData("UPC_A", "03600029145")]
+        public void UpcImageFileWithTextBesideTheBars(string kind, string code)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "pelrira-upc-" + Guid.NewGuid() + ".png");
+            try
+            {
+                IBarCode upc = kind == "UPC_E" ? (IBarCode)new UPC_E(path, ImageFormat.Png) : new UPC_A(path, ImageFormat.Png);
+                upc.TextKintou = false;
+                upc.ImgDpi = 300;
+                upc.DrawDirect(code, 0, 0, 300, 100);
+                using (var bmp = new Bitmap(path)) Assert.True(bmp.Width > 200);
+            }
+            finally
+            {
+                File.Delete(path);
             }
         }
 

@@ -69,6 +69,23 @@ namespace Pelrira.Reports.Tests
             Assert.IsType(error, e);
         }
 
+        // A bad code puts back the caller's Graphics (image-file output) and its page unit (DrawDirect).
+        [Fact]
+        public void BadCodeLeavesTheCallersGraphics()
+        {
+            Bitmap bmp = Decode.Canvas(800, 200, out Graphics g);
+            var bc = new Matrix2of5(g);
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pelrira-m25-" + Guid.NewGuid() + ".png");
+            g.PageUnit = GraphicsUnit.Millimeter;
+            Assert.Throws<errMatrix2of5BadChar>(() => bc.DrawDirect("12A4", 10, 5, 80, 15));
+            Assert.Equal(GraphicsUnit.Millimeter, g.PageUnit);
+            g.PageUnit = GraphicsUnit.Pixel;
+            Assert.Throws<errMatrix2of5BadChar>(() => bc.DrawDirect("12A4", 0, 0, 300, 50, path));
+            bc.DrawDirect("0123456789", 100, 20, 600, 100);
+            g.Dispose();
+            Assert.NotEmpty(Decode.Runs(bmp, 60));
+        }
+
         [Fact]
         public void MessagesFollowTheLanguage()
         {

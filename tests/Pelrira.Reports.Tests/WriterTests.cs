@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Xml;
+using System.Xml.Linq;
 using Pelrira.BarCode;
 using Pelrira.Reports.Pdf;
 using Xunit;
@@ -63,6 +64,32 @@ namespace Pelrira.Reports.Tests
             }
         }
 
+        // The encoder's own SVG file: its 1 px lines drawn as columns read back as Code 93.
+        [Fact]
+        public void Code93SvgFileReadsBack()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "pelrira-c93-" + Guid.NewGuid() + ".svg");
+            try
+            {
+                Bitmap bmp = Decode.Canvas(1000, 100, out Graphics g);
+                new Code93(g).WriteSVG("A", 0, 0, 600, 20, path);
+                var xml = new XmlDocument();
+                xml.Load(path);
+                foreach (XmlNode l in xml.GetElementsByTagName("line"))
+                {
+                    float x = float.Parse(l.Attributes["x1"].Value.Replace("px", ""));
+                    g.FillRectangle(Brushes.Black, 50 + x, 10, 1, 80);
+                }
+                g.Dispose();
+                Assert.Equal("A", Decode.Read(bmp, BarcodeFormat.CODE_93));
+                foreach (XmlNode t in xml.GetElementsByTagName("text")) Assert.DoesNotContain("NaN", t.Attributes["x"].Value);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
         [Fact]
         public void SvgDocumentParsesWithBarsAndDigits()
         {
@@ -82,6 +109,52 @@ namespace Pelrira.Reports.Tests
             foreach (XmlNode t in xml.SelectNodes("//s:text", ns)) digits += t.InnerText;
             Assert.StartsWith("036000291452", digits);
             Assert.Contains("ABC-1", digits);
+        }
+
+        // The previewer's SVG writers: bars of several modules and a black-bar adjustment.
+        [Theory]
+        [InlineData("JAN13", "490123456789", -1, "4901234567894", BarcodeFormat.EAN_13)]
+        [InlineData("Code93", "CODE-93", 0, "CODE-93", BarcodeFormat.CODE_93)]
+        public void SvgBarsRead(string kind, string code, float kuro, string expected, BarcodeFormat format)
+        {
+            var sw = new StringWriter();
+            IBarCode svg = PmDefBarcodeCreator.CreateBarcodeSvg((PmBarcodeType)Enum.Parse(typeof(PmBarcodeType), kind), new PmSvgOutput(sw));
+            svg.KuroBarChousei = kuro;
+            svg.Draw(code, 20, 5, 100, 15);
+            // Paint the lines (x in px, stroke-width in px) and read them back.
+            Bitmap bmp = Decode.Canvas(800, 60, out Graphics g);
+            foreach (XElement l in XElement.Parse("<svg>" + sw + "</svg>").Elements("line"))
+            {
+                float x = float.Parse(l.Attribute("x1").Value.Replace("px", ""), System.Globalization.CultureInfo.InvariantCulture);
+                float w = float.Parse(l.Attribute("stroke-width").Value.Replace("px", ""), System.Globalization.CultureInfo.InvariantCulture);
+                g.FillRectangle(Brushes.Black, x - w / 2, 5, w, 50);
+            }
+            g.Dispose();
+            Assert.Equal(expected, Decode.Read(bmp, format));
+        }
+
+        [Fact]
+        public void PdfUpcEWithCheckDigitZeroReads()
+        {
+            Contents page = new Document().AddPage(Document.A4Width, Document.A4Height);
+            new UPC_EPdf(page).Draw("0123419", 100, 100, 250, 60);
+            // The picture (one module a few pixels) on a wider white canvas with quiet zones.
+            Bitmap img = page.Images[0];
+            Bitmap bmp = Decode.Canvas(img.Width * 4 + 160, 60, out Graphics g);
+            g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
+            g.DrawImage(img, new Rectangle(80, 5, img.Width * 4, 50), new Rectangle(0, 0, img.Width, img.Height), GraphicsUnit.Pixel);
+            g.Dispose();
+            Assert.Equal("01234190", Decode.Read(bmp, BarcodeFormat.UPC_E));
+        }
+
+        [Fact]
+        public void PdfSpreadTextOfOneCharacterHasNumbers()
+        {
+            Contents page = new Document().AddPage(Document.A4Width, Document.A4Height);
+            new Code39Pdf(page) { TextKintou = true, DispStartStopCode = false }.Draw("A", 100, 100, 250, 60);
+            string ops = System.Text.Encoding.ASCII.GetString(page.ToBytes());
+            Assert.Contains("(A) Tj", ops);
+            Assert.DoesNotContain("NaN", ops);
         }
     }
 }
