@@ -802,20 +802,9 @@ namespace Pelrira.BarCode
 
 			pCode = code;
 			pMinLineWidth = 1;
-			// An empty code returns silently after restoring the page unit or the cloned settings.
-			if (pCode == "")
-			{
-				if (pImgFilePath != null)
-				{
-					cm = cmClone;
-				}
-				else
-				{
-					pG.PageUnit = unitBackup;
-				}
-				return;
-			}
-			this.pDrawDirect();
+			// An empty code draws nothing; the page unit or the cloned settings are still restored.
+			if (pCode != "")
+				this.pDrawDirect();
 			if (pImgFilePath != null)
 			{
 				cm = cmClone;

@@ -908,23 +908,11 @@ namespace Pelrira.BarCode
 			pMinLineWidth = 1;
 
 			// An empty code draws nothing, since the later Substring calls need at least one
-			// character.
-			if(pCode == "")
-			{
-				if(pImgFilePath != null)
-				{
-					cm = newCm;
-				}
-				else
-				{
-					pG.PageUnit = orgUnit;
-				}
-				return;
-			}
-
+			// character; the settings are still put back.
 			try
 			{
-				pDrawDirect();
+				if(pCode != "")
+					pDrawDirect();
 			}
 			finally
 			{

@@ -1055,25 +1055,13 @@ namespace Pelrira.BarCode
             // The module width is reset to 1 on every call, because pass 0 rewrites it from the
             // requested width.
             pMinLineWidth = 1;
-            // An empty code returns before the license checks and draws nothing; the state changed
-            // above is still put back.
-            if(pCode == "")
-            {
-                if(pImgFilePath != null)
-                {
-                    cm = cm_right;
-                }
-                else
-                {
-                    pG.PageUnit =orgUnit;
-                }
-                return;
-            }
-
+            // An empty code skips the license checks and draws nothing; the state changed above is
+            // still put back.
             // ** キャンバス作製と描画 **
             try
             {
-                pDrawDirect();
+                if(pCode != "")
+                    pDrawDirect();
             }
             finally
             {
