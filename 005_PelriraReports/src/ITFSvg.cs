@@ -135,12 +135,12 @@ namespace Pelrira.Reports
 		/// <param name="code">描画値</param>
 		public void Draw(string code)
 		{
-			this.pX = cm.CmTo(pG, 5);
-			this.pY = cm.CmTo(pG, 5);
+			this.pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+			this.pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
 			this.pCode = code;
 			// The requested width grows with the number of characters in the code.
-			this.pWidth = cm.CmTo(pG, this.pCode == null ? 0 : this.pCode.Length);
-			this.pHeight = cm.CmTo(pG, 1.5F);
+			this.pWidth = cm.CmTo(GraphicsUnit.Millimeter, this.pCode == null ? 0 : this.pCode.Length);
+			this.pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5F);
 
 			// 引数チェック
 			if (this.pCode == null)

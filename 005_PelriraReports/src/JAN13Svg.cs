@@ -138,14 +138,14 @@ namespace Pelrira.Reports
         // ============================================
         public void Draw(string code)
         {
-            pX = cm.CmTo(pG, 5f);
-            pY = cm.CmTo(pG, 5f);
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5f);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5f);
 
             pCode = code;
             // Length is read before the null check, so the ternary keeps a null code from throwing
             // here.
-            pWidth = cm.CmTo(pG, pCode == null ? 0 : pCode.Length);
-            pHeight = cm.CmTo(pG, 1.5f);
+            pWidth = cm.CmTo(GraphicsUnit.Millimeter, pCode == null ? 0 : pCode.Length);
+            pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
 
             // A null or empty code, or a non-positive size, returns silently with no output.
             if (pCode == null) return;

@@ -136,15 +136,15 @@ namespace Pelrira.Reports
         public void Draw(String code)
         {
             //印字を開始するＸ座標
-            pX = cm.CmTo(pG, 5f);
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5f);
             //印字を開始するＹ座標
-            pY = cm.CmTo(pG, 5f);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5f);
             //印字するデータ
             pCode = code;
             //印字する幅
-            pWidth = cm.CmTo(pG, pCode.Length);
+            pWidth = cm.CmTo(GraphicsUnit.Millimeter, pCode.Length);
             //印字する高さ
-            pHeight = cm.CmTo(pG, 1.5f);
+            pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
 
             if (pCode == null) return;
 

@@ -76,12 +76,12 @@ namespace Pelrira.Reports
         }
         public void Draw(string code)
         {
-            pX = cm.CmTo(pG, 5);
-            pY = cm.CmTo(pG, 5);
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
             pCode = code;
             // The null test keeps a null code from throwing before the check below returns.
-            pWidth = cm.CmTo(pG, pCode == null ? 0 : pCode.Length);
-            pHeight = cm.CmTo(pG, 1.5f);
+            pWidth = cm.CmTo(GraphicsUnit.Millimeter, pCode == null ? 0 : pCode.Length);
+            pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
             if (pCode == null) { return; }
             if (pCode == "") { return; }
             if (pHeight <= 0) { return; }

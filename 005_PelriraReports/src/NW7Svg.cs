@@ -169,11 +169,11 @@ namespace Pelrira.Reports
         /// <param name="code">描画するデータ</param>
         public void Draw(string code){
 
-            pX  = cm.CmTo( pG, 5);
-            pY  = cm.CmTo( pG, 5);
+            pX  = cm.CmTo( GraphicsUnit.Millimeter, 5);
+            pY  = cm.CmTo( GraphicsUnit.Millimeter, 5);
             pCode = code;
-            pWidth = cm.CmTo( pG, pCode.Length);
-            pHeight = cm.CmTo( pG, 1.5f);
+            pWidth = cm.CmTo( GraphicsUnit.Millimeter, pCode.Length);
+            pHeight = cm.CmTo( GraphicsUnit.Millimeter, 1.5f);
 
             if(pCode == null) return;
             if(pCode == "") return;

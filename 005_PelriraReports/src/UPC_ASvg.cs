@@ -245,11 +245,11 @@ namespace Pelrira.Reports
         {
             // The defaults are given to cm.CmTo in centimetres: 5 from the origin on both axes, 1
             // of width per character, and 1.5 high.
-            pX = cm.CmTo(pG, 5);
-            pY = cm.CmTo(pG, 5);
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
             pCode = code;
-            pWidth = cm.CmTo(pG, pCode.Length);
-            pHeight = cm.CmTo(pG, 1.5f);
+            pWidth = cm.CmTo(GraphicsUnit.Millimeter, pCode.Length);
+            pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
 
             if (pCode == null) { return; }
             if (pCode == "") { return; }

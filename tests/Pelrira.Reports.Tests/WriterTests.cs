@@ -133,6 +133,20 @@ namespace Pelrira.Reports.Tests
             Assert.Equal(expected, Decode.Read(bmp, format));
         }
 
+        // Draw with the code alone places the symbol 5 cm in, in the millimetres the SVG is written in.
+        [Theory]
+        [InlineData("JAN13", "490123456789")]
+        [InlineData("Code93", "CODE-93")]
+        public void SvgDrawWithTheCodeAloneWritesBars(string kind, string code)
+        {
+            var sw = new StringWriter();
+            if (kind == "JAN13") new JAN13Svg(new PmSvgOutput(sw)).Draw(code);
+            else new Code93Svg(new PmSvgOutput(sw)).Draw(code);
+            XElement line = XElement.Parse("<svg>" + sw + "</svg>").Element("line");
+            Assert.NotNull(line);
+            Assert.Equal("50mm", line.Attribute("y1").Value);
+        }
+
         [Fact]
         public void PdfUpcEWithCheckDigitZeroReads()
         {

@@ -126,11 +126,11 @@ namespace Pelrira.Reports
       /// </summary>
       public void Draw(string code)
       {
-          pX = cm.CmTo(pG, 5);
-          pY = cm.CmTo(pG, 5);
+          pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+          pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
           pCode = code;
-          pWidth = cm.CmTo(pG, pCode == null ? 0 : pCode.Length);
-          pHeight = cm.CmTo(pG, 1.5f);
+          pWidth = cm.CmTo(GraphicsUnit.Millimeter, pCode == null ? 0 : pCode.Length);
+          pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
 
           // A null or empty code, or a non-positive height or width, returns without writing
           // anything, as in the other overload.

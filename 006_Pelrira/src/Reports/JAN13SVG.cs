@@ -108,12 +108,12 @@ namespace Pelrira.Reports
         public void Draw(string code)
         {
             // With no geometry given, the barcode is placed 5 cm from the left and top, with 1 cm
-            // of width per input character and 1.5 cm of bars, all converted through pG.
-            pX = cm.CmTo(pG, 5);
-            pY = cm.CmTo(pG, 5);
+            // of width per input character and 1.5 cm of bars, all converted to mm.
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
             pCode = code;
-            pWidth = cm.CmTo(pG, pCode.Length);
-            pHeight = cm.CmTo(pG, 1.5f);
+            pWidth = cm.CmTo(GraphicsUnit.Millimeter, pCode.Length);
+            pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
             if (pCode == null) { return; }
             if (pCode == "") { return; }
             if (pHeight <= 0) { return; }

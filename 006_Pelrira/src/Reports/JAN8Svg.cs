@@ -167,13 +167,13 @@ namespace Pelrira.Reports
         /// <param name="code">JAN-8バーコードに変換する文字列を指定します</param>
         public void Draw(string code)
         {
-            pX = cm.CmTo(pG, 5);
-            pY = cm.CmTo(pG, 5);
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
             pCode = code;
             // The width is taken from the code length before the null check below, hence the
             // inline null test.
-            pWidth = cm.CmTo(pG, pCode == null ? 0 : pCode.Length);
-            pHeight = cm.CmTo(pG, 1.5f);
+            pWidth = cm.CmTo(GraphicsUnit.Millimeter, pCode == null ? 0 : pCode.Length);
+            pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
 
             // Null, empty or non-positive sizes return without drawing or throwing.
             if (pCode == null)

@@ -127,13 +127,13 @@ namespace Pelrira.Reports
         /// <param name="code">バーコードデータ</param>
         public void Draw(string code)
         {
-            pX = cm.CmTo(this.pG, 5);
-            pY = cm.CmTo(this.pG, 5);
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
             this.pCode = code;
             // The width is computed before the null check, so the ternary keeps a null code from
             // throwing here.
-            this.pWidth = cm.CmTo(this.pG, this.pCode == null ? 0 : this.pCode.Length);
-            this.pHeight = cm.CmTo(this.pG, 1.5f);
+            this.pWidth = cm.CmTo(GraphicsUnit.Millimeter, this.pCode == null ? 0 : this.pCode.Length);
+            this.pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
             if (this.pCode == null) return;
             if (this.pCode == "") return;
             if (this.pHeight <= 0) return;

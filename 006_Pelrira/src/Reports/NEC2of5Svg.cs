@@ -157,12 +157,12 @@ namespace Pelrira.Reports
         /// <param name="code">バーコードとして印刷する文字列</param>
         public void Draw(string code)
         {
-            pX = cm.CmTo(pG, 5);
-            pY = cm.CmTo(pG, 5);
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
             pCode = code;
             // pX, pY and pHeight are fixed; pWidth grows by one unit per character.
-            pWidth = cm.CmTo(pG, (pCode == null ? 0 : pCode.Length * 1));
-            pHeight = cm.CmTo(pG, 1.5f);
+            pWidth = cm.CmTo(GraphicsUnit.Millimeter, (pCode == null ? 0 : pCode.Length * 1));
+            pHeight = cm.CmTo(GraphicsUnit.Millimeter, 1.5f);
 
             if (pCode == null)
             {

@@ -144,16 +144,14 @@ namespace Pelrira.Reports
        public void Draw(String code)
         {
             // Defaults are 5 cm from the left and top, 1 cm per character and 1.5 cm tall, each
-            // converted through cm.CmTo with pG.
-            pX = cm.CmTo(pG, 5);
-            pY = cm.CmTo(pG, 5);
+            // converted to the millimetres that the SVG is written in.
+            pX = cm.CmTo(GraphicsUnit.Millimeter, 5);
+            pY = cm.CmTo(GraphicsUnit.Millimeter, 5);
             pCode = code;
-            pWidth = cm.CmTo(pG, pCode.Length);
-            pHeight = cm.CmTo(pG,1.5f);
+            pWidth = cm.CmTo(GraphicsUnit.Millimeter, pCode.Length);
+            pHeight = cm.CmTo(GraphicsUnit.Millimeter,1.5f);
 
-            // An instance made from PmSvgOutput has no Graphics and returns here. The
-            // five-argument Draw has no such check and works with it.
-            if ( this.pG == null) return;
+            // An instance made from a Graphics has no SVG output and returns here.
             if ( this.pOutput == null) return;
             if ( pCode == null) return;
             if ( pCode == "") return;
