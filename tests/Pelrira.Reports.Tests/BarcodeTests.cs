@@ -55,6 +55,18 @@ namespace Pelrira.Reports.Tests
             }
         }
 
+        // A black-bar adjustment counts every black module, so the fitted symbol keeps its width.
+        [Fact]
+        public void UpcAJustWidthWithBlackAdjustmentKeepsTheWidth()
+        {
+            Bitmap bmp = Decode.Canvas(800, 200, out Graphics g);
+            new UPC_A(g) { JustWidthInDrawDirect = true, KuroBarChousei = 2 }.DrawDirect("03600029145", 120, 20, 500, 100);
+            g.Dispose();
+            int width = 0;
+            foreach (int run in Decode.Runs(bmp, 60)) width += run;
+            Assert.InRange(width, 490, 505);
+        }
+
         // ZXing has no reader for these two; the digits are read from the bar widths with the
         // 2 of 5 tables (five elements, two wide, after the start mark and between digit gaps).
         [Theory]

@@ -86,6 +86,24 @@ namespace Pelrira.Reports.Tests
             Assert.NotEmpty(Decode.Runs(bmp, 60));
         }
 
+        // UPC-A: an empty code keeps the page unit (DrawDirect); a bad code keeps the caller's
+        // Graphics (image-file output), so the next symbol lands on the caller's picture.
+        [Fact]
+        public void UpcAEmptyOrBadCodeLeavesTheCallersGraphics()
+        {
+            Bitmap bmp = Decode.Canvas(800, 200, out Graphics g);
+            var bc = new UPC_A(g);
+            g.PageUnit = GraphicsUnit.Millimeter;
+            bc.DrawDirect("", 10, 5, 80, 15);
+            Assert.Equal(GraphicsUnit.Millimeter, g.PageUnit);
+            g.PageUnit = GraphicsUnit.Pixel;
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "pelrira-upca-" + Guid.NewGuid() + ".png");
+            Assert.Throws<errUPC_ABadChar>(() => bc.Draw("0360002914A", 0, 0, 300, 50, path));
+            bc.DrawDirect("03600029145", 120, 20, 500, 100);
+            g.Dispose();
+            Assert.Equal("036000291452", Decode.Read(bmp, ZXing.BarcodeFormat.UPC_A));
+        }
+
         [Fact]
         public void MessagesFollowTheLanguage()
         {

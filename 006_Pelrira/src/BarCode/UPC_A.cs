@@ -285,24 +285,6 @@ namespace Pelrira.BarCode
 			// 画像出力処理用(local variable)
 			System.Drawing.Bitmap pImg = null;
 
-			// グラフィックスオブジェクト保存
-			System.Drawing.Graphics tmpGraphics = null;
-			if ((pImgFilePath != null))
-			{
-				// Without even spacing, a text margin is reserved on the left so the leading
-				// digit, drawn left of the guard bars, stays inside the image.
-				if ((pKintou == false))
-				{
-					float rm = cm.CmTo(_unit, TEXTMARGIN_X);
-					pX += rm;
-					cm.RightMargin = rm;
-				}
-				tmpGraphics = pG;
-				// From here pG is the image canvas. The caller's Graphics is held in tmpGraphics
-				// and restored after saving.
-				pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref pImg);
-			}
-
 			// 数字確認
 			if (!(cm.IsNumeric(codeR)))
 			{
@@ -328,6 +310,24 @@ namespace Pelrira.BarCode
 			else
 			{
 				throw (new errUPC_ABadLen());
+			}
+
+			// グラフィックスオブジェクト保存
+			System.Drawing.Graphics tmpGraphics = null;
+			if ((pImgFilePath != null))
+			{
+				// Without even spacing, a text margin is reserved on the left so the leading
+				// digit, drawn left of the guard bars, stays inside the image.
+				if ((pKintou == false))
+				{
+					float rm = cm.CmTo(_unit, TEXTMARGIN_X);
+					pX += rm;
+					cm.RightMargin = rm;
+				}
+				tmpGraphics = pG;
+				// From here pG is the image canvas. The caller's Graphics is held in tmpGraphics
+				// and restored after saving.
+				pG = cm.GetCanvasAndGraphics(ref pX, ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref pImg);
 			}
 
 			// 画面にあわせる
@@ -696,17 +696,6 @@ namespace Pelrira.BarCode
 
 
 
-			// グラフィックスオブジェクト保存
-			System.Drawing.Bitmap pImg = null;
-			System.Drawing.Graphics tmpGraphics = null;
-			if ((pImgFilePath != null))
-			{
-				tmpGraphics = pG;
-				pHeight = cm.ToPixel(_unit, pHeight);
-				// The canvas is made 262144 pixels wide because the final width is not known yet.
-				// It is cropped after drawing to tx plus a margin on each side.
-				pG = cm.GetCanvasAndGraphics(262144, ref pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref pImg);
-			}
 			// 数字確認
 			if (!(cm.IsNumeric(codeR)))
 			{
@@ -729,6 +718,18 @@ namespace Pelrira.BarCode
 			else
 			{
 				throw (new errUPC_ABadLen());
+			}
+
+			// グラフィックスオブジェクト保存
+			System.Drawing.Bitmap pImg = null;
+			System.Drawing.Graphics tmpGraphics = null;
+			if ((pImgFilePath != null))
+			{
+				tmpGraphics = pG;
+				pHeight = cm.ToPixel(_unit, pHeight);
+				// The canvas is made 262144 pixels wide because the final width is not known yet.
+				// It is cropped after drawing to tx plus a margin on each side.
+				pG = cm.GetCanvasAndGraphics(262144, ref pHeight, GraphicsUnit.Pixel, cm.dpi, pTw, pFont, _imgFormat, ref pImg);
 			}
 
 			// 画面にあわせる
@@ -1030,14 +1031,12 @@ namespace Pelrira.BarCode
 			// width.
 			this.pMinLineWidth = 1;
 
-			// 長さ異常
-			if (pCode == "")
+			// 長さ異常: an empty code draws nothing; the page unit or the settings are still restored.
+			if (pCode != "")
 			{
-				return;
+				// 描画処理
+				pDrawDirect();
 			}
-
-			// 描画処理
-			pDrawDirect();
 
 			// 終了処理
 			if (pImgFilePath != null)
@@ -1078,17 +1077,6 @@ namespace Pelrira.BarCode
 
 
 
-			// グラフィックスオブジェクト保存
-			System.Drawing.Bitmap pImg = null;
-			System.Drawing.Graphics tmpGraphics = null;
-			if ((pImgFilePath != null))
-			{
-				tmpGraphics = pG;
-				// For images, a canvas of the requested size is made first. It is replaced after
-				// the measuring pass, once the real module width is known.
-				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref pImg);
-			}
-
 			// 数字確認
 			if (!(cm.IsNumeric(codeR)))
 			{
@@ -1111,6 +1099,17 @@ namespace Pelrira.BarCode
 			else
 			{
 				throw (new errUPC_ABadLen());
+			}
+
+			// グラフィックスオブジェクト保存
+			System.Drawing.Bitmap pImg = null;
+			System.Drawing.Graphics tmpGraphics = null;
+			if ((pImgFilePath != null))
+			{
+				tmpGraphics = pG;
+				// For images, a canvas of the requested size is made first. It is replaced after
+				// the measuring pass, once the real module width is known.
+				pG = cm.GetCanvasAndGraphics(ref pWidth, ref pHeight, _unit, cm.dpi, pTw, pFont, _imgFormat, ref pImg);
 			}
 
 			// 画面にあわせる
@@ -1259,8 +1258,8 @@ namespace Pelrira.BarCode
 							}
 
 							testX += (float)(ratio[0] * lCount + ratio[2]);
-							lCount = 0;
 							counterB += lCount;
+							lCount = 0;
 							counterW += 1;
 						}
 						else
@@ -1326,8 +1325,8 @@ namespace Pelrira.BarCode
 								pG.FillRectangle(Brushes.Black, new RectangleF((float)(pX + testX + pKinxou), pY, ratio[0] * lCount, pHeight));
 							}
 							testX += (float)(ratio[0] * lCount + ratio[2]);
-							lCount = 0;
 							counterB += lCount;
+							lCount = 0;
 							counterW += 1;
 						}
 						else
