@@ -171,6 +171,7 @@ namespace Pelrira.Reports.Design.Tests
         [InlineData(PelriraBarKind.Code128, "Pelrira-128", BarcodeFormat.CODE_128, "Pelrira-128")]
         [InlineData(PelriraBarKind.Code128, "A_B", BarcodeFormat.CODE_128, "A_B")]
         [InlineData(PelriraBarKind.GS1_128, "{FNC1}0114938365260100", BarcodeFormat.CODE_128, "0114938365260100")]
+        [InlineData(PelriraBarKind.UCCEAN128, "A1234", BarcodeFormat.CODE_128, "A1234")]
         [InlineData(PelriraBarKind.UPC_A, "12345678901", BarcodeFormat.UPC_A, "123456789012")]
         [InlineData(PelriraBarKind.DATABAR_拡張型, "0190012345678908310301223311991231", BarcodeFormat.RSS_EXPANDED, "(01)90012345678908(3103)012233(11)991231")]
         public void EachDrawerDrawsAReadableBarcode(PelriraBarKind kind, string code, BarcodeFormat format, string expected)

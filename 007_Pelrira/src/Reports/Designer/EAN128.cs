@@ -517,12 +517,8 @@ namespace Pelrira.Reports.Designer
                         if ((obs_code.Substring(i, 1) != "+") && (obs_code.Substring(i, 1) != "-") && (obs_code.Substring(i, 1) != " ") && (c >= 0))
                         {
                             flag = 1;
-                            // A switch at index 7 or later emits a code change symbol. An earlier
-                            // switch changes only the flag, and no change symbol is drawn for it.
-                            if (i >= 7)
-                            {
-                                FlagCodeChange = 1;
-                            }
+                            // Every switch emits a code change symbol.
+                            FlagCodeChange = 1;
                         }
                     }
                     catch
@@ -739,10 +735,7 @@ namespace Pelrira.Reports.Designer
                         if ((obs_code.Substring(i, 1) != "+") && (obs_code.Substring(i, 1) != "-") && (obs_code.Substring(i, 1) != " ") && (c >= 0))
                         {
                             flag = 1;
-                            if (i >= 7)
-                            {
-                                FlagCodeChange = 1;
-                            }
+                            FlagCodeChange = 1;
                         }
                     }
                     catch
@@ -1352,10 +1345,7 @@ namespace Pelrira.Reports.Designer
                         if ((obs_code.Substring(i, 1) != "+") && (obs_code.Substring(i, 1) != "-") && (obs_code.Substring(i, 1) != " ") && (c >= 0))
                         {
                             flag = 1;
-                            if (i >= 7)
-                            {
-                                FlagCodeChange = 1;
-                            }
+                            FlagCodeChange = 1;
                         }
                     }
                     catch
@@ -2062,10 +2052,7 @@ namespace Pelrira.Reports.Designer
                         if ((obs_code.Substring(i, 1) != "+") && (obs_code.Substring(i, 1) != "-") && (obs_code.Substring(i, 1) != " ") && (c >= 0))
                         {
                             flag = 1;
-                            if (i >= 7)
-                            {
-                                FlagCodeChange = 1;
-                            }
+                            FlagCodeChange = 1;
                         }
                     }
                     catch
@@ -2715,10 +2702,7 @@ namespace Pelrira.Reports.Designer
                         if ((obs_code.Substring(i, 1) != "+") && (obs_code.Substring(i, 1) != "-") && (obs_code.Substring(i, 1) != " ") && (c >= 0))
                         {
                             flag = 1;
-                            if (i >= 7)
-                            {
-                                FlagCodeChange = 1;
-                            }
+                            FlagCodeChange = 1;
                         }
                     }
                     catch

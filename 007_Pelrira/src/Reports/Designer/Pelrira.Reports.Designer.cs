@@ -607,10 +607,7 @@ internal class CheckDigit
                     {
                         // CODEB -> CODEC
                         x_Mode = 1;
-                        if (!(x < 7))
-                        {
-                            ti_Check += 99 * (x_Num += 1);
-                        }
+                        ti_Check += 99 * (x_Num += 1);
                     }
                 }
                 catch
