@@ -502,10 +502,10 @@ namespace Pelrira.Util
                         myIsLocalSystem = false;
 
                     }
-                    // The flag is set only after a successful file load. If xLoad fails it stays
-                    // false, and every accessor tries to load again.
-                    myIsLoaded_ = true;
                 }
+                // Set even when xLoad fails, so a later accessor does not load again and reset
+                // values assigned through the setters, such as the current date.
+                myIsLoaded_ = true;
             }
             else
             {
